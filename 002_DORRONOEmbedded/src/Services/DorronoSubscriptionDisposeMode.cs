@@ -1,0 +1,11 @@
+namespace DORRONO.Embedded.Services;
+
+/// <summary>
+/// Chooses whether disposing a subscription also destroys the native side or only releases it
+/// locally.
+/// </summary>
+public enum DorronoSubscriptionDisposeMode
+{
+    NativeDestroy,
+    LocalOnly
+}

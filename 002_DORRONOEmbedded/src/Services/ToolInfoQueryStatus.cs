@@ -1,0 +1,10 @@
+namespace DORRONO.Embedded.Services;
+
+/// <summary>
+/// BusinessError marks a device-side rejection carried in the reply.
+/// </summary>
+public enum ToolInfoQueryStatus
+{
+    Success,
+    BusinessError
+}

@@ -1,0 +1,285 @@
+namespace Dorrono.Generated;
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using Google.Protobuf;
+using Google.Protobuf.Collections;
+using Google.Protobuf.WellKnownTypes;
+public sealed class StartRgbExtrinsicCalibRequest
+    : IDorronoJsonPayload<StartRgbExtrinsicCalibRequest>, IDorronoServiceRequest<StartRgbExtrinsicCalibRequest, StartRgbExtrinsicCalibResponse>
+{
+    private uint? _Cmd;
+    [JsonPropertyName("cmd")]
+    public uint? Cmd
+    {
+        get
+        {
+            // Reading an absent field throws instead of returning null. Callers should check
+            // IsValid.Cmd before reading.
+            if (!IsValid.Cmd) throw new InvalidOperationException("StartRgbExtrinsicCalibRequest.Cmd is not present in this payload");
+            return _Cmd;
+        }
+        set
+        {
+            _Cmd = value;
+            // Assigning null clears the presence flag, so the setter is also how a field is
+            // removed from the payload.
+            IsValid.Cmd = value != null;
+        }
+    }
+    private string? _Calibration_id;
+    [JsonPropertyName("calibration_id")]
+    public string Calibration_id
+    {
+        get
+        {
+            // The null-forgiving return relies on the setter only ever marking the field present
+            // for a non-null value.
+            if (!IsValid.Calibration_id) throw new InvalidOperationException("StartRgbExtrinsicCalibRequest.Calibration_id is not present in this payload");
+            return _Calibration_id!;
+        }
+        set
+        {
+            _Calibration_id = value;
+            IsValid.Calibration_id = value != null;
+        }
+    }
+    [JsonPropertyName("is_valid")]
+    public StartRgbExtrinsicCalibRequestValidity IsValid { get; } = new();
+    public StartRgbExtrinsicCalibRequest()
+    {
+    }
+    /// <summary>
+    /// IsValid is never written, so the flags travel only as key presence. For example, a request
+    /// with only Cmd = 5 serializes to {"cmd":5}.
+    /// </summary>
+    public Dictionary<string, object> ToDictionary()
+    {
+        var result = new Dictionary<string, object>();
+        // Only fields flagged present are written, so an absent field is left out of the JSON
+        // rather than written as null.
+        if (IsValid.Cmd)
+        {
+            result["cmd"] = Cmd!;
+        }
+        if (IsValid.Calibration_id)
+        {
+            result["calibration_id"] = Calibration_id!;
+        }
+        return result;
+    }
+    public string ToJson()
+    {
+        return JsonSerializer.Serialize(ToDictionary());
+    }
+    public static StartRgbExtrinsicCalibRequest? FromJson(string json)
+    {
+        // Text that is not valid JSON throws from Parse rather than returning null. Only a
+        // well-formed non-object root yields null.
+        using var document = JsonDocument.Parse(json);
+        var root = document.RootElement;
+        if (root.ValueKind != JsonValueKind.Object)
+        {
+            return null;
+        }
+        var request = new StartRgbExtrinsicCalibRequest();
+        if (root.TryGetProperty("cmd", out var cmdElement))
+        {
+            // Each field is parsed on its own. A malformed field leaves only that flag false, and
+            // the request is still returned.
+            try
+            {
+                // Values that are not a non-negative integer that fits in a uint throw
+                // JsonException and are skipped, so Cmd stays absent instead of failing the whole
+                // parse.
+                var cmd = JsonSerializer.Deserialize<uint>(cmdElement.GetRawText());
+                request.Cmd = cmd;
+                request.IsValid.Cmd = true;
+            }
+            catch (JsonException)
+            {
+            }
+        }
+        if (root.TryGetProperty("calibration_id", out var calibration_idElement))
+        {
+            try
+            {
+                var calibration_id = JsonSerializer.Deserialize<string>(calibration_idElement.GetRawText());
+                // A JSON null deserializes to null here. The check keeps an explicit null from
+                // marking Calibration_id as present.
+                if (calibration_id != null)
+                {
+                    request.Calibration_id = calibration_id;
+                    request.IsValid.Calibration_id = true;
+                }
+            }
+            catch (JsonException)
+            {
+            }
+        }
+        return request;
+    }
+    public byte[] ToDorronoPayloadBytes()
+    {
+        return Encoding.UTF8.GetBytes(ToJson());
+    }
+    public static StartRgbExtrinsicCalibRequest? FromDorronoPayloadBytes(byte[] payload)
+    {
+        return FromJson(Encoding.UTF8.GetString(payload));
+    }
+    /// <summary>
+    /// This must match StartRgbExtrinsicCalibRequestService.Name, or typed and raw callers would
+    /// reach different services.
+    /// </summary>
+    public static string DorronoServiceName => "start_rgb_extrinsic_calib";
+    public static dorrono_topic_route_scope_t DorronoRouteScope => dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
+    public static dorrono_encoding_t DorronoEncoding => dorrono_encoding_t.DORRONO_ENCODING_JSON;
+    public static string DorronoDirection => "request";
+}
+public static class StartRgbExtrinsicCalibRequestService
+{
+    public const string Name = "start_rgb_extrinsic_calib";
+    public const dorrono_topic_route_scope_t RouteScope = dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
+    /// <summary>
+    /// The request is sent with the request type's JSON encoding. The reply is decoded as JSON with
+    /// no check of the encoding the peer reports.
+    /// </summary>
+    public static StartRgbExtrinsicCalibResponse Call(Session client, StartRgbExtrinsicCalibRequest request, uint timeoutMs = 1000)
+    {
+        var requestPayload = request.ToDorronoPayloadBytes();
+        var reply = client.CallRawServiceName(
+            Name,
+            RouteScope,
+            requestPayload,
+            StartRgbExtrinsicCalibRequest.DorronoEncoding,
+            timeoutMs);
+        var response = StartRgbExtrinsicCalibResponse.FromDorronoPayloadBytes(reply.Payload);
+        // A reply whose JSON root is not an object decodes to null. It is turned into an exception
+        // so callers never get a null response.
+        if (response == null)
+        {
+            throw new InvalidOperationException("typed service response must decode from payload bytes");
+        }
+        return response;
+    }
+    public static ServiceRegistration Register(Session client, Func<StartRgbExtrinsicCalibRequest, StartRgbExtrinsicCalibResponse> handler)
+    {
+        // The check runs at registration, so a null handler fails here instead of on the first
+        // incoming call.
+        ArgumentNullException.ThrowIfNull(handler);
+        return client.RegisterRawServiceName(
+            Name,
+            RouteScope,
+            new Func<string, string, byte[], nuint, dorrono_encoding_t, object, object>((_, _, requestPayload, _, _, _) =>
+            {
+                var request = StartRgbExtrinsicCalibRequest.FromDorronoPayloadBytes(requestPayload);
+                if (request == null)
+                {
+                    // Throwing here leaves the undecodable request to however the session reports
+                    // handler failures.
+                    throw new InvalidOperationException("typed service request must decode from payload bytes");
+                }
+                var response = handler(request);
+                return response.ToDorronoPayloadBytes();
+            }),
+            null);
+    }
+}
+public sealed class StartRgbExtrinsicCalibResponseValidity
+{
+}
+public sealed class StartRgbExtrinsicCalibResponse : IDorronoJsonPayload<StartRgbExtrinsicCalibResponse>
+{
+    [JsonPropertyName("is_valid")]
+    public StartRgbExtrinsicCalibResponseValidity IsValid { get; } = new();
+    public StartRgbExtrinsicCalibResponse()
+    {
+    }
+    /// <summary>
+    /// An empty response always serializes to {}.
+    /// </summary>
+    public Dictionary<string, object> ToDictionary()
+    {
+        var result = new Dictionary<string, object>();
+        return result;
+    }
+    public string ToJson()
+    {
+        return JsonSerializer.Serialize(ToDictionary());
+    }
+    /// <summary>
+    /// The response has no fields, so any JSON object, even one with extra keys, decodes to an
+    /// empty response.
+    /// </summary>
+    public static StartRgbExtrinsicCalibResponse? FromJson(string json)
+    {
+        using var document = JsonDocument.Parse(json);
+        var root = document.RootElement;
+        if (root.ValueKind != JsonValueKind.Object)
+        {
+            return null;
+        }
+        var value = new StartRgbExtrinsicCalibResponse();
+        return value;
+    }
+    public byte[] ToDorronoPayloadBytes()
+    {
+        return Encoding.UTF8.GetBytes(ToJson());
+    }
+    public static StartRgbExtrinsicCalibResponse? FromDorronoPayloadBytes(byte[] payload)
+    {
+        return FromJson(Encoding.UTF8.GetString(payload));
+    }
+}
+/// <summary>
+/// One flag per calibration result field. A true flag means that field was present in the decoded
+/// payload. The setters are internal, so only this assembly can change them.
+/// </summary>
+public sealed class RgbExtrinsicCalibResultValidity
+{
+    [JsonPropertyName("header")]
+    public bool Header { get; internal set; }
+    [JsonPropertyName("success")]
+    public bool Success { get; internal set; }
+    [JsonPropertyName("status")]
+    public bool Status { get; internal set; }
+    [JsonPropertyName("calibration_id")]
+    public bool Calibration_id { get; internal set; }
+    [JsonPropertyName("ret")]
+    public bool Ret { get; internal set; }
+    [JsonPropertyName("message")]
+    public bool Message { get; internal set; }
+    [JsonPropertyName("final_transform")]
+    public bool Final_transform { get; internal set; }
+    [JsonPropertyName("num_total_poses")]
+    public bool Num_total_poses { get; internal set; }
+    [JsonPropertyName("num_valid_poses")]
+    public bool Num_valid_poses { get; internal set; }
+    [JsonPropertyName("num_detected_corners")]
+    public bool Num_detected_corners { get; internal set; }
+    [JsonPropertyName("rms_reproj_error_px")]
+    public bool Rms_reproj_error_px { get; internal set; }
+    [JsonPropertyName("deviation_tx_m")]
+    public bool Deviation_tx_m { get; internal set; }
+    [JsonPropertyName("deviation_ty_m")]
+    public bool Deviation_ty_m { get; internal set; }
+    [JsonPropertyName("deviation_tz_m")]
+    public bool Deviation_tz_m { get; internal set; }
+    [JsonPropertyName("deviation_roll_deg")]
+    public bool Deviation_roll_deg { get; internal set; }
+    [JsonPropertyName("deviation_pitch_deg")]
+    public bool Deviation_pitch_deg { get; internal set; }
+    [JsonPropertyName("deviation_yaw_deg")]
+    public bool Deviation_yaw_deg { get; internal set; }
+    [JsonPropertyName("per_pose_reproj_error_px")]
+    public bool Per_pose_reproj_error_px { get; internal set; }
+    [JsonPropertyName("per_pose_label")]
+    public bool Per_pose_label { get; internal set; }
+    [JsonPropertyName("per_pose_corner_count")]
+    public bool Per_pose_corner_count { get; internal set; }
+    [JsonPropertyName("duration_sec")]
+    public bool Duration_sec { get; internal set; }
+}
