@@ -26,12 +26,12 @@ public sealed class DorronoError : Exception
 public static class NativeStatus
 {
     /// <summary>
-    /// Any status other than DORRONO_OK throws; there are no partial-success codes treated as
+    /// Any status other than DORRONO_STATUS_OK throws; there are no partial-success codes treated as
     /// success.
     /// </summary>
     public static void RequireOk(dorrono_status_t status, string apiName)
     {
-        if (status != dorrono_status_t.DORRONO_OK)
+        if (status != dorrono_status_t.DORRONO_STATUS_OK)
         {
             throw new DorronoError(status, apiName);
         }
@@ -169,7 +169,7 @@ public static class NativeRegistration
 
 public class OwnedHandle<THandle> : IDisposable where THandle : struct
 {
-    private readonly GallaNixLibrary _library;
+    private readonly DorronoSdkLibrary _library;
     private readonly string _destroyFunction;
     /// <summary>
     /// These references are never read. They keep callback delegates reachable for as long as this
@@ -179,7 +179,7 @@ public class OwnedHandle<THandle> : IDisposable where THandle : struct
     private readonly object[] _ownedRefs;
     private bool _disposed;
 
-    protected OwnedHandle(THandle handle, GallaNixLibrary library, string destroyFunction, params object[] ownedRefs)
+    protected OwnedHandle(THandle handle, DorronoSdkLibrary library, string destroyFunction, params object[] ownedRefs)
     {
         Handle = handle;
         _library = library;
@@ -189,7 +189,7 @@ public class OwnedHandle<THandle> : IDisposable where THandle : struct
 
     public THandle Handle { get; }
 
-    protected GallaNixLibrary NativeLibrary => _library;
+    protected DorronoSdkLibrary NativeLibrary => _library;
 
     protected bool IsDisposed => _disposed;
     private readonly object _disposeLock = new();
@@ -204,11 +204,11 @@ public class OwnedHandle<THandle> : IDisposable where THandle : struct
                 return;
             }
 
-            // The destroy function is looked up by name as a public property of GallaNixLibrary,
+            // The destroy function is looked up by name as a public property of DorronoSdkLibrary,
             // so each handle type's DestroyFunction constant must match a property name there
             // exactly; a mismatch only shows up here, at dispose time, as an
             // InvalidOperationException.
-            var destroyProperty = typeof(GallaNixLibrary).GetProperty(_destroyFunction, BindingFlags.Public | BindingFlags.Instance);
+            var destroyProperty = typeof(DorronoSdkLibrary).GetProperty(_destroyFunction, BindingFlags.Public | BindingFlags.Instance);
             if (destroyProperty?.GetValue(_library) is not Delegate destroy)
             {
                 throw new InvalidOperationException($"Destroy function metadata mismatch: {_destroyFunction}");
@@ -250,7 +250,7 @@ public readonly struct dorrono_session_handle_t
     public readonly IntPtr Value;
 
     /// <summary>
-    /// Must equal the name of the matching property on GallaNixLibrary, because OwnedHandle finds
+    /// Must equal the name of the matching property on DorronoSdkLibrary, because OwnedHandle finds
     /// the destroy delegate by this name through reflection.
     /// </summary>
     public const string DestroyFunction = "dorrono_session_destroy";
@@ -329,7 +329,7 @@ public readonly struct dorrono_file_transfer_handle_t
     public override string ToString() => $"0x{Value:X}";
 }
 
-public sealed class GallaNixLibrary : IDisposable
+public sealed class DorronoSdkLibrary : IDisposable
 {
     private readonly IntPtr _nativeLibraryHandle;
     private readonly bool _ownsHandle;
@@ -405,7 +405,7 @@ public sealed class GallaNixLibrary : IDisposable
     public dorrono_get_last_error_message_delegate dorrono_get_last_error_message { get; }
     public dorrono_get_diagnostics_snapshot_json_delegate dorrono_get_diagnostics_snapshot_json { get; }
 
-    public GallaNixLibrary(string? path = null) : this(path, true)
+    public DorronoSdkLibrary(string? path = null) : this(path, true)
     {
     }
 
@@ -413,9 +413,9 @@ public sealed class GallaNixLibrary : IDisposable
     /// The returned instance does not own the loaded module; disposing it never frees the library
     /// or shuts down logging.
     /// </summary>
-    internal static GallaNixLibrary CreateShared(string? path = null)
+    internal static DorronoSdkLibrary CreateShared(string? path = null)
     {
-        return new GallaNixLibrary(path, false);
+        return new DorronoSdkLibrary(path, false);
     }
 
     private readonly object _disposeLock = new();
@@ -424,7 +424,7 @@ public sealed class GallaNixLibrary : IDisposable
     /// Every export is bound eagerly, so a successfully constructed instance has all delegates
     /// non-null.
     /// </summary>
-    private GallaNixLibrary(string? path, bool ownsHandle)
+    private DorronoSdkLibrary(string? path, bool ownsHandle)
     {
         _nativeLibraryHandle = LoadNativeLibrary(path);
         _ownsHandle = ownsHandle;
@@ -637,7 +637,7 @@ public sealed class GallaNixLibrary : IDisposable
     /// <summary>
     /// Exceptions are swallowed so a failure during unload cannot crash the finalizer thread.
     /// </summary>
-    ~GallaNixLibrary()
+    ~DorronoSdkLibrary()
     {
         try
         {

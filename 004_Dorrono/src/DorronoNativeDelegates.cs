@@ -52,16 +52,16 @@ namespace Dorrono
     /// garbage-collected.
     /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public delegate dorrono_status_t dorrono_file_download_async_delegate(dorrono_session_handle_t session, ref dorrono_file_download_request_t request, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, dorrono_file_transfer_progress_callback_t progress_callback, dorrono_file_transfer_complete_callback_t complete_callback, IntPtr user_data, ref dorrono_file_transfer_handle_t out_transfer);
+    public delegate dorrono_status_t dorrono_file_download_async_delegate(dorrono_session_handle_t session, in dorrono_file_download_request_t request, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, dorrono_file_transfer_progress_callback_t progress_callback, dorrono_file_transfer_complete_callback_t complete_callback, IntPtr user_data, out dorrono_file_transfer_handle_t out_transfer);
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public delegate dorrono_status_t dorrono_file_download_by_ticket_async_delegate(dorrono_session_handle_t session, ref dorrono_file_transfer_ticket_t ticket, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, dorrono_file_transfer_progress_callback_t progress_callback, dorrono_file_transfer_complete_callback_t complete_callback, IntPtr user_data, ref dorrono_file_transfer_handle_t out_transfer);
+    public delegate dorrono_status_t dorrono_file_download_by_ticket_async_delegate(dorrono_session_handle_t session, in dorrono_file_transfer_ticket_t ticket, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, dorrono_file_transfer_progress_callback_t progress_callback, dorrono_file_transfer_complete_callback_t complete_callback, IntPtr user_data, out dorrono_file_transfer_handle_t out_transfer);
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public delegate dorrono_status_t dorrono_file_download_by_ticket_delegate(dorrono_session_handle_t session, ref dorrono_file_transfer_ticket_t ticket, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, ref dorrono_file_transfer_result_t out_result);
+    public delegate dorrono_status_t dorrono_file_download_by_ticket_delegate(dorrono_session_handle_t session, in dorrono_file_transfer_ticket_t ticket, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, ref dorrono_file_transfer_result_t out_result);
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public delegate dorrono_status_t dorrono_file_download_delegate(dorrono_session_handle_t session, ref dorrono_file_download_request_t request, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, ref dorrono_file_transfer_result_t out_result);
+    public delegate dorrono_status_t dorrono_file_download_delegate(dorrono_session_handle_t session, in dorrono_file_download_request_t request, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, ref dorrono_file_transfer_result_t out_result);
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     public delegate dorrono_status_t dorrono_file_transfer_cancel_delegate(dorrono_file_transfer_handle_t transfer);
@@ -94,16 +94,16 @@ namespace Dorrono
     public delegate dorrono_status_t dorrono_file_transfer_wait_delegate(dorrono_file_transfer_handle_t transfer, uint timeout_ms);
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public delegate dorrono_status_t dorrono_file_upload_async_delegate(dorrono_session_handle_t session, ref dorrono_file_upload_request_t request, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, dorrono_file_transfer_progress_callback_t progress_callback, dorrono_file_transfer_complete_callback_t complete_callback, IntPtr user_data, ref dorrono_file_transfer_handle_t out_transfer);
+    public delegate dorrono_status_t dorrono_file_upload_async_delegate(dorrono_session_handle_t session, in dorrono_file_upload_request_t request, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, dorrono_file_transfer_progress_callback_t progress_callback, dorrono_file_transfer_complete_callback_t complete_callback, IntPtr user_data, out dorrono_file_transfer_handle_t out_transfer);
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public delegate dorrono_status_t dorrono_file_upload_by_ticket_async_delegate(dorrono_session_handle_t session, ref dorrono_file_transfer_ticket_t ticket, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, dorrono_file_transfer_progress_callback_t progress_callback, dorrono_file_transfer_complete_callback_t complete_callback, IntPtr user_data, ref dorrono_file_transfer_handle_t out_transfer);
+    public delegate dorrono_status_t dorrono_file_upload_by_ticket_async_delegate(dorrono_session_handle_t session, in dorrono_file_transfer_ticket_t ticket, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, dorrono_file_transfer_progress_callback_t progress_callback, dorrono_file_transfer_complete_callback_t complete_callback, IntPtr user_data, out dorrono_file_transfer_handle_t out_transfer);
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public delegate dorrono_status_t dorrono_file_upload_by_ticket_delegate(dorrono_session_handle_t session, ref dorrono_file_transfer_ticket_t ticket, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, ref dorrono_file_transfer_result_t out_result);
+    public delegate dorrono_status_t dorrono_file_upload_by_ticket_delegate(dorrono_session_handle_t session, in dorrono_file_transfer_ticket_t ticket, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, ref dorrono_file_transfer_result_t out_result);
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public delegate dorrono_status_t dorrono_file_upload_delegate(dorrono_session_handle_t session, ref dorrono_file_upload_request_t request, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, ref dorrono_file_transfer_result_t out_result);
+    public delegate dorrono_status_t dorrono_file_upload_delegate(dorrono_session_handle_t session, in dorrono_file_upload_request_t request, [MarshalAs(UnmanagedType.LPUTF8Str)] string local_path, ref dorrono_file_transfer_result_t out_result);
 
     /// <summary>
     /// Returns the link directly instead of a status, so failure can only appear as a link value

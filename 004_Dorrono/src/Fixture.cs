@@ -27,10 +27,10 @@ public delegate dorrono_status_t dorrono_publish_reliable_raw_name_delegate(dorr
 /// The handler delegate must be kept alive until the registration handle is destroyed.
 /// </summary>
 [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-public delegate dorrono_status_t dorrono_register_raw_service_delegate(dorrono_session_handle_t session, [MarshalAs(UnmanagedType.LPUTF8Str)] string topic_name, [MarshalAs(UnmanagedType.LPUTF8Str)] string service_name, dorrono_raw_service_handler_t handler, IntPtr user_data, ref dorrono_service_registration_handle_t out_registration);
+public delegate dorrono_status_t dorrono_register_raw_service_delegate(dorrono_session_handle_t session, [MarshalAs(UnmanagedType.LPUTF8Str)] string topic_name, [MarshalAs(UnmanagedType.LPUTF8Str)] string service_name, dorrono_raw_service_handler_t handler, IntPtr user_data, out dorrono_service_registration_handle_t out_registration);
  
 [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-public delegate dorrono_status_t dorrono_register_raw_service_name_delegate(dorrono_session_handle_t session, [MarshalAs(UnmanagedType.LPUTF8Str)] string service_name, dorrono_topic_route_scope_t route_scope, dorrono_raw_service_handler_t handler, IntPtr user_data, ref dorrono_service_registration_handle_t out_registration);
+public delegate dorrono_status_t dorrono_register_raw_service_name_delegate(dorrono_session_handle_t session, [MarshalAs(UnmanagedType.LPUTF8Str)] string service_name, dorrono_topic_route_scope_t route_scope, dorrono_raw_service_handler_t handler, IntPtr user_data, out dorrono_service_registration_handle_t out_registration);
  
 /// <summary>
 /// Ends a registration; after this call the handler's delegate may be released.
@@ -45,10 +45,10 @@ public delegate dorrono_status_t dorrono_session_apply_wan_access_token_delegate
 /// On success, out_session holds a handle that must eventually be passed to session_destroy.
 /// </summary>
 [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-public delegate dorrono_status_t dorrono_session_create_delegate(ref dorrono_session_handle_t out_session);
+public delegate dorrono_status_t dorrono_session_create_delegate(out dorrono_session_handle_t out_session);
  
 [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-public delegate dorrono_status_t dorrono_session_create_with_options_delegate(ref dorrono_session_handle_t out_session, ref dorrono_session_create_options_t options);
+public delegate dorrono_status_t dorrono_session_create_with_options_delegate(out dorrono_session_handle_t out_session, in dorrono_session_create_options_t options);
  
 /// <summary>
 /// Free the subscription and service registration handles for this session before destroying it.
@@ -72,7 +72,7 @@ public delegate dorrono_status_t dorrono_session_set_credential_input_delegate(d
 public delegate dorrono_status_t dorrono_session_set_link_enabled_delegate(dorrono_session_handle_t session, dorrono_link_type_t link_type, int enabled);
  
 [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-public delegate dorrono_status_t dorrono_set_session_config_delegate(dorrono_session_handle_t session, ref dorrono_session_config_t config);
+public delegate dorrono_status_t dorrono_set_session_config_delegate(dorrono_session_handle_t session, in dorrono_session_config_t config);
  
 [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 public delegate dorrono_status_t dorrono_set_session_device_id_delegate(dorrono_session_handle_t session, [MarshalAs(UnmanagedType.LPUTF8Str)] string device_id);
@@ -96,10 +96,10 @@ public delegate dorrono_status_t dorrono_stop_session_delegate(dorrono_session_h
 /// The callback delegate must stay referenced until the subscription handle is destroyed.
 /// </summary>
 [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-public delegate dorrono_status_t dorrono_subscribe_raw_delegate(dorrono_session_handle_t session, [MarshalAs(UnmanagedType.LPUTF8Str)] string topic_name, dorrono_raw_message_callback_t callback, IntPtr user_data, ref dorrono_subscription_handle_t out_subscription);
+public delegate dorrono_status_t dorrono_subscribe_raw_delegate(dorrono_session_handle_t session, [MarshalAs(UnmanagedType.LPUTF8Str)] string topic_name, dorrono_raw_message_callback_t callback, IntPtr user_data, out dorrono_subscription_handle_t out_subscription);
  
 [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-public delegate dorrono_status_t dorrono_subscribe_raw_name_delegate(dorrono_session_handle_t session, [MarshalAs(UnmanagedType.LPUTF8Str)] string message_name, dorrono_topic_route_scope_t route_scope, dorrono_raw_message_callback_t callback, IntPtr user_data, ref dorrono_subscription_handle_t out_subscription);
+public delegate dorrono_status_t dorrono_subscribe_raw_name_delegate(dorrono_session_handle_t session, [MarshalAs(UnmanagedType.LPUTF8Str)] string message_name, dorrono_topic_route_scope_t route_scope, dorrono_raw_message_callback_t callback, IntPtr user_data, out dorrono_subscription_handle_t out_subscription);
  
 [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 public delegate void dorrono_subscription_destroy_delegate(dorrono_subscription_handle_t subscription);

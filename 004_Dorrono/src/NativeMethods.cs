@@ -628,11 +628,11 @@ public readonly struct SessionCreateOptions
     }
 }
 
-public static class GallaNix
+public static class DorronoSdk
 {
-    private static GallaNixLibrary? _defaultLibrary;
+    private static DorronoSdkLibrary? _defaultLibrary;
 
-    static GallaNix()
+    static DorronoSdk()
     {
         // The log is shut down when the process exits so that it ends even if the caller never
         // calls Shutdown; Shutdown swallows exceptions so this handler never throws during exit.
@@ -644,17 +644,17 @@ public static class GallaNix
     /// shut down first. Without a path, a library is created only when none is cached or the cached
     /// one has been disposed.
     /// </summary>
-    public static GallaNixLibrary GetDefaultLibrary(string? path = null)
+    public static DorronoSdkLibrary GetDefaultLibrary(string? path = null)
     {
         if (!string.IsNullOrWhiteSpace(path))
         {
             // The previous library's log is ended before the new library takes its place.
             _defaultLibrary?.ShutdownLogNoThrow();
-            _defaultLibrary = GallaNixLibrary.CreateShared(path);
+            _defaultLibrary = DorronoSdkLibrary.CreateShared(path);
         }
         else if (_defaultLibrary == null || _defaultLibrary.IsDisposed)
         {
-            _defaultLibrary = GallaNixLibrary.CreateShared(null);
+            _defaultLibrary = DorronoSdkLibrary.CreateShared(null);
         }
 
         return _defaultLibrary;
@@ -689,17 +689,17 @@ public static class GallaNix
         string filePath,
         dorrono_log_level_t level = dorrono_log_level_t.DORRONO_LOG_LEVEL_INFO,
         bool truncateFile = false,
-        GallaNixLibrary? library = null)
+        DorronoSdkLibrary? library = null)
     {
         InitializeLog(new LogConfig(level, truncateFile ? (byte)1 : (byte)0, filePath), library);
     }
 
-    public static void FlushLog(GallaNixLibrary? library = null)
+    public static void FlushLog(DorronoSdkLibrary? library = null)
     {
         NativeStatus.RequireOk((library ?? GetDefaultLibrary()).dorrono_log_flush(), "dorrono_log_flush");
     }
 
-    public static LogConfig GetLogConfig(GallaNixLibrary? library = null)
+    public static LogConfig GetLogConfig(DorronoSdkLibrary? library = null)
     {
         library ??= GetDefaultLibrary();
         var native = LogConfig.CreateNative();
@@ -707,7 +707,7 @@ public static class GallaNix
         return LogConfig.FromNative(native);
     }
 
-    public static void InitializeLog(LogConfig config, GallaNixLibrary? library = null)
+    public static void InitializeLog(LogConfig config, DorronoSdkLibrary? library = null)
     {
         library ??= GetDefaultLibrary();
         var native = config.ToNative();
@@ -717,7 +717,7 @@ public static class GallaNix
     /// <summary>
     /// The packaged output comes back as a UTF-8 string.
     /// </summary>
-    public static string PackageLogs(GallaNixLibrary? library = null)
+    public static string PackageLogs(DorronoSdkLibrary? library = null)
     {
         library ??= GetDefaultLibrary();
         // The buffer starts at 16384 bytes and grows until the native call stops reporting
@@ -762,7 +762,7 @@ public static class GallaNix
     /// <summary>
     /// A failing decode status is turned into an exception by RequireOk.
     /// </summary>
-    public static PairingCodeInfo PairingCodeDecode(string pairingCode, GallaNixLibrary? library = null)
+    public static PairingCodeInfo PairingCodeDecode(string pairingCode, DorronoSdkLibrary? library = null)
     {
         library ??= GetDefaultLibrary();
         var native = PairingCodeInfo.CreateNative();
@@ -770,7 +770,7 @@ public static class GallaNix
         return PairingCodeInfo.FromNative(native);
     }
 
-    public static string PairingCodeEncode(byte version, uint ipv4AddrBe, uint verifyCode, GallaNixLibrary? library = null)
+    public static string PairingCodeEncode(byte version, uint ipv4AddrBe, uint verifyCode, DorronoSdkLibrary? library = null)
     {
         library ??= GetDefaultLibrary();
         // This uses the same grow-and-retry scheme as PackageLogs, starting at 16384 bytes.
@@ -802,7 +802,7 @@ public static class GallaNix
         }
     }
 
-    public static void SetLogLevel(dorrono_log_level_t level, GallaNixLibrary? library = null)
+    public static void SetLogLevel(dorrono_log_level_t level, DorronoSdkLibrary? library = null)
     {
         NativeStatus.RequireOk((library ?? GetDefaultLibrary()).dorrono_log_set_level(level), "dorrono_log_set_level");
     }
@@ -810,12 +810,12 @@ public static class GallaNix
     /// <summary>
     /// Unlike the other log calls, the result of the native shutdown is not checked here.
     /// </summary>
-    public static void ShutdownLog(GallaNixLibrary? library = null)
+    public static void ShutdownLog(DorronoSdkLibrary? library = null)
     {
         (library ?? GetDefaultLibrary()).dorrono_log_shutdown();
     }
 
-    public static void WriteLog(dorrono_log_level_t level, string message, GallaNixLibrary? library = null)
+    public static void WriteLog(dorrono_log_level_t level, string message, DorronoSdkLibrary? library = null)
     {
         NativeStatus.RequireOk((library ?? GetDefaultLibrary()).dorrono_log_write(level, message), "dorrono_log_write");
     }
@@ -827,7 +827,7 @@ public sealed class FileTransfer : OwnedHandle<dorrono_file_transfer_handle_t>
     /// The owned references are held alongside the handle so that objects native code still points
     /// to are not collected before the transfer is destroyed.
     /// </summary>
-    internal FileTransfer(dorrono_file_transfer_handle_t handle, GallaNixLibrary library, params object?[] ownedRefs)
+    internal FileTransfer(dorrono_file_transfer_handle_t handle, DorronoSdkLibrary library, params object?[] ownedRefs)
         : base(handle, library, nameof(library.dorrono_file_transfer_destroy), ownedRefs)
     {
     }
@@ -875,7 +875,7 @@ public sealed class ServiceRegistration : OwnedHandle<dorrono_service_registrati
     /// The callback delegate is passed to the base class as an owned reference, so it stays
     /// reachable for as long as the native registration can call it.
     /// </summary>
-    internal ServiceRegistration(dorrono_service_registration_handle_t handle, GallaNixLibrary library, Delegate callbackRef)
+    internal ServiceRegistration(dorrono_service_registration_handle_t handle, DorronoSdkLibrary library, Delegate callbackRef)
         : base(handle, library, nameof(library.dorrono_service_registration_destroy), callbackRef)
     {
     }

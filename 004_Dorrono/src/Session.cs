@@ -139,6 +139,47 @@ public sealed class Session : OwnedHandle<dorrono_session_handle_t>, IRawMessage
         }
     }
 
+    /// <summary>
+    /// Typed form of CallRawServiceName; the service name, route scope and encoding come from the
+    /// request type, as in the generated *RequestService.Call methods.
+    /// </summary>
+    public TResponse Call<TRequest, TResponse>(TRequest request, uint timeoutMs)
+        where TRequest : class, Generated.IDorronoServiceRequest<TRequest, TResponse>
+        where TResponse : class, Generated.IDorronoJsonPayload<TResponse>, Generated.IDorronoPayload<TResponse>
+    {
+        ArgumentNullException.ThrowIfNull(request);
+        var response = CallRawServiceName(TRequest.DorronoServiceName, TRequest.DorronoRouteScope, request.ToDorronoPayloadBytes(), TRequest.DorronoEncoding, timeoutMs);
+        return TResponse.FromDorronoPayloadBytes(response.Payload)
+            ?? throw new InvalidOperationException($"{typeof(TResponse).Name} did not decode from the service reply.");
+    }
+
+    /// <summary>
+    /// Typed publish through the reliable route-scoped path that the generated PubSub classes use
+    /// for a Session; returns the assigned sequence number.
+    /// </summary>
+    public ulong Publish<TMessage>(TMessage message)
+        where TMessage : class, Generated.IDorronoTopicMessage<TMessage>
+    {
+        ArgumentNullException.ThrowIfNull(message);
+        return PublishReliableRawName(TMessage.DorronoMessageName, TMessage.DorronoRouteScope, message.ToDorronoPayloadBytes(), TMessage.DorronoEncoding);
+    }
+
+    /// <summary>
+    /// Typed subscribe; a payload that does not decode is dropped without invoking the callback.
+    /// </summary>
+    public Subscription Subscribe<TMessage>(Action<TMessage> callback)
+        where TMessage : class, Generated.IDorronoTopicMessage<TMessage>
+    {
+        ArgumentNullException.ThrowIfNull(callback);
+        return SubscribeRawName(TMessage.DorronoMessageName, TMessage.DorronoRouteScope, (_, payload, _, _) =>
+        {
+            if (TMessage.FromDorronoPayloadBytes(payload) is { } message)
+            {
+                callback(message);
+            }
+        });
+    }
+
     public void ConnectDeviceInfoV2(string deviceId)
     {
         NativeStatus.RequireOk(NativeLibrary.dorrono_connect_device_info_v2(Handle, deviceId), nameof(NativeLibrary.dorrono_connect_device_info_v2));

@@ -50,7 +50,7 @@ public interface IRawMessageClient
     Subscription SubscribeRaw(
         string topicName,
         Action<string, byte[], nuint, object?> callback,
-        object? userData);
+        object? userData = null);
 
     /// <summary>
     /// Subscribe to messages using a route scope instead of a raw topic name.
@@ -64,7 +64,7 @@ public interface IRawMessageClient
         string messageName,
         dorrono_topic_route_scope_t routeScope,
         Action<string, byte[], nuint, object?> callback,
-        object? userData);
+        object? userData = null);
 }
 
 /// <summary>

@@ -32,12 +32,10 @@ namespace Dorrono.GatewayRos {
       get { return Descriptor; }
     }
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     public const int SuccessFieldNumber = 1;
     private bool success_;
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     public const int ResultFieldNumber = 2;
     /// <summary>
@@ -46,27 +44,22 @@ namespace Dorrono.GatewayRos {
     /// </summary>
     private uint result_;
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     public const int MessageFieldNumber = 3;
     private string message_ = "";
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     public const int AppTypeFieldNumber = 4;
     private string appType_ = "";
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     public const int VersionFieldNumber = 5;
     private string version_ = "";
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     public const int DescriptionFieldNumber = 6;
     private string description_ = "";
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     public const int SizeBytesFieldNumber = 7;
     /// <summary>
@@ -74,17 +67,14 @@ namespace Dorrono.GatewayRos {
     /// </summary>
     private ulong sizeBytes_;
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     public const int Sha256FieldNumber = 8;
     private string sha256_ = "";
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     public const int IsForceFieldNumber = 9;
     private bool isForce_;
 
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     public const int RequireConfirmFieldNumber = 10;
     private bool requireConfirm_;

@@ -25,7 +25,7 @@ public sealed class DeviceInfoResponseValidity
 /// Response to a device_info request; all three fields may be absent, so check IsValid before
 /// reading.
 /// </summary>
-public sealed class DeviceInfoResponse : IDorronoJsonPayload<DeviceInfoResponse>
+public sealed class DeviceInfoResponse : IDorronoJsonPayload<DeviceInfoResponse>, IDorronoPayload<DeviceInfoResponse>
 {
     private bool? _Success;
     private string? _Message;

@@ -8,8 +8,6 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using Google.Protobuf;
 using Dorrono.GatewayRos;
-using Dorrono.Rosc.Generated;
-using static Dorrono.Rosc.Generated.Bindings;
 
 namespace Dorrono.Generated;
 

@@ -191,7 +191,7 @@ public static class StartRgbExtrinsicCalibRequestService
 public sealed class StartRgbExtrinsicCalibResponseValidity
 {
 }
-public sealed class StartRgbExtrinsicCalibResponse : IDorronoJsonPayload<StartRgbExtrinsicCalibResponse>
+public sealed class StartRgbExtrinsicCalibResponse : IDorronoJsonPayload<StartRgbExtrinsicCalibResponse>, IDorronoPayload<StartRgbExtrinsicCalibResponse>
 {
     [JsonPropertyName("is_valid")]
     public StartRgbExtrinsicCalibResponseValidity IsValid { get; } = new();
@@ -233,53 +233,4 @@ public sealed class StartRgbExtrinsicCalibResponse : IDorronoJsonPayload<StartRg
     {
         return FromJson(Encoding.UTF8.GetString(payload));
     }
-}
-/// <summary>
-/// One flag per calibration result field. A true flag means that field was present in the decoded
-/// payload. The setters are internal, so only this assembly can change them.
-/// </summary>
-public sealed class RgbExtrinsicCalibResultValidity
-{
-    [JsonPropertyName("header")]
-    public bool Header { get; internal set; }
-    [JsonPropertyName("success")]
-    public bool Success { get; internal set; }
-    [JsonPropertyName("status")]
-    public bool Status { get; internal set; }
-    [JsonPropertyName("calibration_id")]
-    public bool Calibration_id { get; internal set; }
-    [JsonPropertyName("ret")]
-    public bool Ret { get; internal set; }
-    [JsonPropertyName("message")]
-    public bool Message { get; internal set; }
-    [JsonPropertyName("final_transform")]
-    public bool Final_transform { get; internal set; }
-    [JsonPropertyName("num_total_poses")]
-    public bool Num_total_poses { get; internal set; }
-    [JsonPropertyName("num_valid_poses")]
-    public bool Num_valid_poses { get; internal set; }
-    [JsonPropertyName("num_detected_corners")]
-    public bool Num_detected_corners { get; internal set; }
-    [JsonPropertyName("rms_reproj_error_px")]
-    public bool Rms_reproj_error_px { get; internal set; }
-    [JsonPropertyName("deviation_tx_m")]
-    public bool Deviation_tx_m { get; internal set; }
-    [JsonPropertyName("deviation_ty_m")]
-    public bool Deviation_ty_m { get; internal set; }
-    [JsonPropertyName("deviation_tz_m")]
-    public bool Deviation_tz_m { get; internal set; }
-    [JsonPropertyName("deviation_roll_deg")]
-    public bool Deviation_roll_deg { get; internal set; }
-    [JsonPropertyName("deviation_pitch_deg")]
-    public bool Deviation_pitch_deg { get; internal set; }
-    [JsonPropertyName("deviation_yaw_deg")]
-    public bool Deviation_yaw_deg { get; internal set; }
-    [JsonPropertyName("per_pose_reproj_error_px")]
-    public bool Per_pose_reproj_error_px { get; internal set; }
-    [JsonPropertyName("per_pose_label")]
-    public bool Per_pose_label { get; internal set; }
-    [JsonPropertyName("per_pose_corner_count")]
-    public bool Per_pose_corner_count { get; internal set; }
-    [JsonPropertyName("duration_sec")]
-    public bool Duration_sec { get; internal set; }
 }

@@ -7,7 +7,6 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Runtime.InteropServices;
 using Google.Protobuf;
-using Dorrono.Generated.Rpc;
 namespace Dorrono.Generated
 {
 #pragma warning disable CA1707

@@ -726,17 +726,3 @@ public static class SystemLogPubSub
         }, null);
     }
 }
-
-public sealed class TimeSyncValidity
-{
-    [System.Text.Json.Serialization.JsonPropertyName("header")]
-    public bool Header { get; internal set; }
-    [System.Text.Json.Serialization.JsonPropertyName("utc_seconds")]
-    public bool Utc_seconds { get; internal set; }
-    [System.Text.Json.Serialization.JsonPropertyName("utc_nanoseconds")]
-    public bool Utc_nanoseconds { get; internal set; }
-    [System.Text.Json.Serialization.JsonPropertyName("synced")]
-    public bool Synced { get; internal set; }
-    [System.Text.Json.Serialization.JsonPropertyName("source")]
-    public bool Source { get; internal set; }
-}

@@ -177,7 +177,7 @@ public sealed class GetMachineStateResponseValidity {
     public bool Snapshot { get; internal set; }
 }
 
-public sealed class GetMachineStateResponse : IDorronoJsonPayload<GetMachineStateResponse> {
+public sealed class GetMachineStateResponse : IDorronoJsonPayload<GetMachineStateResponse>, IDorronoPayload<GetMachineStateResponse> {
     [JsonPropertyName("is_valid")]
     public GetMachineStateResponseValidity IsValid { get; } = new();
 

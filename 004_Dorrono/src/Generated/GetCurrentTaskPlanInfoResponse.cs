@@ -12,7 +12,7 @@ namespace Dorrono.Generated;
 /// separately from value. A field that was never received and one that was received are told apart
 /// through IsValid, not by testing for null.
 /// </summary>
-public sealed class GetCurrentTaskPlanInfoResponse : IDorronoJsonPayload<GetCurrentTaskPlanInfoResponse>
+public sealed class GetCurrentTaskPlanInfoResponse : IDorronoJsonPayload<GetCurrentTaskPlanInfoResponse>, IDorronoPayload<GetCurrentTaskPlanInfoResponse>
 {
     private bool? _Success;
     private string? _Message;

@@ -81,7 +81,7 @@ public static class GetGCodeListRequestService
     public static GetGCodeListResponse Call(Session client, GetGCodeListRequest request, uint timeoutMs = 1000)
     {
         byte[] requestPayload = request.ToDorronoPayloadBytes();
-        ServiceResult result = client.CallRawServiceName(Name, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, requestPayload, GetGCodeListRequest.DorronoEncoding, timeoutMs);
+        ServiceResponse result = client.CallRawServiceName(Name, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, requestPayload, GetGCodeListRequest.DorronoEncoding, timeoutMs);
         GetGCodeListResponse? response = GetGCodeListResponse.FromDorronoPayloadBytes(result.Payload);
         // A reply that does not decode as a JSON object throws instead of returning null.
         return response ?? throw new InvalidOperationException("typed service response must decode from payload bytes");

@@ -80,7 +80,7 @@ public static class GetLogListRequestService
     public static GetLogListResponse Call(Session client, GetLogListRequest request, uint timeoutMs = 1000)
     {
         byte[] requestPayload = request.ToDorronoPayloadBytes();
-        ServiceResult result = client.CallRawServiceName(Name, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, requestPayload, GetLogListRequest.DorronoEncoding, timeoutMs);
+        ServiceResponse result = client.CallRawServiceName(Name, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, requestPayload, GetLogListRequest.DorronoEncoding, timeoutMs);
         GetLogListResponse? response = GetLogListResponse.FromDorronoPayloadBytes(result.Payload);
         // A reply that does not decode as a JSON object throws instead of returning null.
         return response ?? throw new InvalidOperationException("typed service response must decode from payload bytes");

@@ -217,7 +217,7 @@ public static class GetOneFrameRequestService
     public static GetOneFrameResponse Call(Session client, GetOneFrameRequest request, uint timeoutMs = 1000)
     {
         byte[] requestPayload = request.ToDorronoPayloadBytes();
-        ServiceResult result = client.CallRawServiceName(Name, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, requestPayload, GetOneFrameRequest.DorronoEncoding, timeoutMs);
+        ServiceResponse result = client.CallRawServiceName(Name, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, requestPayload, GetOneFrameRequest.DorronoEncoding, timeoutMs);
         GetOneFrameResponse? response = GetOneFrameResponse.FromDorronoPayloadBytes(result.Payload);
         return response ?? throw new InvalidOperationException("typed service response must decode from payload bytes");
     }

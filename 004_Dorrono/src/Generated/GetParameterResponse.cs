@@ -6,7 +6,6 @@ using System.Text;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 
-using DorronoSdk;
 
 public sealed class GetParameterResponseValidity
 {
@@ -27,7 +26,7 @@ public sealed class GetParameterResponseValidity
 /// Reply to get_parameter. Success, Message, Node_name and Parameter are each optional; check
 /// IsValid before reading, since Success can be absent even in a decoded reply.
 /// </summary>
-public sealed class GetParameterResponse : IDorronoJsonPayload<GetParameterResponse>
+public sealed class GetParameterResponse : IDorronoJsonPayload<GetParameterResponse>, IDorronoPayload<GetParameterResponse>
 {
     private bool? _Success;
     [JsonPropertyName("success")]

@@ -1,5 +1,4 @@
 using System;
-using Dorrono.Native;
 
 namespace Dorrono.Generated;
 

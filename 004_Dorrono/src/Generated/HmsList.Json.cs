@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
-using Dorrono.Core.Generated;
 using Dorrono.Generated;
 
 #nullable enable

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using Google.Protobuf;
-using gallanix;
 
 #pragma warning disable CS8618, CS0649, CS8632
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using gallanix;
 
 #pragma warning disable CS8618, CS0649, CS8632
 

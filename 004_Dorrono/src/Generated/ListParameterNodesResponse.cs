@@ -199,36 +199,4 @@ namespace Dorrono.Generated
         [JsonPropertyName("is_valid")]
         public ListParameterNodesResponseValidity IsValid { get; } = new();
     }
-
-    /// <summary>Generated validity flags for ParameterAttributes.</summary>
-    public sealed class ParameterAttributesValidity
-    {
-        /// <summary>Whether read_only is present in this payload.</summary>
-        [JsonPropertyName("read_only")]
-        public bool Read_only { get; internal set; }
-
-        /// <summary>Whether access is present in this payload.</summary>
-        [JsonPropertyName("access")]
-        public bool Access { get; internal set; }
-
-        /// <summary>Whether persist_policy is present in this payload.</summary>
-        [JsonPropertyName("persist_policy")]
-        public bool Persist_policy { get; internal set; }
-
-        /// <summary>Whether description is present in this payload.</summary>
-        [JsonPropertyName("description")]
-        public bool Description { get; internal set; }
-
-        /// <summary>Whether additional_constraints is present in this payload.</summary>
-        [JsonPropertyName("additional_constraints")]
-        public bool Additional_constraints { get; internal set; }
-
-        /// <summary>Whether dynamic_typing is present in this payload.</summary>
-        [JsonPropertyName("dynamic_typing")]
-        public bool Dynamic_typing { get; internal set; }
-
-        /// <summary>Whether type is present in this payload.</summary>
-        [JsonPropertyName("type")]
-        public bool Type { get; internal set; }
-    }
 }

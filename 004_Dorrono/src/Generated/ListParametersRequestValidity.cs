@@ -3,7 +3,6 @@ namespace Dorrono.Generated;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 
-using DorronoSdk;
 
 /// <summary>
 /// Presence flags for the node_name and prefix fields of ListParametersRequest.

@@ -1,7 +1,6 @@
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using Google.Protobuf;
-using Dorrono.Proto;
 
 namespace Dorrono.Generated;
 

@@ -22,10 +22,10 @@ public sealed class MachineStatus : IDorronoJsonPayload<MachineStatus>, IDorrono
     /// The default! initializer only silences the nullable warning. The field starts null and
     /// IsValid.Header starts false, so the getter throws until a non-null header is assigned.
     /// </summary>
-    private global::RosHeader _Header = default!;
+    private global::Dorrono.Generated.RosHeader _Header = default!;
 
     [JsonPropertyName("header")]
-    public global::RosHeader Header
+    public global::Dorrono.Generated.RosHeader Header
     {
         get
         {
@@ -788,7 +788,7 @@ public sealed class MachineStatus : IDorronoJsonPayload<MachineStatus>, IDorrono
 
         if (root.TryGetProperty("header", out var jsonHeader))
         {
-            var decodedHeader = global::RosHeader.FromJson(jsonHeader.GetRawText());
+            var decodedHeader = global::Dorrono.Generated.RosHeader.FromJson(jsonHeader.GetRawText());
             // A nested header that fails to decode is dropped, and the rest of the message is
             // still accepted. The header stays absent rather than partly filled.
             if (decodedHeader is not null)
@@ -1172,8 +1172,8 @@ public sealed class MachineStatus : IDorronoJsonPayload<MachineStatus>, IDorrono
     /// match the peers that subscribe to this message.
     /// </summary>
     public static string DorronoMessageName => "machine_status";
-    public static global::Dorrono.Generated.dorrono_topic_route_scope_t DorronoRouteScope => global::Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
-    public static global::Dorrono.Generated.dorrono_encoding_t DorronoEncoding => global::Dorrono.Generated.dorrono_encoding_t.DORRONO_ENCODING_JSON;
+    public static global::Dorrono.dorrono_topic_route_scope_t DorronoRouteScope => global::Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
+    public static global::Dorrono.dorrono_encoding_t DorronoEncoding => global::Dorrono.dorrono_encoding_t.DORRONO_ENCODING_JSON;
     public static string DorronoDirection => "publish";
     /// <summary>
     /// A QoS of 0 and no retain mean each status is sent once, with no delivery guarantee, and is

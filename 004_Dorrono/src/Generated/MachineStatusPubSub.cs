@@ -10,12 +10,12 @@ namespace Dorrono.Generated
     /// </summary>
     public static class MachineStatusPubSub
     {
-        public static int Publish(global::Dorrono.Generated.IRawMessageClient client, global::Dorrono.Generated.MachineStatus message, int? qos = null)
+        public static int Publish(global::Dorrono.IRawMessageClient client, global::Dorrono.Generated.MachineStatus message, int? qos = null)
         {
             var payload = message.ToDorronoPayloadBytes();
             // A Session always takes the reliable path, which has no QoS argument, so the qos
             // parameter is used only for other clients.
-            if (client is global::Dorrono.Generated.Session session)
+            if (client is global::Dorrono.Session session)
             {
                 session.PublishReliableRawName(
                     global::Dorrono.Generated.MachineStatus.DorronoMessageName,
@@ -36,8 +36,8 @@ namespace Dorrono.Generated
             return 0;
         }
 
-        public static global::Dorrono.Generated.Subscription Subscribe(
-            global::Dorrono.Generated.IRawMessageClient client,
+        public static global::Dorrono.Subscription Subscribe(
+            global::Dorrono.IRawMessageClient client,
             System.Action<global::Dorrono.Generated.MachineStatus> callback)
         {
             return client.SubscribeRawName(

@@ -129,9 +129,9 @@ namespace Dorrono.Generated
 
         public static string DorronoMessageName => "manual_gcode_command";
 
-        public static global::Dorrono.Generated.dorrono_topic_route_scope_t DorronoRouteScope => global::Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
+        public static global::Dorrono.dorrono_topic_route_scope_t DorronoRouteScope => global::Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
 
-        public static global::Dorrono.Generated.dorrono_encoding_t DorronoEncoding => global::Dorrono.Generated.dorrono_encoding_t.DORRONO_ENCODING_JSON;
+        public static global::Dorrono.dorrono_encoding_t DorronoEncoding => global::Dorrono.dorrono_encoding_t.DORRONO_ENCODING_JSON;
 
         /// <summary>
         /// Direction marker only; the shown publish and subscribe helpers do not read it.
@@ -148,12 +148,12 @@ namespace Dorrono.Generated
 
     public static class ManualGCodeCommandPubSub
     {
-        public static int Publish(global::Dorrono.Generated.IRawMessageClient client, global::Dorrono.Generated.ManualGCodeCommand message, int? qos = null)
+        public static int Publish(global::Dorrono.IRawMessageClient client, global::Dorrono.Generated.ManualGCodeCommand message, int? qos = null)
         {
             var payload = message.ToDorronoPayloadBytes();
             // Session clients publish reliably and ignore qos, in the same way as
             // MachineStatusPubSub.
-            if (client is global::Dorrono.Generated.Session session)
+            if (client is global::Dorrono.Session session)
             {
                 session.PublishReliableRawName(
                     global::Dorrono.Generated.ManualGCodeCommand.DorronoMessageName,
@@ -173,8 +173,8 @@ namespace Dorrono.Generated
             return 0;
         }
 
-        public static global::Dorrono.Generated.Subscription Subscribe(
-            global::Dorrono.Generated.IRawMessageClient client,
+        public static global::Dorrono.Subscription Subscribe(
+            global::Dorrono.IRawMessageClient client,
             System.Action<global::Dorrono.Generated.ManualGCodeCommand> callback)
         {
             return client.SubscribeRawName(

@@ -92,9 +92,9 @@ namespace Dorrono.Generated
         /// </summary>
         public static string DorronoServiceName => "mcu_upgrade_rpc";
 
-        public static global::Dorrono.Generated.dorrono_topic_route_scope_t DorronoRouteScope => global::Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
+        public static global::Dorrono.dorrono_topic_route_scope_t DorronoRouteScope => global::Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
 
-        public static global::Dorrono.Generated.dorrono_encoding_t DorronoEncoding => global::Dorrono.Generated.dorrono_encoding_t.DORRONO_ENCODING_JSON;
+        public static global::Dorrono.dorrono_encoding_t DorronoEncoding => global::Dorrono.dorrono_encoding_t.DORRONO_ENCODING_JSON;
 
         public static string DorronoDirection => "request";
     }
@@ -218,14 +218,14 @@ namespace Dorrono.Generated
     {
         public const string Name = "mcu_upgrade_rpc";
 
-        public const global::Dorrono.Generated.dorrono_topic_route_scope_t RouteScope = global::Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
+        public const global::Dorrono.dorrono_topic_route_scope_t RouteScope = global::Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
 
         /// <summary>
         /// Blocks for up to timeoutMs, 1000 ms by default; timeout behaviour comes from
         /// CallRawServiceName.
         /// </summary>
         public static global::Dorrono.Generated.McuUpgradeRpcResponse Call(
-            global::Dorrono.Generated.Session client,
+            global::Dorrono.Session client,
             global::Dorrono.Generated.McuUpgradeRpcRequest request,
             uint timeoutMs = 1000u)
         {
@@ -243,8 +243,8 @@ namespace Dorrono.Generated
                    ?? throw new InvalidOperationException("typed service response must decode from payload bytes");
         }
 
-        public static global::Dorrono.Generated.ServiceRegistration Register(
-            global::Dorrono.Generated.Session client,
+        public static global::Dorrono.ServiceRegistration Register(
+            global::Dorrono.Session client,
             Func<global::Dorrono.Generated.McuUpgradeRpcRequest, global::Dorrono.Generated.McuUpgradeRpcResponse> handler)
         {
             // Checked up front so the error shows at registration, not when the first request

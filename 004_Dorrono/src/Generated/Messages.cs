@@ -933,17 +933,5 @@ namespace Dorrono.Generated
                 null);
         }
     }
-    /// <summary>Validity markers for fields on <see cref="HmsList"/>.</summary>
-    public sealed class HmsListValidity
-    {
-        /// <summary>
-        /// Flags for a list message with a header and items. Setters are internal, as on the other
-        /// validity classes.
-        /// </summary>
-        [System.Text.Json.Serialization.JsonPropertyName("header")]
-        public bool Header { get; internal set; }
-        [System.Text.Json.Serialization.JsonPropertyName("hms_list")]
-        public bool Hms_list { get; internal set; }
-    }
 
 }

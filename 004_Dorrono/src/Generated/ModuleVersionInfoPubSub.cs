@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Dorrono.Native;
 
 namespace Dorrono.Generated;
 

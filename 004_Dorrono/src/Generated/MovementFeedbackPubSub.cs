@@ -14,17 +14,17 @@ namespace Dorrono.Generated
             var payload = message.ToDorronoPayloadBytes();
             if (client is Session session)
             {
-                session.PublishReliableRawName("movement_feedback", Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, payload, MovementFeedback.DorronoEncoding);
+                session.PublishReliableRawName("movement_feedback", Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, payload, MovementFeedback.DorronoEncoding);
                 return 0;
             }
 
-            client.PublishRawName("movement_feedback", Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, payload, MovementFeedback.DorronoEncoding, qos ?? 0);
+            client.PublishRawName("movement_feedback", Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, payload, MovementFeedback.DorronoEncoding, qos ?? 0);
             return 0;
         }
 
         public static Subscription Subscribe(IRawMessageClient client, Action<MovementFeedback> callback)
         {
-            return client.SubscribeRawName("movement_feedback", Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, (topicName, payload, payloadSize, userData) =>
+            return client.SubscribeRawName("movement_feedback", Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, (topicName, payload, payloadSize, userData) =>
             {
                 // Only the first payloadSize bytes are decoded, because the buffer may be longer
                 // than the message. Messages that do not decode are dropped without calling the

@@ -372,22 +372,22 @@ namespace Dorrono.Generated
         /// an instance. They must stay in step with OtaRpcRequestService.
         /// </summary>
         public static string DorronoServiceName => "ota_rpc";
-        public static Dorrono.Generated.dorrono_topic_route_scope_t DorronoRouteScope => Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
-        public static Dorrono.Generated.dorrono_encoding_t DorronoEncoding => Dorrono.Generated.dorrono_encoding_t.DORRONO_ENCODING_JSON;
+        public static Dorrono.dorrono_topic_route_scope_t DorronoRouteScope => Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
+        public static Dorrono.dorrono_encoding_t DorronoEncoding => Dorrono.dorrono_encoding_t.DORRONO_ENCODING_JSON;
         public static string DorronoDirection => "request";
     }
 
     public static class OtaRpcRequestService
     {
         public const string Name = "ota_rpc";
-        public const Dorrono.Generated.dorrono_topic_route_scope_t RouteScope = Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
+        public const Dorrono.dorrono_topic_route_scope_t RouteScope = Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
 
         /// <summary>
         /// Blocks until the response arrives or timeoutMs runs out. The default is 1000 ms.
         /// </summary>
         public static OtaRpcResponse Call(Session client, OtaRpcRequest request, uint timeoutMs = 1000)
         {
-            var responseBytes = client.CallRawServiceName(Name, Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, request.ToDorronoPayloadBytes(), Dorrono.Generated.dorrono_encoding_t.DORRONO_ENCODING_JSON, timeoutMs);
+            var responseBytes = client.CallRawServiceName(Name, Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, request.ToDorronoPayloadBytes(), Dorrono.dorrono_encoding_t.DORRONO_ENCODING_JSON, timeoutMs);
             var response = OtaRpcResponse.FromDorronoPayloadBytes(responseBytes.Payload);
             // A response whose root is not a JSON object becomes an exception here, because
             // callers always receive a non-null response.
@@ -405,7 +405,7 @@ namespace Dorrono.Generated
             // Checked at registration so that a null handler fails immediately rather than on the
             // first request.
             ArgumentNullException.ThrowIfNull(handler);
-            return client.RegisterRawServiceName(Name, Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, (topicName, serviceName, requestPayload, requestPayloadSize, encoding, userData) =>
+            return client.RegisterRawServiceName(Name, Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, (topicName, serviceName, requestPayload, requestPayloadSize, encoding, userData) =>
             {
                 var request = OtaRpcRequest.FromDorronoPayloadBytes(requestPayload);
                 // An undecodable request throws inside the callback. What the session does with
@@ -674,15 +674,15 @@ namespace Dorrono.Generated
         }
 
         public static string DorronoServiceName => "ota_check_cloud_version";
-        public static Dorrono.Generated.dorrono_topic_route_scope_t DorronoRouteScope => Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
-        public static Dorrono.Generated.dorrono_encoding_t DorronoEncoding => Dorrono.Generated.dorrono_encoding_t.DORRONO_ENCODING_JSON;
+        public static Dorrono.dorrono_topic_route_scope_t DorronoRouteScope => Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
+        public static Dorrono.dorrono_encoding_t DorronoEncoding => Dorrono.dorrono_encoding_t.DORRONO_ENCODING_JSON;
         public static string DorronoDirection => "request";
     }
 
     public static class OtaCheckCloudVersionRequestService
     {
         public const string Name = "ota_check_cloud_version";
-        public const Dorrono.Generated.dorrono_topic_route_scope_t RouteScope = Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
+        public const Dorrono.dorrono_topic_route_scope_t RouteScope = Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
 
         /// <summary>
         /// Same call pattern as OtaRpcRequestService.Call: blocks up to timeoutMs and throws if the
@@ -690,7 +690,7 @@ namespace Dorrono.Generated
         /// </summary>
         public static OtaCheckCloudVersionResponse Call(Session client, OtaCheckCloudVersionRequest request, uint timeoutMs = 1000)
         {
-            var responseBytes = client.CallRawServiceName(Name, Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, request.ToDorronoPayloadBytes(), Dorrono.Generated.dorrono_encoding_t.DORRONO_ENCODING_JSON, timeoutMs);
+            var responseBytes = client.CallRawServiceName(Name, Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, request.ToDorronoPayloadBytes(), Dorrono.dorrono_encoding_t.DORRONO_ENCODING_JSON, timeoutMs);
             var response = OtaCheckCloudVersionResponse.FromDorronoPayloadBytes(responseBytes.Payload);
             if (response == null)
                 throw new InvalidOperationException("typed service response must decode from payload bytes");
@@ -704,7 +704,7 @@ namespace Dorrono.Generated
         public static ServiceRegistration Register(Session client, Func<OtaCheckCloudVersionRequest, OtaCheckCloudVersionResponse> handler)
         {
             ArgumentNullException.ThrowIfNull(handler);
-            return client.RegisterRawServiceName(Name, Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, (topicName, serviceName, requestPayload, requestPayloadSize, encoding, userData) =>
+            return client.RegisterRawServiceName(Name, Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, (topicName, serviceName, requestPayload, requestPayloadSize, encoding, userData) =>
             {
                 var request = OtaCheckCloudVersionRequest.FromDorronoPayloadBytes(requestPayload);
                 if (request == null)

@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 
-using DorronoSdk;
 
 /// <summary>
 /// Each flag records whether the matching field of ParameterAttributes is present; getters throw

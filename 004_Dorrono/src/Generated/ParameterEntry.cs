@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 
-using DorronoSdk;
 
 /// <summary>
 /// Presence flags for ParameterEntry fields, following the same rules as

@@ -26,7 +26,7 @@ public sealed class PingResponseValidity
 /// <summary>
 /// Reply for the "ping" service. Fields are optional and throw on read when absent.
 /// </summary>
-public sealed class PingResponse : IDorronoJsonPayload<PingResponse>
+public sealed class PingResponse : IDorronoJsonPayload<PingResponse>, IDorronoPayload<PingResponse>
 {
     private RosTime _Request_timestamp;
     private RosTime _Received_timestamp;

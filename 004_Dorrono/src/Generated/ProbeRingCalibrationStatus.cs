@@ -509,7 +509,7 @@ namespace Dorrono.Generated
                     dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE,
                     payloadBytes,
                     ProbeRingCalibrationStatus.DorronoEncoding,
-                    (uint?)qos ?? ProbeRingCalibrationStatus.DorronoQos);
+                    (int)((uint?)qos ?? ProbeRingCalibrationStatus.DorronoQos));
             }
             // The method always returns 0 whatever the publish call did, so the return value
             // reports nothing about success.

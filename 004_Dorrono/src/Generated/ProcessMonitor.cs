@@ -515,7 +515,7 @@ namespace Dorrono.Generated
                     dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE,
                     payloadBytes,
                     ProcessMonitor.DorronoEncoding,
-                    (uint?)qos ?? ProcessMonitor.DorronoQos);
+                    (int)((uint?)qos ?? ProcessMonitor.DorronoQos));
             }
             // The method returns 0 on both paths, so publish failures are not reported through
             // this value.

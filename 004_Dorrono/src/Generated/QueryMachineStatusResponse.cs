@@ -10,7 +10,7 @@ namespace Dorrono.Generated;
 /// A response payload in which each field may be absent; IsValid records which fields were actually
 /// present so that absent ones can be told apart from default values.
 /// </summary>
-public sealed class QueryMachineStatusResponse : IDorronoJsonPayload<QueryMachineStatusResponse>
+public sealed class QueryMachineStatusResponse : IDorronoJsonPayload<QueryMachineStatusResponse>, IDorronoPayload<QueryMachineStatusResponse>
 {
     [JsonPropertyName("is_valid")]
     public QueryMachineStatusResponseValidity IsValid { get; } = new QueryMachineStatusResponseValidity();

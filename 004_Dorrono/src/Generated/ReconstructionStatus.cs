@@ -1,5 +1,4 @@
 using System.Linq;
-using GallaNix;
 
 namespace Dorrono.Generated
 {

@@ -1,4 +1,3 @@
-using GallaNix;
 
 namespace Dorrono.Generated
 {

@@ -728,38 +728,4 @@ public static class RgbCalibPreviewPubSub
     }
 }
 
-/// <summary>
-/// Holds presence flags for MachiningToolCheckItem, following the same pattern: each flag starts
-/// false and can only be set from inside the assembly.
-/// </summary>
-public sealed class MachiningToolCheckItemValidity
-{
-    [JsonPropertyName("tool_number")]
-    public bool Tool_number { get; internal set; } = false;
-    [JsonPropertyName("file_tool_name")]
-    public bool File_tool_name { get; internal set; } = false;
-    [JsonPropertyName("file_tool_kind")]
-    public bool File_tool_kind { get; internal set; } = false;
-    [JsonPropertyName("file_diameter_mm")]
-    public bool File_diameter_mm { get; internal set; } = false;
-    [JsonPropertyName("machine_installed")]
-    public bool Machine_installed { get; internal set; } = false;
-    [JsonPropertyName("machine_info_valid")]
-    public bool Machine_info_valid { get; internal set; } = false;
-    [JsonPropertyName("machine_tool_name")]
-    public bool Machine_tool_name { get; internal set; } = false;
-    [JsonPropertyName("machine_tool_kind")]
-    public bool Machine_tool_kind { get; internal set; } = false;
-    [JsonPropertyName("machine_diameter_mm")]
-    public bool Machine_diameter_mm { get; internal set; } = false;
-    [JsonPropertyName("matched")]
-    public bool Matched { get; internal set; } = false;
-    [JsonPropertyName("mismatch_flags")]
-    public bool Mismatch_flags { get; internal set; } = false;
-    [JsonPropertyName("resolved_machine_tool_number")]
-    public bool Resolved_machine_tool_number { get; internal set; } = false;
-    [JsonPropertyName("match_type")]
-    public bool Match_type { get; internal set; } = false;
-}
-
 }

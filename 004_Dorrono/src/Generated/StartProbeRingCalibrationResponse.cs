@@ -14,7 +14,7 @@ public sealed class StartProbeRingCalibrationResponseValidity
     public bool Message { get; internal set; } = false;
 }
 
-public sealed class StartProbeRingCalibrationResponse : IDorronoJsonPayload<StartProbeRingCalibrationResponse>
+public sealed class StartProbeRingCalibrationResponse : IDorronoJsonPayload<StartProbeRingCalibrationResponse>, IDorronoPayload<StartProbeRingCalibrationResponse>
 {
     [JsonPropertyName("is_valid")]
     public StartProbeRingCalibrationResponseValidity IsValid { get; } = new();

@@ -1,7 +1,6 @@
 using System.Buffers.Binary;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using gallanix;
 
 #pragma warning disable CS8618, CS0649, CS8632
 

@@ -398,7 +398,7 @@ namespace Dorrono.Generated
     /// Reply to the start request, carrying accepted, request_uuid and message. Every field may be
     /// absent, and reading an absent field throws.
     /// </summary>
-    public sealed class StartSemiAutomaticMeasurementResponse : IDorronoJsonPayload<StartSemiAutomaticMeasurementResponse>
+    public sealed class StartSemiAutomaticMeasurementResponse : IDorronoJsonPayload<StartSemiAutomaticMeasurementResponse>, IDorronoPayload<StartSemiAutomaticMeasurementResponse>
     {
         [JsonIgnore]
         private bool? _Accepted;

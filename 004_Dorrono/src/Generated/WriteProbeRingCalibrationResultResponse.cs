@@ -14,7 +14,7 @@ public sealed class WriteProbeRingCalibrationResultResponseValidity
     public bool Message { get; internal set; } = false;
 }
 
-public sealed class WriteProbeRingCalibrationResultResponse : IDorronoJsonPayload<WriteProbeRingCalibrationResultResponse>
+public sealed class WriteProbeRingCalibrationResultResponse : IDorronoJsonPayload<WriteProbeRingCalibrationResultResponse>, IDorronoPayload<WriteProbeRingCalibrationResultResponse>
 {
     [JsonPropertyName("is_valid")]
     public WriteProbeRingCalibrationResultResponseValidity IsValid { get; } = new();

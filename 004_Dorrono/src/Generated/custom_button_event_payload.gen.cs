@@ -568,8 +568,8 @@ public sealed class CustomButtonEvent : IDorronoJsonPayload<CustomButtonEvent>, 
     }
 
     public static string DorronoMessageName => "custom_button_event";
-    public static global::Dorrono.Generated.dorrono_topic_route_scope_t DorronoRouteScope => global::Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
-    public static global::Dorrono.Generated.dorrono_encoding_t DorronoEncoding => global::Dorrono.Generated.dorrono_encoding_t.DORRONO_ENCODING_JSON;
+    public static global::Dorrono.dorrono_topic_route_scope_t DorronoRouteScope => global::Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE;
+    public static global::Dorrono.dorrono_encoding_t DorronoEncoding => global::Dorrono.dorrono_encoding_t.DORRONO_ENCODING_JSON;
     /// <summary>
     /// This message is expected to arrive from a device and be consumed here, not produced locally.
     /// </summary>

@@ -7,25 +7,25 @@ namespace Dorrono.Generated;
 /// </summary>
 public static class CustomButtonEventPubSub
 {
-    public static int Publish(global::Dorrono.Generated.IRawMessageClient client, CustomButtonEvent message, System.Nullable<int> qos = null)
+    public static int Publish(global::Dorrono.IRawMessageClient client, CustomButtonEvent message, System.Nullable<int> qos = null)
     {
         var payload = message.ToDorronoPayloadBytes();
         // A Session takes the reliable publish path, which has no QoS argument, so the qos
         // parameter is ignored for it.
-        if (client is global::Dorrono.Generated.Session session)
+        if (client is global::Dorrono.Session session)
         {
-            session.PublishReliableRawName("custom_button_event", global::Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, payload, CustomButtonEvent.DorronoEncoding);
+            session.PublishReliableRawName("custom_button_event", global::Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, payload, CustomButtonEvent.DorronoEncoding);
             return 0;
         }
         // Other clients publish with the given QoS, or 0 when none is given; the return value is
         // always 0.
-        client.PublishRawName("custom_button_event", global::Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, payload, CustomButtonEvent.DorronoEncoding, qos ?? 0);
+        client.PublishRawName("custom_button_event", global::Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, payload, CustomButtonEvent.DorronoEncoding, qos ?? 0);
         return 0;
     }
 
-    public static global::Dorrono.Generated.Subscription Subscribe(global::Dorrono.Generated.IRawMessageClient client, Action<CustomButtonEvent> callback)
+    public static global::Dorrono.Subscription Subscribe(global::Dorrono.IRawMessageClient client, Action<CustomButtonEvent> callback)
     {
-        return client.SubscribeRawName("custom_button_event", global::Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, (topicName, payload, payloadSize, userData) =>
+        return client.SubscribeRawName("custom_button_event", global::Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, (topicName, payload, payloadSize, userData) =>
         {
             // Only the first payloadSize bytes are decoded, since the buffer may be longer than
             // the message.

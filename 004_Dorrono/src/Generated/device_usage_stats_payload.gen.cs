@@ -172,8 +172,8 @@ public sealed class DeviceUsageStats : IDorronoJsonPayload<DeviceUsageStats>, ID
     }
 
     public static string DorronoMessageName => "device_usage_stats";
-    public static global::Dorrono.Generated.dorrono_topic_route_scope_t DorronoRouteScope => global::Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL;
-    public static global::Dorrono.Generated.dorrono_encoding_t DorronoEncoding => global::Dorrono.Generated.dorrono_encoding_t.DORRONO_ENCODING_JSON;
+    public static global::Dorrono.dorrono_topic_route_scope_t DorronoRouteScope => global::Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL;
+    public static global::Dorrono.dorrono_encoding_t DorronoEncoding => global::Dorrono.dorrono_encoding_t.DORRONO_ENCODING_JSON;
     /// <summary>
     /// This message is produced locally and sent out on global scope.
     /// </summary>

@@ -7,23 +7,23 @@ namespace Dorrono.Generated;
 /// </summary>
 public static class DeviceUsageStatsPubSub
 {
-    public static int Publish(global::Dorrono.Generated.IRawMessageClient client, DeviceUsageStats message, System.Nullable<int> qos = null)
+    public static int Publish(global::Dorrono.IRawMessageClient client, DeviceUsageStats message, System.Nullable<int> qos = null)
     {
         var payload = message.ToDorronoPayloadBytes();
         // A Session uses its reliable publish call, which ignores the qos argument.
-        if (client is global::Dorrono.Generated.Session session)
+        if (client is global::Dorrono.Session session)
         {
-            session.PublishReliableRawName("device_usage_stats", global::Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, payload, DeviceUsageStats.DorronoEncoding);
+            session.PublishReliableRawName("device_usage_stats", global::Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, payload, DeviceUsageStats.DorronoEncoding);
             return 0;
         }
         // Other clients use the given QoS, or 0 when it is null; the method always returns 0.
-        client.PublishRawName("device_usage_stats", global::Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, payload, DeviceUsageStats.DorronoEncoding, qos ?? 0);
+        client.PublishRawName("device_usage_stats", global::Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, payload, DeviceUsageStats.DorronoEncoding, qos ?? 0);
         return 0;
     }
 
-    public static global::Dorrono.Generated.Subscription Subscribe(global::Dorrono.Generated.IRawMessageClient client, Action<DeviceUsageStats> callback)
+    public static global::Dorrono.Subscription Subscribe(global::Dorrono.IRawMessageClient client, Action<DeviceUsageStats> callback)
     {
-        return client.SubscribeRawName("device_usage_stats", global::Dorrono.Generated.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, (topicName, payload, payloadSize, userData) =>
+        return client.SubscribeRawName("device_usage_stats", global::Dorrono.dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, (topicName, payload, payloadSize, userData) =>
         {
             // Only payloadSize bytes are taken because the received buffer may be larger than the
             // message.

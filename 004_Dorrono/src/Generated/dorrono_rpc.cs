@@ -850,7 +850,7 @@ namespace Dorrono.Generated
             }
             // A null qos becomes 0; a negative value wraps to a large uint in the cast, for
             // example -1 becomes 4294967295.
-            client.PublishRawName("ensure_sku_assets_response", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, _payload, EnsureSkuAssetsResponse.DorronoEncoding, (uint)qos.GetValueOrDefault());
+            client.PublishRawName("ensure_sku_assets_response", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, _payload, EnsureSkuAssetsResponse.DorronoEncoding, (int)(uint)qos.GetValueOrDefault());
             return 0;
         }
 

@@ -157,7 +157,7 @@ public static class MockTestCMDPubSub
             return 0;
         }
         // A null qos falls back to 0; a negative value wraps when cast to uint.
-        client.PublishRawName("mock_test_cmd", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, payload, MockTestCMD.DorronoEncoding, (uint)(qos ?? 0));
+        client.PublishRawName("mock_test_cmd", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, payload, MockTestCMD.DorronoEncoding, (int)(uint)(qos ?? 0));
         return 0;
     }
 

@@ -19,7 +19,7 @@ public sealed class MeasuringControlResponseValidity
 
 }
 
-public sealed class MeasuringControlResponse : IDorronoJsonPayload<MeasuringControlResponse>
+public sealed class MeasuringControlResponse : IDorronoJsonPayload<MeasuringControlResponse>, IDorronoPayload<MeasuringControlResponse>
 {
     [JsonPropertyName("is_valid")]
     public MeasuringControlResponseValidity IsValid { get; } = new MeasuringControlResponseValidity();
