@@ -52,7 +52,7 @@ namespace Dorrono.GatewayRos {
       // names must follow the field order of the message, because reflection maps them by
       // position.
       descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
-          new pbr::FileDescriptor[] { global::Dorrono.Options.DorronoOptionsReflection.Descriptor, global::RosCommonReflection.Descriptor, },
+          new pbr::FileDescriptor[] { global::Dorrono.Options.DorronoOptionsReflection.Descriptor, global::Dorrono.GatewayRos.RosCommonReflection.Descriptor, },
           new pbr::GeneratedClrTypeInfo(null, null, new pbr::GeneratedClrTypeInfo[] {
             new pbr::GeneratedClrTypeInfo(typeof(global::Dorrono.GatewayRos.CustomButtonEvent), global::Dorrono.GatewayRos.CustomButtonEvent.Parser, new[]{ "Header", "ButtonId", "ButtonName", "EventType", "DurationMs", "ButtonValue", "ButtonGroup", "XCoordinate", "YCoordinate", "SessionId", "ParamKeys", "ParamValues", "ButtonEnabled", "SequenceNumber", "CommandId", "Source" }, null, null, null, null)
           }));
