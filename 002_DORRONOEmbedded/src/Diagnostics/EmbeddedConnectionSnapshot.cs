@@ -38,12 +38,12 @@ public sealed record EmbeddedConnectionSnapshot
 
     public int ReconnectCount { get; init; }
 
-    public dorrono_session_state_t SessionState { get; init; } = dorrono_session_state_t.NotInit;
+    public dorrono_session_state_t SessionState { get; init; } = dorrono_session_state_t.DORRONO_SESSION_STATE_IDLE;
 
     /// <summary>
     /// Reads LAN by default even before any session exists, so read it together with SessionState.
     /// </summary>
-    public dorrono_link_type_t ActiveLink { get; init; } = dorrono_link_type_t.LAN;
+    public dorrono_link_type_t ActiveLink { get; init; } = dorrono_link_type_t.DORRONO_LINK_LAN;
 
     public bool RequiresNativeWarmup { get; init; }
 

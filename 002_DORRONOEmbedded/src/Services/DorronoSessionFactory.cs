@@ -599,11 +599,13 @@ public sealed class DorronoSessionFactory : IDorronoSessionFactory
                 throw new ArgumentException("Remote path is required.", nameof(remotePath));
             }
 
-            var request = new FileDownloadRequest();
-            // The properties are set by reflection and skipped silently when missing or read-only,
-            // so a request type without them is sent unchanged.
-            SetStringProperty(request, "RemotePath", remotePath);
-            SetStringProperty(request, "FileName", Path.GetFileName(remotePath));
+            // The request is immutable, so the remote path goes in through the constructor as the
+            // directory the device reads from and the file name in it.
+            var request = new FileDownloadRequest(
+                dorrono_file_type_t.DORRONO_FILE_TYPE_FILE,
+                dorrono_file_packaging_t.DORRONO_FILE_PACKAGING_NONE,
+                Path.GetDirectoryName(remotePath)?.Replace('\\', '/') ?? string.Empty,
+                Path.GetFileName(remotePath));
 
             // A temporary file receives the download and is always deleted, even when the download
             // or the read throws. A failed delete is ignored, so the call never fails because of

@@ -7,5 +7,10 @@ namespace DORRONO.Embedded.Services;
 public enum DorronoSubscriptionDisposeMode
 {
     NativeDestroy,
-    LocalOnly
+    LocalOnly,
+
+    // Callers' names for the same two behaviours: Broadcast passes straight through to the shared
+    // subscription, Deferred keeps it until the session is disposed.
+    Broadcast = NativeDestroy,
+    Deferred = LocalOnly
 }

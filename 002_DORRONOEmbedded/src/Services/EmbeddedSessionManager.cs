@@ -688,7 +688,7 @@ public sealed class EmbeddedSessionManager : IEmbeddedSessionManager, IEmbeddedS
 
                 var observedStatusVersion = CaptureSessionStatusVersion(sessionGeneration);
                 // If the state cannot be read after a successful wait, CONNECTED is assumed.
-                var sessionState = GetSessionStateOrDefault(candidateSession, Dorrono.dorrono_session_state_t.DORRONO_SESSION_CONNECTED);
+                var sessionState = GetSessionStateOrDefault(candidateSession, Dorrono.dorrono_session_state_t.DORRONO_SESSION_STATE_CONNECTED);
                 var activeLink = GetActiveLinkOrDefault(candidateSession, default);
                 // The pair-code address is preferred over the address reported by the SDK.
                 var deviceIpv4Addr = NormalizeOptionValue(pairCodeInfo.Ipv4Addr) ?? NormalizeOptionValue(connectedDevice.Ipv4Addr);
@@ -960,7 +960,7 @@ public sealed class EmbeddedSessionManager : IEmbeddedSessionManager, IEmbeddedS
                     DeviceId = mockDevice.DeviceId,
                     DeviceName = NormalizeOptionValue(mockDevice.DeviceName),
                     DeviceIpv4Addr = NormalizeOptionValue(mockDevice.Ipv4Addr),
-                    SessionState = Dorrono.dorrono_session_state_t.DORRONO_SESSION_CONNECTED,
+                    SessionState = Dorrono.dorrono_session_state_t.DORRONO_SESSION_STATE_CONNECTED,
                     ActiveLink = Dorrono.dorrono_link_type_t.DORRONO_LINK_USB,
                     LastConnectedAtUtc = DateTimeOffset.UtcNow,
                     LastError = null
@@ -971,7 +971,9 @@ public sealed class EmbeddedSessionManager : IEmbeddedSessionManager, IEmbeddedS
                 mockDevice.DeviceId,
                 Dorrono.dorrono_link_type_t.DORRONO_LINK_USB);
         }
-        catch
+        // As in ConnectAsync, a lifecycle refusal means another operation owns the state, so
+        // nothing here may be detached or republished.
+        catch (Exception exception) when (exception is not EmbeddedSessionLifecycleException)
         {
             var detachedSession = sessionInstalled
                 ? DetachCurrentSessionIfSame(session)
@@ -1079,7 +1081,7 @@ public sealed class EmbeddedSessionManager : IEmbeddedSessionManager, IEmbeddedS
                 var now = DateTimeOffset.UtcNow;
                 var wasConnected = CurrentSnapshot.IsConnected;
                 var previousLifecycleState = _lifecycleState;
-                var nativeConnected = sessionState == Dorrono.dorrono_session_state_t.DORRONO_SESSION_CONNECTED;
+                var nativeConnected = sessionState == Dorrono.dorrono_session_state_t.DORRONO_SESSION_STATE_CONNECTED;
                 // Maps native state onto the managed lifecycle. A CONNECTED callback while
                 // Connecting leaves the state Connecting, because only the bootstrap may move it
                 // to Connected after its checks. A non-connected callback while Connecting becomes
@@ -1780,7 +1782,7 @@ public sealed class EmbeddedSessionManager : IEmbeddedSessionManager, IEmbeddedS
             }
 
             var currentSnapshot = CurrentSnapshot;
-            var isConnected = sessionState == Dorrono.dorrono_session_state_t.DORRONO_SESSION_CONNECTED;
+            var isConnected = sessionState == Dorrono.dorrono_session_state_t.DORRONO_SESSION_STATE_CONNECTED;
             // Anything but CONNECTED at the end of bootstrap is recorded as Lost, never Idle.
             var lifecycleState = isConnected
                 ? EmbeddedConnectionLifecycleState.Connected
@@ -2016,7 +2018,7 @@ public sealed class EmbeddedSessionManager : IEmbeddedSessionManager, IEmbeddedS
     /// </summary>
     private void WaitForConnectedUnlessAlreadyConnected(IDorronoSdkSession session, int connectTimeoutMs)
     {
-        if (GetSessionStateOrDefault(session, default) == Dorrono.dorrono_session_state_t.DORRONO_SESSION_CONNECTED)
+        if (GetSessionStateOrDefault(session, default) == Dorrono.dorrono_session_state_t.DORRONO_SESSION_STATE_CONNECTED)
         {
             _logger.LogDebug("Embedded SDK session is already connected; skipping WaitForConnected.");
             return;
@@ -2087,6 +2089,7 @@ public sealed class EmbeddedSessionManager : IEmbeddedSessionManager, IEmbeddedS
                 DeviceName: string.Empty,
                 Model: string.Empty,
                 SerialNumber: "pairing-code",
+                SourceLink: Dorrono.dorrono_link_type_t.DORRONO_LINK_LAN.ToString(),
                 Ipv4Addr: pairCodeInfo.Ipv4Addr ?? string.Empty,
                 BootstrapPort: 0,
                 MqttPort: 0,

@@ -43,11 +43,11 @@ public sealed class GCodeService : EmbeddedSessionServiceBase, IGCodeService
                 requestTimeoutMs)).ConfigureAwait(false);
 
         // Only an explicit false counts as failure; a null Success is treated as success.
-        if (response.Success == false)
-            throw new InvalidOperationException(response.Message ?? "Embedded SDK G-code listing failed.");
+        if (response.IsValid.Success && response.Success == false)
+            throw new InvalidOperationException((response.IsValid.Message ? response.Message : null) ?? "Embedded SDK G-code listing failed.");
 
         // A missing name list becomes an empty list, so callers never receive null.
-        var files = (response.File_names ?? new List<string>()).AsReadOnly();
+        var files = ((response.IsValid.File_names ? response.File_names : null) ?? new List<string>()).AsReadOnly();
         _logger.LogInformation("Fetched {Count} G-code entries from embedded SDK session.", files.Count);
         return files;
     }
@@ -63,10 +63,10 @@ public sealed class GCodeService : EmbeddedSessionServiceBase, IGCodeService
 
         var session = GetConnectedSession(_stateSource, _logger, "gcode:upload");
         var request = new FileUploadRequest(
-            fileType: dorrono_file_type_t.dorrono_file_type_gcode,
-            packaging: dorrono_file_packaging_t.dorrono_file_packaging_raw_file,
-            fileCategory: "gcode",
-            fileName: Path.GetFileName(filename),
+            file_type: dorrono_file_type_t.DORRONO_FILE_TYPE_GCODE,
+            packaging: dorrono_file_packaging_t.DORRONO_FILE_PACKAGING_NONE,
+            remote_directory: "gcode",
+            remote_file_name: Path.GetFileName(filename),
             1);
         // A fresh random directory keeps the original file name without clashing with concurrent
         // uploads of the same name.
@@ -90,8 +90,8 @@ public sealed class GCodeService : EmbeddedSessionServiceBase, IGCodeService
 
             // Both a success status and a complete transfer state are required; either alone is
             // rejected.
-            if (result.Status != dorrono_status_t.dorrono_status_success ||
-                result.State != dorrono_file_transfer_state_t.dorrono_file_transfer_state_complete)
+            if (result.Status != dorrono_status_t.DORRONO_STATUS_OK ||
+                result.State != dorrono_file_transfer_state_t.DORRONO_FILE_TRANSFER_STATE_COMPLETED)
             {
                 throw new InvalidOperationException(
                     $"G-code upload failed: status={result.Status} state={result.State} message={result.Message}");

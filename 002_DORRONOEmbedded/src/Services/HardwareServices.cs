@@ -1,10 +1,6 @@
 using System.Buffers.Binary;
 using System.Text.Json;
 using System.Threading.Channels;
-using DORRONO.Embedded.Models;
-using DORRONO.Embedded.Platform;
-using DORRONO.Sdk.Core;
-using DORRONO.Sdk.Integration;
 
 namespace DORRONO.Embedded.Services;
 

@@ -1,6 +1,5 @@
 using Dorrono;
 using DORRONO.Embedded.Diagnostics;
-using DORRONO.Embedded.Native.Wrappers;
 using Microsoft.Extensions.Logging;
 
 namespace DORRONO.Embedded.Services;

@@ -68,7 +68,7 @@ public interface IEmbeddedSessionManager
     IObservable<Diagnostics.EmbeddedConnectionSnapshot> ConnectionStates { get; }
 }
 
-public sealed record SdkLogPackageResult(string ArchivePath, string SkippedReason);
+public sealed record SdkLogPackageResult(string? ArchivePath, string? SkippedReason);
 
 public interface IDorronoSdkSession : IDisposable
 {

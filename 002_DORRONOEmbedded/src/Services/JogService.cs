@@ -1,6 +1,5 @@
 using DORRONO.Embedded.Configuration;
 using Dorrono.Generated;
-using DorronoSdk;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 

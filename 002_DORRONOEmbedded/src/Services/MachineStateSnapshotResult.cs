@@ -1,7 +1,6 @@
 using System.Reactive.Linq;
 using System.Text.Json;
 using System.Text.Encodings.Web;
-using DorronoSdk;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 

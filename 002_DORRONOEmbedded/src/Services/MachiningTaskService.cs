@@ -64,22 +64,22 @@ public sealed class MachiningTaskService : EmbeddedSessionServiceBase, IMachinin
                     () => session.Call<RequestFileTransferRequest, RequestFileTransferResponse>(request, timeoutMs))
                 .ConfigureAwait(false);
             // A null Success counts as failure, the same as false.
-            if (response.Success != true)
+            if (!response.IsValid.Success || response.Success != true)
             {
-                throw new InvalidOperationException(response.Message ?? "Task package transfer request failed.");
+                throw new InvalidOperationException((response.IsValid.Message ? response.Message : null) ?? "Task package transfer request failed.");
             }
 
             // Missing ticket fields fall back to empty strings, the resolved task name, or "http"
             // for the protocol.
             var ticket = new FileTransferTicket(
                 direction: dorrono_file_transfer_direction_t.DORRONO_FILE_TRANSFER_DIRECTION_UPLOAD,
-                fileType: dorrono_file_type_t.DORRONO_FILE_TYPE_REGULAR,
-                packaging: dorrono_file_packaging_t.DORRONO_FILE_PACKAGING_DIRECTORY,
-                fileId: response.File_id ?? string.Empty,
-                fileName: response.File_name ?? resolvedTaskName,
-                remotePath: response.Remote_path ?? string.Empty,
-                protocol: response.Protocol ?? "http",
-                transferPath: response.Transfer_path ?? string.Empty);
+                file_type: dorrono_file_type_t.DORRONO_FILE_TYPE_FILE,
+                packaging: dorrono_file_packaging_t.DORRONO_FILE_PACKAGING_ZSTD,
+                file_id: (response.IsValid.File_id ? response.File_id : null) ?? string.Empty,
+                file_name: (response.IsValid.File_name ? response.File_name : null) ?? resolvedTaskName,
+                remote_path: (response.IsValid.Remote_path ? response.Remote_path : null) ?? string.Empty,
+                protocol: (response.IsValid.Protocol ? response.Protocol : null) ?? "http",
+                transfer_path: (response.IsValid.Transfer_path ? response.Transfer_path : null) ?? string.Empty);
 
             var result = await ExecuteWithRequestTimeoutAsync(
                     "task-package:upload-by-ticket",
@@ -98,7 +98,7 @@ public sealed class MachiningTaskService : EmbeddedSessionServiceBase, IMachinin
             // The path reported by the upload takes precedence; the transfer response's path is
             // the fallback when it is blank.
             var remotePath = string.IsNullOrWhiteSpace(result.RemotePath)
-                ? response.Remote_path
+                ? (response.IsValid.Remote_path ? response.Remote_path : null)
                 : result.RemotePath;
             if (string.IsNullOrWhiteSpace(remotePath))
             {
@@ -200,10 +200,10 @@ public sealed class MachiningTaskService : EmbeddedSessionServiceBase, IMachinin
         var request = SchedulerCommandMapper.CreateRequest(
             commandName,
             payloadJson,
-            requestor: "local_agent",
+            source: "local_agent",
             commandId: commandId,
             timeoutMs: timeoutMs,
-            requestTimeoutMs: requestTimeoutMs,
+            defaultTimeoutMs: requestTimeoutMs,
             targetMode: targetMode);
         var response = await ExecuteWithRequestTimeoutAsync(
                 operationName,
@@ -233,8 +233,9 @@ public sealed class MachiningTaskService : EmbeddedSessionServiceBase, IMachinin
         return new RequestFileTransferRequest
         {
             Direction = (uint)dorrono_file_transfer_direction_t.DORRONO_FILE_TRANSFER_DIRECTION_UPLOAD,
-            File_type = (uint)dorrono_file_type_t.DORRONO_FILE_TYPE_REGULAR,
-            Packaging = (uint)dorrono_file_packaging_t.DORRONO_FILE_PACKAGING_DIRECTORY,
+            File_type = (uint)dorrono_file_type_t.DORRONO_FILE_TYPE_FILE,
+            // A task directory travels as a zstd-compressed tar, as the fixture packages do.
+            Packaging = (uint)dorrono_file_packaging_t.DORRONO_FILE_PACKAGING_ZSTD,
             Remote_directory = "tasks",
             File_name = taskName,
             Overwrite = true,

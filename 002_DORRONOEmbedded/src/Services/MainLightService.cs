@@ -1,7 +1,6 @@
 using System.Globalization;
 using System.Text.Json;
 using DORRONO.Embedded.Configuration;
-using DorronoSdk;
 using Dorrono.Generated;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
@@ -188,7 +187,7 @@ public sealed class MainLightService : EmbeddedSessionServiceBase, IMainLightSer
         return new MainLightActionResult(
             Success: true,
             Message: message,
-            Result: response.IsValid.Result_json ? NormalizeOptional(response.Result_json) : null);
+            ResultJson: response.IsValid.Result_json ? NormalizeOptional(response.Result_json) : null);
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using DORRONO.Embedded.Configuration;
-using DorronoSdk;
 using Dorrono.Generated;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;

@@ -1,7 +1,6 @@
 using System.Reactive.Subjects;
 using System.Text.Json;
 using DORRONO.Embedded.Configuration;
-using DORRONO.Embedded.Contracts;
 using DORRONO.Embedded.Diagnostics;
 using DORRONO.Embedded.Mocks.Runtime;
 using DORRONO.Embedded.Services;
@@ -69,7 +68,7 @@ public sealed class MockDorronoSdkSession : IDorronoSdkSession
 
     public dorrono_session_state_t GetSessionState() => _started
         ? dorrono_session_state_t.DORRONO_SESSION_STATE_CONNECTED
-        : dorrono_session_state_t.DORRONO_SESSION_STATE_DISCONNECTED;
+        : dorrono_session_state_t.DORRONO_SESSION_STATE_IDLE;
 
     public EmbeddedDeviceInfo GetConnectedDeviceInfo()
     {
@@ -394,7 +393,7 @@ public sealed class MockDorronoSdkSession : IDorronoSdkSession
         if (wasStarted)
         {
             _sessionStatusCallback?.Invoke(
-                dorrono_session_state_t.DORRONO_SESSION_STATE_DISCONNECTED,
+                dorrono_session_state_t.DORRONO_SESSION_STATE_STOPPED,
                 dorrono_link_type_t.DORRONO_LINK_NONE);
         }
     }

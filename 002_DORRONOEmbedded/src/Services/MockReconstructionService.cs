@@ -1,5 +1,4 @@
 using System.Text.Json;
-using DORRONO.Embedded.Models;
 using Microsoft.Extensions.Logging;
 
 namespace DORRONO.Embedded.Services;
@@ -262,11 +261,11 @@ public sealed class MockReconstructionService : IReconstructionService, IRawReco
         return Task.FromResult(new SchedulerCommandResult(
             "start_reconstruction",
             commandId ?? "mock-reconstruction",
-            Success: true,
-            Ret: 0,
+            Accepted: true,
+            Status: 0U,
             Message: "mock reconstruction started",
-            ReceivedPayloadJson: payloadJson,
-            Source: "mock"));
+            Result: payloadJson,
+            HandlerPath: "mock"));
     }
 
     /// <summary>

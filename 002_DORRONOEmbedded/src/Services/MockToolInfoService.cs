@@ -1,4 +1,3 @@
-using DORRONO.Embedded.Models;
 using Microsoft.Extensions.Logging;
 
 namespace DORRONO.Embedded.Services;

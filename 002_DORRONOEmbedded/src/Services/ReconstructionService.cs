@@ -113,7 +113,7 @@ public sealed class ReconstructionService : EmbeddedSessionServiceBase, IReconst
 
         // The JSON message is parsed even on the typed path, because its ret and summary take
         // precedence in ExtractReconstructionResult.
-        var parsedResponse = ParseResponseMessage(response?.Message);
+        var parsedResponse = ParseResponseMessage(response?.IsValid.Message == true ? response.Message : null);
         var result = ExtractReconstructionResult(request, response, parsedResponse);
 
         _logger.LogInformation(
@@ -131,7 +131,7 @@ public sealed class ReconstructionService : EmbeddedSessionServiceBase, IReconst
     private IDorronoSdkSession GetReadyConnectedSession(string operationName)
     {
         var snapshot = _stateSource.CurrentSnapshot;
-        // All three conditions must hold. A connected transport whose session is not yet Ready is
+        // All three conditions must hold. A connected transport whose session is not yet CONNECTED is
         // rejected before any request is sent.
         if (!IsReadyForReconstructionRequest(snapshot))
         {
@@ -153,7 +153,7 @@ public sealed class ReconstructionService : EmbeddedSessionServiceBase, IReconst
     private static bool IsReadyForReconstructionRequest(EmbeddedConnectionSnapshot snapshot)
         => snapshot.IsConnected &&
            snapshot.LifecycleState == EmbeddedConnectionLifecycleState.Connected &&
-           snapshot.SessionState == Dorrono.dorrono_session_state_t.Ready;
+           snapshot.SessionState == Dorrono.dorrono_session_state_t.DORRONO_SESSION_STATE_CONNECTED;
 
     private static bool IsRetryableReconstructionFailure(Exception ex, CancellationToken cancellationToken)
     {

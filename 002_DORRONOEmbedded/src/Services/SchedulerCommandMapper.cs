@@ -58,12 +58,12 @@ internal static class SchedulerCommandMapper
 
         return new SchedulerCommandResult(
             commandName,
-            string.IsNullOrWhiteSpace(response.Command_id) ? request.Command_id ?? string.Empty : response.Command_id,
-            response.Accepted,
-            response.Status,
-            response.Message,
-            response.Result,
-            response.Handler_path);
+            !response.IsValid.Command_id || string.IsNullOrWhiteSpace(response.Command_id) ? request.Command_id ?? string.Empty : response.Command_id,
+            response.IsValid.Accepted ? response.Accepted : null,
+            response.IsValid.Status ? response.Status : null,
+            response.IsValid.Message ? response.Message : string.Empty,
+            response.IsValid.Result ? response.Result : string.Empty,
+            response.IsValid.Handler_path ? response.Handler_path : string.Empty);
     }
 
     /// <summary>

@@ -64,7 +64,7 @@ public sealed class ToolInfoService(
 
         // Only the response's Info string is classified; an absent or whitespace Info gives
         // Missing.
-        var result = ClassifyInfoPayload(response?.Info);
+        var result = ClassifyInfoPayload(response?.IsValid.Info == true ? response.Info : null);
 
         _logger.LogInformation(
             "Fetched tool info for index {Index}. HasPayload={HasPayload}, HasBusinessError={HasBusinessError}",
@@ -171,13 +171,13 @@ public sealed class ToolInfoService(
     private static void EnsureSetSucceeded(int index, SetToolInfoResponse response)
     {
         // Comparing with true also treats an unset or null Success as failure.
-        if (response.Success == true)
+        if (response.IsValid.Success && response.Success == true)
         {
             return;
         }
 
         throw new InvalidOperationException(
-            string.IsNullOrWhiteSpace(response.Message)
+            !response.IsValid.Message || string.IsNullOrWhiteSpace(response.Message)
                 ? $"Embedded SDK set_tool_info failed for index {index}."
                 : response.Message);
     }

@@ -56,9 +56,9 @@ public sealed class LocalAgentHttpProbe
                                        JsonBoolNotFalse(runtime.Json, "nativeLibraryFound");
 
         return new LocalAgentProbeSnapshot(
-            HttpReachable: health.Reachable || agentInfo.Reachable || runtime.Reachable,
+            Reachable: health.Reachable || agentInfo.Reachable || runtime.Reachable,
             HttpHealthy: httpHealthy,
-            ReadyForBusinessRequests: readyForBusinessRequests,
+            RuntimeHealthy: readyForBusinessRequests,
             IsLocalAgent: isLocalAgent)
         {
             MockDeviceEnabled = mockDeviceEnabled

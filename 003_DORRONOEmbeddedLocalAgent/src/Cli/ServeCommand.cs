@@ -169,7 +169,7 @@ public static class ServeCommand
         var hostArgs = CreateHostArguments(options, baseUrl);
         var requestedMockMode = LocalAgentMockModeResolver.Resolve(hostArgs);
         var port = LocalAgentUrlResolver.GetPort(baseUrl);
-        var probe = new LocalAgentHttpProbe(probeTimeout: ServeProbeTimeout);
+        var probe = new LocalAgentHttpProbe(timeout: ServeProbeTimeout);
         // The lock is taken before probing so two reuse-mode starts on the same port cannot both
         // decide to launch a host.
         using var instanceLock = LocalAgentInstanceLock.TryAcquire(port);

@@ -1,5 +1,3 @@
-using DorronoSdk;
-
 namespace DORRONO.Embedded.LocalAgent.Contracts;
 
 public sealed record AgentInfoResponse(

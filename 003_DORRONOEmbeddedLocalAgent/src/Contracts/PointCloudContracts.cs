@@ -37,6 +37,26 @@ public sealed record PointCloudPayloadResponse(
     }
 
     /// <summary>
+    /// The point data travels as base64 text, as in the unparsed fallback of the event stream.
+    /// </summary>
+    public static PointCloudPayloadResponse FromGatewayPointCloud(PointCloud2 message)
+    {
+        var data = message.Data.ToByteArray();
+        return new PointCloudPayloadResponse(
+            message.Header?.FrameId ?? string.Empty,
+            message.Width,
+            message.Height,
+            message.PointStep,
+            message.RowStep,
+            message.IsBigendian,
+            message.IsDense,
+            GetPointCount(message.Width, message.Height, message.PointStep, data.Length),
+            data.Length,
+            Convert.ToBase64String(data),
+            message.Fields.Select(PointCloudFieldResponse.FromField).ToArray());
+    }
+
+    /// <summary>
     /// Prefers width times height, treating zero height as one row and capping at int.MaxValue;
     /// e.g. 640 by 0 gives 640.
     /// </summary>

@@ -3,7 +3,6 @@ using DORRONO.Embedded.LocalAgent.Services;
 using DORRONO.Embedded.Services;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
-using Dorrono = global::Dorrono;
 
 namespace DORRONO.Embedded.LocalAgent.Endpoints;
 
@@ -30,7 +29,7 @@ public static class EventEndpoints
                 PointCloudEventBroadcaster broadcaster,
                 ILogger<CommandEndpointLogCategory> logger) =>
             {
-                // The connection and idle state are checked only once, before streaming begins; a
+                // The connection and session state are checked only once, before streaming begins; a
                 // state change after that is not rechecked here.
                 if (!leaseSource.TryGetConnectedSession(out var session, out var snapshot) ||
                     session == null ||
@@ -92,11 +91,11 @@ public static class EventEndpoints
     }
 
     /// <summary>
-    /// All three conditions must hold: connected, lifecycle state Connected, and session idle. A
-    /// connected but busy session still gets a 409.
+    /// All three conditions must hold: connected, lifecycle state Connected, and native session
+    /// state CONNECTED; any other state gets a 409.
     /// </summary>
     private static bool IsReadyForEventStream(EmbeddedConnectionSnapshot snapshot) =>
         snapshot.IsConnected &&
         snapshot.LifecycleState == EmbeddedConnectionLifecycleState.Connected &&
-        snapshot.SessionState == Dorrono.dorrono_session_state_t.SessionIdle;
+        snapshot.SessionState == Dorrono.dorrono_session_state_t.DORRONO_SESSION_STATE_CONNECTED;
 }

@@ -82,20 +82,20 @@ public sealed class FixtureEnsureHandler
         // An invalid SKU fails only its own entry; the remaining SKUs are still admitted.
         if (!FixtureSku.TryNormalize(requestedSku, out var sku))
         {
-            return Result(NormalizeForResponse(requestedSku), FixtureEnsureState.ProvisioningFailed, "Fixture SKU is invalid.");
+            return Result(NormalizeForResponse(requestedSku), FixtureEnsureState.FAILED, "Fixture SKU is invalid.");
         }
 
         var admission = _coordinator.AdmitAutomatic(sku, session, deviceId);
-        // Started and Rebased both mean work is pending, so both report Queued; any other outcome
+        // Started and Rebased both mean work is pending, so both report UPLOADING; any other outcome
         // reports the generic failure text.
         return admission.Outcome switch
         {
             FixtureSyncAdmissionOutcome.Started or FixtureSyncAdmissionOutcome.Rebased =>
-                Result(sku, FixtureEnsureState.Queued, "Fixture synchronization is queued."),
+                Result(sku, FixtureEnsureState.UPLOADING, "Fixture synchronization is queued."),
             FixtureSyncAdmissionOutcome.QueueFull =>
-                Result(sku, FixtureEnsureState.ProvisioningFailed, "Fixture synchronization queue is full."),
+                Result(sku, FixtureEnsureState.FAILED, "Fixture synchronization queue is full."),
             _ =>
-                Result(sku, FixtureEnsureState.ProvisioningFailed, FailedMessage),
+                Result(sku, FixtureEnsureState.FAILED, FailedMessage),
         };
     }
 
@@ -118,7 +118,7 @@ public sealed class FixtureEnsureHandler
         string message)
     {
         var results = requestedSkus
-            .Select(sku => Result(NormalizeForResponse(sku), FixtureEnsureState.ProvisioningFailed, message))
+            .Select(sku => Result(NormalizeForResponse(sku), FixtureEnsureState.FAILED, message))
             .ToArray();
 
         return new EnsureSkuAssetsResponse
@@ -138,18 +138,18 @@ public sealed class FixtureEnsureHandler
         };
 
     /// <summary>
-    /// Any Missing or ProvisioningFailed wins with -1; otherwise 1 if anything is Queued, else 0.
-    /// For example, Queued plus ProvisioningFailed gives -1.
+    /// Any MISSING or FAILED wins with -1; otherwise 1 if anything is UPLOADING, else 0.
+    /// For example, UPLOADING plus FAILED gives -1.
     /// </summary>
     private static int AggregateRet(IEnumerable<EnsureSkuAssetResult> results)
     {
         var states = results.Select(result => result.State).ToArray();
-        if (states.Any(state => state is (int)FixtureEnsureState.Missing or (int)FixtureEnsureState.ProvisioningFailed))
+        if (states.Any(state => state is (int)FixtureEnsureState.MISSING or (int)FixtureEnsureState.FAILED))
         {
             return -1;
         }
 
-        return states.Any(state => state == (int)FixtureEnsureState.Queued) ? 1 : 0;
+        return states.Any(state => state == (int)FixtureEnsureState.UPLOADING) ? 1 : 0;
     }
 
     /// <summary>

@@ -194,48 +194,38 @@ public sealed class FixturePackageInbox : IHostedService
                     "Fixture package digest does not match.");
             }
 
-            // The stream and path now belong to the delivery; clearing the locals keeps the
-            // finally block from disposing or deleting a file the delivery owns.
-            delivery = new FixturePackageDelivery(fileStream, partialPath, rootPath: _rootPath);
+            // The writer is closed first, because the validator opens the file itself. Once the
+            // file is validated it belongs to the delivery, which deletes it on dispose; clearing
+            // the locals keeps the finally block from disposing or deleting a file the delivery
+            // owns.
+            await fileStream.DisposeAsync().ConfigureAwait(false);
             fileStream = null;
-            partialPath = null;
+            var sku = metadata.Scope == FixturePackageScope.SingleSku ? activeLease.Sku : null;
             validationLease = await _validator.ValidateAsync(
-                operationId,
-                delivery,
-                new FixturePackageValidationRequest(
-                    metadata.Scope,
-                    metadata.ProductId,
-                    metadata.CatalogDigest,
-                    metadata.PackageDigest,
-                    metadata.ChipName,
-                    written),
+                partialPath,
+                written,
+                metadata.PackageDigest!,
+                metadata.Scope,
+                sku,
                 linkedToken).ConfigureAwait(false);
+            delivery = new FixturePackageDelivery(
+                partialPath,
+                metadata.PackageDigest!,
+                metadata.CatalogDigest!,
+                metadata.Scope,
+                sku,
+                validationLease,
+                _logger);
+            validationLease = null;
+            partialPath = null;
 
-            var deliveryToPersist = delivery;
             // Persistence is cancelled only by host shutdown, so once the body has been accepted a
             // client disconnect cannot abandon persistence half done.
             var persisted = await _coordinator.PersistPackageArrivalAsync(
                 operationId,
                 activeLease.LeaseId,
-                _stoppingToken,
-                packageToken => _validator.MarkPersistingAsync(validationLease, packageToken),
-                async arrivalToken =>
-                {
-                    await deliveryToPersist.PromoteAsync(arrivalToken).ConfigureAwait(false);
-                    var promotedFixture = new PromotedFixturePackage(
-                        deliveryToPersist,
-                        validationLease,
-                        metadata.Scope,
-                        metadata.ProductId,
-                        validationLease.ProductType,
-                        metadata.CatalogDigest,
-                        metadata.PackageDigest,
-                        metadata.ChipName,
-                        written,
-                        DateTimeOffset.UtcNow);
-                    await _validator.PersistPromotedAsync(promotedFixture, arrivalToken).ConfigureAwait(false);
-                },
-                gateToken => _validator.PromotePreparedStateAsync(validationLease, gateToken)).ConfigureAwait(false);
+                delivery,
+                _stoppingToken).ConfigureAwait(false);
             // A null result is reported as invalid metadata.
             if (persisted is null)
             {
@@ -281,6 +271,22 @@ public sealed class FixturePackageInbox : IHostedService
             throw new FixturePackageInboxException(
                 FixturePackageInboxErrorCode.PackageInboxUnavailable,
                 "Fixture package inbox is unavailable.");
+        }
+        catch (Exception exception) when (lease is not null
+            && exception is FixturePackageInboxException or FixturePackageValidationException)
+        {
+            // A refused package ends its operation with the refusal's code, so the operation
+            // reports why. After a read timeout FailReceive has already run and finds no lease.
+            await DisposeValidationLeaseAfterFailureAsync(operationId, validationLease).ConfigureAwait(false);
+            await DisposeDeliveryAfterFailureAsync(operationId, delivery).ConfigureAwait(false);
+            FailReceive(
+                operationId,
+                lease.LeaseId,
+                exception is FixturePackageInboxException inboxException
+                    ? FixtureSyncWire.ErrorCode(inboxException.Code)
+                    : FixtureSyncWire.ErrorCode(((FixturePackageValidationException)exception).Code),
+                exception.Message);
+            throw;
         }
         catch (OperationCanceledException)
             when (requestAborted.IsCancellationRequested && !_stoppingToken.IsCancellationRequested)
@@ -348,7 +354,7 @@ public sealed class FixturePackageInbox : IHostedService
             // An existing operation fixes the scope: a single-SKU sync only takes SKU packages,
             // any other sync only takes full ones.
             var expectedScope = existingSnapshot.Scope == FixtureSyncScope.SingleSku
-                ? FixturePackageScope.Sku
+                ? FixturePackageScope.SingleSku
                 : FixturePackageScope.Full;
             if (metadata.Scope != expectedScope)
             {
@@ -356,7 +362,7 @@ public sealed class FixturePackageInbox : IHostedService
             }
         }
 
-        var maxBytes = metadata.Scope == FixturePackageScope.Sku
+        var maxBytes = metadata.Scope == FixturePackageScope.SingleSku
             ? _options.MaxSkuPackageBytes
             : _options.MaxFullPackageBytes;
         if (metadata.DeclaredContentLength > maxBytes)

@@ -136,7 +136,7 @@ public sealed class FixtureSyncStateStore
     {
         // A SKU-scoped operation needs a non-blank SKU, while a full operation must pass null; an
         // empty string for a full scope is rejected too.
-        if (scope == FixtureSyncScope.Sku && string.IsNullOrWhiteSpace(sku))
+        if (scope == FixtureSyncScope.SingleSku && string.IsNullOrWhiteSpace(sku))
         {
             throw new ArgumentException("SKU operations require a SKU.", nameof(sku));
         }

@@ -251,12 +251,12 @@ public sealed class MachineStatusSubscriptionService :
                 "machine-status.subscribe",
                 () => session.SubscribeRawName(
                     MachineStatusTopicName,
-                    dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_LOCAL,
+                    dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE,
                     (topicName, payload) => OnMachineStatusRaw(
                         callbackGeneration,
                         topicName,
                         payload),
-                    DorronoSubscriptionDisposeMode.Deferred));
+                    DorronoSubscriptionDisposeMode.LocalOnly));
 
             lock (_gate)
             {
@@ -277,7 +277,7 @@ public sealed class MachineStatusSubscriptionService :
                 _logger.LogInformation(
                     "Machine status subscription registered. MessageName={MessageName} RouteScope={RouteScope}",
                     MachineStatusTopicName,
-                    dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_LOCAL);
+                    dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE);
             }
         }
         catch (Exception exception)

@@ -39,7 +39,7 @@ public sealed class PointCloudEventBroadcaster : IDisposable
         try
         {
             response.ContentType = "text/event-stream";
-            response.Headers.CachvalteVel = "no-cache";
+            response.Headers.CacheControl = "no-cache";
             // Commit headers before entering the blocking read loop so the browser sees
             // a 200 and fires onopen. Without this, the response stays buffered
             // until the first event arrives.
@@ -107,7 +107,7 @@ public sealed class PointCloudEventBroadcaster : IDisposable
                     // to the current subscription.
                     var newSubscription = session.SubscribeRawName(
                         PointCloudTopicName,
-                        dorrono_topic_route_scope_t.LocalAuthorityOnly,
+                        dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE,
                         (_, payload) => BroadcastPayload(generation, payload));
 
                     lock (_gate)

@@ -22,11 +22,11 @@ public sealed class RuntimeHealthService
         return new DORRONO.Embedded.LocalAgent.Contracts.RuntimeHealthResponse(
             RuntimeInformation.OSDescription,
             RuntimeInformation.ProcessArchitecture.ToString(),
-            IsDotnetRuntime: true,
+            AgentAvailable: true,
             ManagedSdkAssemblyLoaded: managedSdkAssemblyLoaded,
             NativeLibraryFound: nativeLibraryFound,
             NativeLibraryPath: nativeLibraryPath,
-            Ready: managedSdkAssemblyLoaded && nativeLibraryFound,
+            DeviceCommunicationAvailable: managedSdkAssemblyLoaded && nativeLibraryFound,
             Message: CreateMessage(managedSdkAssemblyLoaded, nativeLibraryFound));
     }
 

@@ -7,7 +7,7 @@ namespace DORRONO.Embedded.LocalAgent.Services;
 /// Server-Sent Events (SSE，服务器事件推送) 格式处理类，
 /// 封装 SSE (Server-Sent Events, 服务器事件推送) 在 ASP.NET Core HttpResponse 上的三个操作：
 /// 
-/// 1. PrepareAsync    — 设置 HTTP 响应头 (Content-Type / CachvalteVel) 并立即冲刷 (flush) 响应体
+/// 1. PrepareAsync    — 设置 HTTP 响应头 (Content-Type / Cache-Control) 并立即冲刷 (flush) 响应体
 /// 2. WriteCommentAsync — 发送 SSE 格式的注释行 (": xxx")，用于保活心跳
 /// 3. WriteEventAsync   — 发送携带 JSON 数据的具名 SSE 事件
 ///                        SSE 协议格式:  "event: {name}\ndata: {json}\n\n"
@@ -33,13 +33,13 @@ internal static class SseJsonEventStream
 
     /// <summary>
     /// 准备 SSE 响应头 — 设置 Content-Type 为 "text/event-stream"，
-    /// 禁用缓存 (CachvalteVel: no-cache)，并立即发送响应体冲刷 (Flush)。
+    /// 禁用缓存 (Cache-Control: no-cache)，并立即发送响应体冲刷 (Flush)。
     /// 必须在写入任何事件之前调用。
     /// </summary>
     public static async Task PrepareAsync(HttpResponse response, CancellationToken ct)
     {
         response.ContentType = "text/event-stream";
-        response.Headers.CachvalteVel = "no-cache";
+        response.Headers.CacheControl = "no-cache";
         await response.StartAsync(ct).ConfigureAwait(false);
     }
 

@@ -118,12 +118,12 @@ internal sealed class MockTaskPackageStore
         // first 12 hex characters, so identical content gives the same id.
         var symbolicChecksum = Convert.ToHexString(SHA256.HashData(hashInput)).ToLowerInvariant();
         var package = new MockTaskPackage(
-            Id: "task-" + symbolicChecksum[..12],
+            TaskId: "task-" + symbolicChecksum[..12],
             TaskName: issued.TaskName,
-            FileName: uploadedFileName,
-            RemotePath: issued.RemotePath,
-            StoragePath: targetPath,
-            SymbolicChecksum: symbolicChecksum,
+            OriginalFilename: uploadedFileName,
+            PackageRoot: issued.RemotePath,
+            StoredPath: targetPath,
+            Sha256: symbolicChecksum,
             UploadedAtUtc: _timeProvider.GetUtcNow(),
             EstimatedSeconds: Math.Max(1, _scenario.TaskEstimatedSeconds),
             SetupCount: Math.Max(1, _scenario.SetupCount),
@@ -135,8 +135,8 @@ internal sealed class MockTaskPackageStore
         }
 
         return new FileTransferResult(
-            dorrono_status_t.DORRONO_OK,
-            dorrono_file_transfer_state_t.DORRONO_FILE_TRANSFER_STATE_SUCCEEDED,
+            dorrono_status_t.DORRONO_STATUS_OK,
+            dorrono_file_transfer_state_t.DORRONO_FILE_TRANSFER_STATE_COMPLETED,
             dorrono_file_transfer_direction_t.DORRONO_FILE_TRANSFER_DIRECTION_UPLOAD,
             (ulong)targetInfo.Length,
             (ulong)targetInfo.Length,

@@ -1,0 +1,13 @@
+using Dorrono.Generated;
+
+namespace DORRONO.Embedded.Services;
+
+/// <summary>
+/// The device's fixture library as listed for the requested SKUs; Fixtures is empty, never null,
+/// when the device reports none.
+/// </summary>
+public sealed record FixtureAssetListResult(
+    string? LibraryRoot,
+    string? IndexPath,
+    string? IndexSha256Hex,
+    IReadOnlyList<FixtureSkuAssetStatus> Fixtures);
