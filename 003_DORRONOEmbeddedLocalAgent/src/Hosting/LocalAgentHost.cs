@@ -11,6 +11,7 @@ using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Microsoft.Extensions.Options;
 using Microsoft.Net.Http.Headers;
 using Serilog;
+using Serilog.Extensions.Logging;
 
 namespace DORRONO.Embedded.LocalAgent.Hosting;
 
@@ -121,7 +122,9 @@ public static class LocalAgentHost
                 rollingInterval: RollingInterval.Day,
                 shared: true)
             .CreateLogger();
-        logging.AddSerilog(fileLogger, dispose: true);
+        // Added as a plain provider, not through AddSerilog, whose own filter would let every level
+        // past the Logging section.
+        logging.AddProvider(new SerilogLoggerProvider(fileLogger, dispose: true));
     }
 
     private static void ConfigureKestrel(WebHostBuilderContext context, KestrelServerOptions kestrel)
