@@ -178,11 +178,12 @@ public sealed class FixtureDeviceService : EmbeddedSessionServiceBase, IFixtureD
     }
 
     /// <summary>
-    /// Only an explicit true counts as success.
+    /// Only an explicit false counts as a refusal, as in GCodeService; a reply without success is
+    /// taken as done.
     /// </summary>
     private static void EnsureSucceeded(bool? success, string? message, FixtureDeviceOperationErrorCode errorCode)
     {
-        if (success == true)
+        if (success != false)
         {
             return;
         }

@@ -140,8 +140,8 @@ public static class FixtureEndpoints
             return InboxError(FixturePackageInboxErrorCode.InvalidPackageMetadata, "Fixture package metadata is invalid.");
         }
 
-        // The inbox enforces the scope's size limit while streaming, so the server's default body
-        // limit, which is below the package limits, is lifted for this request.
+        // The inbox enforces the scope's size limit while streaming and answers PACKAGE_TOO_LARGE;
+        // the server-wide body limit follows the task package cap, so it is lifted here.
         if (context.Features.Get<IHttpMaxRequestBodySizeFeature>() is { IsReadOnly: false } bodySize)
         {
             bodySize.MaxRequestBodySize = null;

@@ -237,5 +237,6 @@ public static class LocalAgentHost
         endpoints.MapVideoEndpoints();
         endpoints.MapDiagnosticsEndpoints();
         endpoints.MapEventEndpoints();
+        endpoints.MapFixtureEndpoints();
     }
 }

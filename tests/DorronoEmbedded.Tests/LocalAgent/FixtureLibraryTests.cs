@@ -36,12 +36,12 @@ public sealed class FixtureLibraryTests
         using var events = await agent.OpenFixtureEventsAsync();
 
         using var admitted = await agent.Http.PostAsync("/api/fixtures/sync", Json(new { sku }));
+        Assert.Equal(HttpStatusCode.Accepted, admitted.StatusCode);
         var operationId = (await ReadJsonAsync(admitted)).GetProperty("operationId").GetString()!;
         var listed = await agent.Http.GetStringAsync("/api/fixtures/operations");
         await agent.WaitForOperationAsync(operationId, "awaiting_package");
         using var uploaded = await agent.UploadPackageAsync(operationId, package, Sha256(package));
 
-        Assert.Equal(HttpStatusCode.Accepted, admitted.StatusCode);
         Assert.Contains(operationId, listed);
         Assert.Equal(HttpStatusCode.OK, uploaded.StatusCode);
         Assert.Equal("success", (await ReadJsonAsync(uploaded)).GetProperty("state").GetString());
@@ -58,6 +58,7 @@ public sealed class FixtureLibraryTests
     {
         await using var agent = await StandInAgent.StartAsync();
         using var admitted = await agent.Http.PostAsync("/api/fixtures/sync", Json(new { sku = NewSku() }));
+        Assert.Equal(HttpStatusCode.Accepted, admitted.StatusCode);
         var operationId = (await ReadJsonAsync(admitted)).GetProperty("operationId").GetString()!;
         await agent.WaitForOperationAsync(operationId, "awaiting_package");
 
