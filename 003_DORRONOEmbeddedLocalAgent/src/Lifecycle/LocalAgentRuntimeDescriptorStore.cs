@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Diagnostics.CodeAnalysis;
 using System.Text.Json;
 
 namespace DORRONO.Embedded.LocalAgent.Lifecycle;
@@ -148,7 +149,7 @@ public sealed class LocalAgentRuntimeDescriptorStore
     /// <param name="reason">失败原因："process-not-found"（进程已不在或 PID 已被复用）或 "process-inaccessible"</param>
     public bool TryValidateProcess(
         LocalAgentRuntimeDescriptor descriptor,
-        [System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out Process? process,
+        [NotNullWhen(true)] out Process? process,
         out string reason)
     {
         process = null;
