@@ -1,4 +1,4 @@
-using DORRONO.Embedded.Configuration;
+using DORRONO.Embedded.Services;
 using DORRONO.Embedded.LocalAgent.Configuration;
 using DORRONO.Embedded.LocalAgent.Contracts;
 using DORRONO.Embedded.LocalAgent.Services;
@@ -10,14 +10,15 @@ public static class AgentEndpoints
 {
     public static IResult GetInfo(
         IOptions<AgentOptions> options,
-        IOptions<MockOptions> mockOptions)
+        IRuntimeMockOptionsAccessor mockOptions)
     {
         // The third constructor argument is always true here, so any response from this endpoint
         // carries it set.
         AgentOptions agentOptions = options.Value;
         return TypedResults.Ok(new AgentInfoResponse(agentOptions.Name, agentOptions.Version, true)
         {
-            MockDeviceEnabled = mockOptions.Value.IsDeviceEnabled,
+            // The run-time switch, so a "mock enable|disable" over the control pipe shows here too.
+            MockDeviceEnabled = mockOptions.IsDeviceEnabled,
         });
     }
 

@@ -1,0 +1,105 @@
+using System.Net;
+using System.Text.Json;
+using DorronoEmbedded.Tests.LocalAgent;
+using Xunit;
+
+namespace DorronoEmbedded.Tests.Http;
+
+/// <summary>
+/// The session routes, the session event stream, the agent's identity routes and the mock switches
+/// of the control pipe, against one agent started with "serve --mock-device".
+/// </summary>
+public sealed class MockSessionTests(MockAgent agent) : IClassFixture<MockAgent>
+{
+    [Fact]
+    public async Task Session_lists_the_mock_device_and_connects_disconnects_and_reconnects_it()
+    {
+        await agent.EnsureConnectedAsync();
+        var devices = await agent.GetJsonAsync("/api/session/devices");
+        Assert.Contains(devices.GetProperty("devices").EnumerateArray(), d => d.GetProperty("device_id").GetString() == MockAgent.MockDeviceId);
+        var connected = await agent.GetJsonAsync("/api/session/status");
+        Assert.Equal(MockAgent.MockDeviceId, connected.GetProperty("deviceId").GetString());
+        Assert.Equal("DORRONO_SESSION_STATE_CONNECTED", connected.GetProperty("sessionState").GetString());
+
+        await agent.PostJsonAsync("/api/session/disconnect", new { });
+        var disconnected = await agent.GetJsonAsync("/api/session/status");
+        Assert.False(disconnected.GetProperty("isConnected").GetBoolean());
+
+        await agent.PostJsonAsync("/api/session/reconnect", new { });
+        var reconnected = await agent.GetJsonAsync("/api/session/status");
+        Assert.True(reconnected.GetProperty("isConnected").GetBoolean());
+        Assert.Equal(MockAgent.MockDeviceId, reconnected.GetProperty("deviceId").GetString());
+    }
+
+    [Fact]
+    public async Task Connect_without_a_device_id_is_400_and_while_connected_is_409()
+    {
+        await agent.EnsureConnectedAsync();
+        using var again = await agent.PostAsync("/api/session/connect", new { deviceId = MockAgent.MockDeviceId });
+        Assert.Equal(HttpStatusCode.Conflict, again.StatusCode);
+
+        await agent.PostJsonAsync("/api/session/disconnect", new { });
+        using var withoutId = await agent.PostAsync("/api/session/connect", new { });
+        Assert.Equal(HttpStatusCode.BadRequest, withoutId.StatusCode);
+    }
+
+    [Fact]
+    public async Task Session_stream_carries_a_disconnect_and_a_connect_as_they_happen()
+    {
+        await agent.EnsureConnectedAsync();
+        using var events = await agent.OpenEventsAsync("/api/events/session");
+        await events.NextAsync("session", e => e.GetProperty("isConnected").GetBoolean());
+
+        await agent.PostJsonAsync("/api/session/disconnect", new { });
+        await events.NextAsync("session", e => !e.GetProperty("isConnected").GetBoolean());
+        await agent.EnsureConnectedAsync();
+        var connected = await events.NextAsync("session", e => e.GetProperty("isConnected").GetBoolean());
+        Assert.Equal("Connected", connected.GetProperty("lifecycleState").GetString());
+    }
+
+    [Fact]
+    public async Task Api_routes_need_the_agent_token_in_the_header_or_on_event_routes_in_the_query()
+    {
+        using var anonymous = new HttpClient { BaseAddress = agent.Http.BaseAddress };
+        Assert.Equal(HttpStatusCode.OK, (await anonymous.GetAsync("/api/health")).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await anonymous.GetAsync("/api/session/status")).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await anonymous.GetAsync("/api/session/status?token=%3Cagent-token%3E")).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await anonymous.GetAsync("/api/events/session?token=wrong")).StatusCode);
+
+        using var events = await agent.OpenEventsAsync("/api/events/session");
+        await events.NextAsync("session");
+    }
+
+    [Fact]
+    public async Task Mock_switches_on_the_control_pipe_change_agent_info_and_the_session()
+    {
+        await agent.EnsureConnectedAsync();
+        var health = await agent.GetJsonAsync("/api/health/runtime");
+        Assert.True(health.GetProperty("agentAvailable").GetBoolean());
+        Assert.True(health.GetProperty("managedSdkAssemblyLoaded").GetBoolean());
+        var info = await agent.GetJsonAsync("/api/agent/info");
+        Assert.Contains("DORRONO Embedded Local Agent", info.GetProperty("name").GetString());
+        Assert.True(info.GetProperty("mockDeviceEnabled").GetBoolean());
+
+        await Mock("disable", "mock-disabled");
+        Assert.False((await agent.GetJsonAsync("/api/agent/info")).GetProperty("mockDeviceEnabled").GetBoolean());
+        Assert.False((await agent.GetJsonAsync("/api/session/status")).GetProperty("isConnected").GetBoolean());
+        Assert.True((await agent.GetJsonAsync("/api/health/runtime")).GetProperty("agentAvailable").GetBoolean());
+
+        await Mock("enable", "mock-enabled");
+        Assert.True((await agent.GetJsonAsync("/api/agent/info")).GetProperty("mockDeviceEnabled").GetBoolean());
+        Assert.False((await agent.GetJsonAsync("/api/session/status")).GetProperty("isConnected").GetBoolean());
+
+        await Mock("connect", "mock-connected");
+        var status = await agent.GetJsonAsync("/api/session/status");
+        Assert.True(status.GetProperty("isConnected").GetBoolean());
+        Assert.Equal(MockAgent.MockDeviceId, status.GetProperty("deviceId").GetString());
+    }
+
+    private async Task Mock(string action, string state)
+    {
+        var run = await CliTestAgent.RunAsync("mock", action, "--startup-id", agent.StartupId, "--json");
+        Assert.True(run.ExitCode == 0, run.ToString());
+        Assert.Equal(state, run.Json.GetProperty("state").GetString());
+    }
+}
