@@ -9,8 +9,7 @@ public enum DorronoSubscriptionDisposeMode
     NativeDestroy,
     LocalOnly,
 
-    // Callers' names for the same two behaviours: Broadcast passes straight through to the shared
-    // subscription, Deferred keeps it until the session is disposed.
-    Broadcast = NativeDestroy,
-    Deferred = LocalOnly
+    // IEmbeddedSessionManager's name for NativeDestroy: the call passes straight through to the
+    // shared subscription.
+    Broadcast = NativeDestroy
 }

@@ -7,13 +7,7 @@ public enum FixtureEnsureState
     READY,
     MISSING,
     FAILED,
-    UPLOADING,
-
-    // The local agent's names for the same wire values; a SKU whose synchronization is queued is
-    // reported as uploading.
-    Missing = MISSING,
-    ProvisioningFailed = FAILED,
-    Queued = UPLOADING
+    UPLOADING
 }
 
 /// <summary>
