@@ -28,7 +28,9 @@ public sealed class DorronoLanCredentialStore : IDorronoLanCredentialStore
 
     /// <summary>
     /// Without a configured folder the credentials go under the user's local application data, so
-    /// they survive restarts and stay out of the program folder.
+    /// they survive restarts and stay out of the program folder. That folder is created when
+    /// missing: .NET otherwise answers an empty path, and the SDK would resolve the then relative
+    /// credential path its own way.
     /// </summary>
     private string CredentialsDirectory
     {
@@ -37,7 +39,7 @@ public sealed class DorronoLanCredentialStore : IDorronoLanCredentialStore
             var configured = _options.Value.CredentialsDirectory;
             return string.IsNullOrWhiteSpace(configured)
                 ? Path.Combine(
-                    Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                    Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
                     "DORRONO.Embedded.LocalAgent",
                     "lan-credentials")
                 : Path.GetFullPath(configured);

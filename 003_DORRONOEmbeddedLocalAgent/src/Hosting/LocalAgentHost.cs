@@ -154,6 +154,10 @@ public static class LocalAgentHost
         LocalAgentUrlResolver.ValidateConfiguredBindings(context.Configuration);
 
         services.AddDorronoEmbedded();
+        // 002 leaves the SDK log path to the host; without one the SDK log is never started and
+        // the diagnostics archive has no SDK logs to package. Its file sits beside the agent's.
+        services.Configure<DORRONO.Embedded.Configuration.DorronoSdkLogOptions>(options =>
+            options.FilePath ??= Path.Combine(GetLogDirectory(context.HostingEnvironment), "dorrono-sdk.log"));
         services.AddOptions<AgentOptions>().BindConfiguration("Agent");
         services.AddOptions<CorsOptions>().BindConfiguration("Cors");
         services.AddOptions<DiagnosticsOptions>().BindConfiguration("Diagnostics");

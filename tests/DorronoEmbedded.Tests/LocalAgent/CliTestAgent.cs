@@ -33,14 +33,15 @@ internal sealed class CliTestAgent : IAsyncDisposable
 
     public StringWriter Stderr { get; }
 
-    public static async Task<CliTestAgent> StartAsync()
+    /// <param name="modeArgs">Take the place of "--mock-device"; [] starts the agent on the real path.</param>
+    public static async Task<CliTestAgent> StartAsync(string[]? modeArgs = null)
     {
         var startupId = Guid.NewGuid().ToString("D");
         var stdout = new LineCapture();
         var stderr = new StringWriter();
         var cancellation = new CancellationTokenSource();
         var serveTask = LocalAgentCommandLine.ExecuteAsync(
-            ["serve", "--mock-device", "--port", "auto", "--json", "--startup-id", startupId, "--preferred-port", FreePort().ToString()],
+            ["serve", .. modeArgs ?? ["--mock-device"], "--port", "auto", "--json", "--startup-id", startupId, "--preferred-port", FreePort().ToString()],
             stdout,
             TextWriter.Synchronized(stderr),
             cancellation.Token);
