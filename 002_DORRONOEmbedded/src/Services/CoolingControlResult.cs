@@ -5,5 +5,4 @@ namespace DORRONO.Embedded.Services;
 /// </summary>
 public sealed record CoolingControlResult(
     CoolingControlType CoolingType,
-    int Percent,
-    string? Message);
+    int Percent);

@@ -48,7 +48,7 @@ public sealed class CoolingControlService : EmbeddedSessionServiceBase, ICooling
 
         var operationName = $"cooling:{deviceId}:set-percent";
         var session = GetConnectedSession(_stateSource, _logger, operationName);
-        var requestTimeoutMs = timeoutMs is > 0 ? timeoutMs.Value : GetRequestTimeoutMs();
+        var requestTimeoutMs = GetRequestTimeoutMs(timeoutMs);
         // Like the main light, the device takes the level scaled by 10,000 per percent.
         var request = new ExecutePeripheralActionRequest
         {
@@ -73,6 +73,6 @@ public sealed class CoolingControlService : EmbeddedSessionServiceBase, ICooling
         }
 
         _logger.LogInformation("Set {CoolingType} cooling to {Percent}%.", coolingType, percent);
-        return new CoolingControlResult(coolingType, percent, message);
+        return new CoolingControlResult(coolingType, percent);
     }
 }

@@ -43,7 +43,7 @@ public sealed class DeviceInfoService : EmbeddedSessionServiceBase, IDeviceInfoS
 
         var requestedName = deviceName.Trim();
         var session = GetConnectedSession(_stateSource, _logger, operationName);
-        var requestTimeoutMs = timeoutMs is > 0 ? timeoutMs.Value : GetRequestTimeoutMs();
+        var requestTimeoutMs = GetRequestTimeoutMs(timeoutMs);
         var request = new DeviceInfoRequest
         {
             Operation = DeviceInfoOperationCodes.Update,

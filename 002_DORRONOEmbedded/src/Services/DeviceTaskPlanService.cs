@@ -35,7 +35,7 @@ public sealed class DeviceTaskPlanService : EmbeddedSessionServiceBase, IDeviceT
 
         ct.ThrowIfCancellationRequested();
         var session = GetConnectedSession(_stateSource, _logger, operationName);
-        var requestTimeoutMs = ResolveTimeout(timeoutMs);
+        var requestTimeoutMs = GetRequestTimeoutMs(timeoutMs);
         var response = await ExecuteWithRequestTimeoutAsync(
                 operationName,
                 ct,
@@ -62,7 +62,7 @@ public sealed class DeviceTaskPlanService : EmbeddedSessionServiceBase, IDeviceT
 
         ct.ThrowIfCancellationRequested();
         var session = GetConnectedSession(_stateSource, _logger, operationName);
-        var requestTimeoutMs = ResolveTimeout(timeoutMs);
+        var requestTimeoutMs = GetRequestTimeoutMs(timeoutMs);
         var response = await ExecuteWithRequestTimeoutAsync(
                 operationName,
                 ct,
@@ -92,7 +92,7 @@ public sealed class DeviceTaskPlanService : EmbeddedSessionServiceBase, IDeviceT
 
         ct.ThrowIfCancellationRequested();
         var session = GetConnectedSession(_stateSource, _logger, operationName);
-        var requestTimeoutMs = ResolveTimeout(timeoutMs);
+        var requestTimeoutMs = GetRequestTimeoutMs(timeoutMs);
         var request = new ConfirmMachiningStartRequest
         {
             Confirmed = confirmed,
@@ -114,9 +114,6 @@ public sealed class DeviceTaskPlanService : EmbeddedSessionServiceBase, IDeviceT
             success,
             (response.IsValid.Message ? NormalizeOptional(response.Message) : null) ?? string.Empty);
     }
-
-    private uint ResolveTimeout(uint? timeoutMs)
-        => timeoutMs is > 0 ? timeoutMs.Value : GetRequestTimeoutMs();
 
     private static TaskPackageSummaryResult MapTaskPackage(TaskPackageSummary task)
     {

@@ -35,7 +35,7 @@ public sealed class DeviceVideoService : EmbeddedSessionServiceBase, IDeviceVide
         ct.ThrowIfCancellationRequested();
         ArgumentException.ThrowIfNullOrWhiteSpace(cameraId);
         var session = GetConnectedSession(_stateSource, _logger, operationName);
-        var requestTimeoutMs = timeoutMs is > 0 ? timeoutMs.Value : GetRequestTimeoutMs();
+        var requestTimeoutMs = GetRequestTimeoutMs(timeoutMs);
         var request = new GetRtspUrlRequest { Camera_id = cameraId.Trim() };
         // The host is sent only when given, so the device picks its own address otherwise.
         if (!string.IsNullOrWhiteSpace(clientHost))
@@ -81,7 +81,7 @@ public sealed class DeviceVideoService : EmbeddedSessionServiceBase, IDeviceVide
         ct.ThrowIfCancellationRequested();
         ArgumentException.ThrowIfNullOrWhiteSpace(cameraId);
         var session = GetConnectedSession(_stateSource, _logger, operationName);
-        var requestTimeoutMs = timeoutMs is > 0 ? timeoutMs.Value : GetRequestTimeoutMs();
+        var requestTimeoutMs = GetRequestTimeoutMs(timeoutMs);
         var request = new ConfigureCameraStreamRequest
         {
             Camera_id = cameraId.Trim(),

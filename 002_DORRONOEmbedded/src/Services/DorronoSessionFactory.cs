@@ -767,17 +767,6 @@ public sealed class DorronoSessionFactory : IDorronoSessionFactory
                 ? null
                 : DateTimeOffset.FromUnixTimeMilliseconds((long)unixMilliseconds);
 
-        private static void SetStringProperty(object target, string propertyName, string value)
-        {
-            var property = target.GetType().GetProperty(propertyName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
-            if (property == null || !property.CanWrite)
-            {
-                return;
-            }
-
-            property.SetValue(target, value);
-        }
-
         private static EmbeddedDeviceInfo ToEmbeddedDeviceInfo(Dorrono.DeviceInfo device)
         {
             return new EmbeddedDeviceInfo(

@@ -11,7 +11,7 @@ public static class EmbeddedSessionReadiness
     /// <summary>
     /// The settling time counted from the connected moment.
     /// </summary>
-    public static readonly TimeSpan NativeSessionWarmup = TimeSpan.FromSeconds(2);
+    private static readonly TimeSpan NativeSessionWarmup = TimeSpan.FromSeconds(2);
 
     /// <summary>
     /// A snapshot that needs no warm-up, or has no connected time to count from, is complete at once.

@@ -61,6 +61,12 @@ public abstract class EmbeddedSessionServiceBase
         return configured > 0 ? (uint)configured : 2_500U;
     }
 
+    /// <summary>
+    /// A caller's positive timeout wins; null or zero means "not given" and takes the configured one.
+    /// </summary>
+    protected uint GetRequestTimeoutMs(uint? timeoutMs)
+        => timeoutMs is > 0 ? timeoutMs.Value : GetRequestTimeoutMs();
+
     protected Task ExecuteWithRequestTimeoutAsync(
         string operationName,
         CancellationToken ct,

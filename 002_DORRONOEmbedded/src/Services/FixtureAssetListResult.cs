@@ -8,6 +8,4 @@ namespace DORRONO.Embedded.Services;
 /// </summary>
 public sealed record FixtureAssetListResult(
     string? LibraryRoot,
-    string? IndexPath,
-    string? IndexSha256Hex,
     IReadOnlyList<FixtureSkuAssetStatus> Fixtures);

@@ -60,8 +60,6 @@ public sealed class FixtureDeviceService : EmbeddedSessionServiceBase, IFixtureD
             fixtures.Length);
         return new FixtureAssetListResult(
             LibraryRoot: response.IsValid.Library_root ? response.Library_root : null,
-            IndexPath: response.IsValid.Index_path ? response.Index_path : null,
-            IndexSha256Hex: response.IsValid.Index_sha256_hex ? response.Index_sha256_hex : null,
             Fixtures: fixtures);
     }
 

@@ -17,9 +17,6 @@ namespace DORRONO.Embedded.Mocks.Runtime;
 /// </summary>
 internal sealed class MockMachineRuntime : IDisposable
 {
-    private const string MainLightDeviceId = "main_light_0";
-    private const string AirCoolingDeviceId = "air_cooling_0";
-    private const string LiquidCoolingDeviceId = "liquid_cooling_0";
     private const string PointCloudTopicName = "tsdf_point_cloud";
     private const string TaskPackageRoot = "/mnt/UDISK/tasks";
     private const string Source = "mock";
@@ -70,7 +67,7 @@ internal sealed class MockMachineRuntime : IDisposable
 
     private uint? _reconstructionSetup;
     private byte[]? _pendingPointCloud;
-    private string _coolingDeviceId = AirCoolingDeviceId;
+    private string _coolingDeviceId = CoolingControlService.AirCoolingDeviceId;
 
     private ulong _stateRevision;
     private ulong _snapshotRevision;
@@ -610,7 +607,7 @@ internal sealed class MockMachineRuntime : IDisposable
 
                 if (error is null)
                 {
-                    if (deviceId != MainLightDeviceId)
+                    if (deviceId != MainLightService.DefaultDeviceId)
                     {
                         _coolingDeviceId = deviceId;
                     }
@@ -1185,10 +1182,10 @@ internal sealed class MockMachineRuntime : IDisposable
 
     private void ResetPeripherals()
     {
-        _peripherals[MainLightDeviceId] = new PeripheralState { Enabled = true, PercentX10000 = FullPercentX10000 };
-        _peripherals[AirCoolingDeviceId] = new PeripheralState();
-        _peripherals[LiquidCoolingDeviceId] = new PeripheralState();
-        _coolingDeviceId = AirCoolingDeviceId;
+        _peripherals[MainLightService.DefaultDeviceId] = new PeripheralState { Enabled = true, PercentX10000 = FullPercentX10000 };
+        _peripherals[CoolingControlService.AirCoolingDeviceId] = new PeripheralState();
+        _peripherals[CoolingControlService.LiquidCoolingDeviceId] = new PeripheralState();
+        _coolingDeviceId = CoolingControlService.AirCoolingDeviceId;
     }
 
     private string MachineStateName => _phase switch
@@ -1446,7 +1443,7 @@ internal sealed class MockMachineRuntime : IDisposable
         return new CoolingStatus
         {
             Header = CreateHeader("cooling", now),
-            Cooling_type = _coolingDeviceId == LiquidCoolingDeviceId ? 2u : 1u,
+            Cooling_type = _coolingDeviceId == CoolingControlService.LiquidCoolingDeviceId ? 2u : 1u,
             State = state.Enabled ? 1u : 0u,
             Working = state.Enabled,
             Ready = true,
@@ -1458,9 +1455,9 @@ internal sealed class MockMachineRuntime : IDisposable
 
     private PeripheralStatus BuildPeripheralStatus(DateTimeOffset now)
     {
-        var light = _peripherals[MainLightDeviceId];
-        var air = _peripherals[AirCoolingDeviceId];
-        var liquid = _peripherals[LiquidCoolingDeviceId];
+        var light = _peripherals[MainLightService.DefaultDeviceId];
+        var air = _peripherals[CoolingControlService.AirCoolingDeviceId];
+        var liquid = _peripherals[CoolingControlService.LiquidCoolingDeviceId];
         var cooling = _peripherals[_coolingDeviceId];
         return new PeripheralStatus
         {
@@ -1474,7 +1471,7 @@ internal sealed class MockMachineRuntime : IDisposable
             Liquid_cooling_available = true,
             Liquid_cooling_enabled = liquid.Enabled,
             Liquid_cooling_level = liquid.Percent,
-            Cooling_type = _coolingDeviceId == LiquidCoolingDeviceId ? 2u : 1u,
+            Cooling_type = _coolingDeviceId == CoolingControlService.LiquidCoolingDeviceId ? 2u : 1u,
             Cooling_state = cooling.Enabled ? 1u : 0u,
             Cooling_level = cooling.Percent
         };
