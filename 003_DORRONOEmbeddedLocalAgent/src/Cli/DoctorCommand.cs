@@ -36,16 +36,11 @@ public static class DoctorCommand
         }
 
         checks.DescriptorFound = true;
-        if (!descriptorStore.TryValidateProcess(descriptor, out var process, out var validationReason))
+        if (!descriptorStore.TryValidateManaged(descriptor, out var process, out var stopped, out var validationReason))
         {
-            // As in "mock", only a vanished process counts as stopped and lets its descriptor go.
-            if (validationReason == "process-not-found")
-            {
-                descriptorStore.DeleteIfMatches(descriptor);
-                return Report(10, options, descriptor, checks, "stopped", validationReason);
-            }
-
-            return Report(15, options, descriptor, checks, "unreachable", validationReason);
+            return stopped
+                ? Report(10, options, descriptor, checks, "stopped", validationReason)
+                : Report(15, options, descriptor, checks, "unreachable", validationReason);
         }
 
         process.Dispose();

@@ -28,16 +28,11 @@ public static class StatusCommand
             return Stopped(options);
         }
 
-        // As in "mock", only a vanished process counts as stopped and lets its descriptor go.
-        if (!descriptorStore.TryValidateProcess(descriptor, out var process, out var validationReason))
+        if (!descriptorStore.TryValidateManaged(descriptor, out var process, out var stopped, out var validationReason))
         {
-            if (validationReason == "process-not-found")
-            {
-                descriptorStore.DeleteIfMatches(descriptor);
-                return Stopped(options);
-            }
-
-            return Result(15, options, descriptor, "unreachable", false, validationReason, "LocalAgent descriptor is not manageable.");
+            return stopped
+                ? Stopped(options)
+                : Result(15, options, descriptor, "unreachable", false, validationReason, "LocalAgent descriptor is not manageable.");
         }
 
         process.Dispose();
@@ -81,7 +76,10 @@ public static class StatusCommand
             : Result(15, options, descriptor, "unreachable", true, "http-unreachable", $"LocalAgent process {descriptor.Pid} is running, but {descriptor.BaseUrl} is unreachable.");
     }
 
-    private static LocalAgentCommandResult Stopped(LocalAgentCliOptions options)
+    /// <summary>
+    /// Also the "stop" verb's answer when no agent runs.
+    /// </summary>
+    internal static LocalAgentCommandResult Stopped(LocalAgentCliOptions options)
     {
         // startupId appears only when the user supplied one, as in "mock".
         object payload = options.StartupId is null

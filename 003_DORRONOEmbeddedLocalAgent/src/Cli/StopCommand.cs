@@ -30,19 +30,14 @@ public static class StopCommand
         var descriptor = descriptorStore.Read(options.StartupId);
         if (descriptor is null)
         {
-            return NotRunning(options);
+            return StatusCommand.Stopped(options);
         }
 
-        // As in "mock", only a vanished process counts as stopped and lets its descriptor go.
-        if (!descriptorStore.TryValidateProcess(descriptor, out var process, out var validationReason))
+        if (!descriptorStore.TryValidateManaged(descriptor, out var process, out var stopped, out var validationReason))
         {
-            if (validationReason == "process-not-found")
-            {
-                descriptorStore.DeleteIfMatches(descriptor);
-                return NotRunning(options);
-            }
-
-            return Result(15, options, descriptor, "unreachable", false, validationReason, "LocalAgent descriptor is not manageable.");
+            return stopped
+                ? StatusCommand.Stopped(options)
+                : Result(15, options, descriptor, "unreachable", false, validationReason, "LocalAgent descriptor is not manageable.");
         }
 
         // The process handle is kept for the wait, so the exit is seen even after its PID is reused.
@@ -119,15 +114,6 @@ public static class StopCommand
                 return false;
             }
         }
-    }
-
-    private static LocalAgentCommandResult NotRunning(LocalAgentCliOptions options)
-    {
-        // startupId appears only when the user supplied one, as in "mock".
-        object payload = options.StartupId is null
-            ? new { schemaVersion = 1, state = "stopped", managed = false }
-            : new { schemaVersion = 1, state = "stopped", managed = false, startupId = options.StartupId };
-        return new LocalAgentCommandResult(10, "LocalAgent is not running.", payload, options.Json);
     }
 
     private static LocalAgentCommandResult Result(

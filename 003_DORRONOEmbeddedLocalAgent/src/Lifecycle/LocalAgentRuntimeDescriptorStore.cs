@@ -194,6 +194,30 @@ public sealed class LocalAgentRuntimeDescriptorStore
         return true;
     }
 
+    /// <summary>
+    /// 供管理运行中实例的命令检查描述的进程：与 mock 命令一样，只有进程已不在表示实例已停止，
+    /// 此时删除这份描述；其他原因保留描述
+    /// </summary>
+    /// <param name="descriptor">运行时描述</param>
+    /// <param name="process">成功时为该进程，由调用方释放</param>
+    /// <param name="stopped">进程已不在时为 true</param>
+    /// <param name="reason">失败原因，同 <see cref="TryValidateProcess"/></param>
+    internal bool TryValidateManaged(
+        LocalAgentRuntimeDescriptor descriptor,
+        [NotNullWhen(true)] out Process? process,
+        out bool stopped,
+        out string reason)
+    {
+        var valid = TryValidateProcess(descriptor, out process, out reason);
+        stopped = !valid && reason == ProcessNotFoundReason;
+        if (stopped)
+        {
+            DeleteIfMatches(descriptor);
+        }
+
+        return valid;
+    }
+
     private string GetPath(LocalAgentRuntimeDescriptor descriptor)
     {
         return GetPath(descriptor.StartupId ?? $"pid-{descriptor.Pid}");

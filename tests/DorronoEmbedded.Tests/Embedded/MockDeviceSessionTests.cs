@@ -46,17 +46,6 @@ public sealed class MockDeviceSessionTests
     }
 
     [Fact]
-    public async Task DeviceCall_WithoutConnection_IsRefusedAsNotConnected()
-    {
-        await using var container = MockDeviceContainer.Create();
-
-        var error = await Assert.ThrowsAsync<InvalidOperationException>(
-            () => container.Get<IMachineStateService>().GetMachineStateAsync());
-
-        Assert.Contains("not connected", error.Message, StringComparison.OrdinalIgnoreCase);
-    }
-
-    [Fact]
     public async Task Connect_WhileConnected_IsRefusedWithTheLifecycleState()
     {
         await using var container = await MockDeviceContainer.ConnectedAsync();
@@ -76,7 +65,8 @@ public sealed class MockDeviceSessionTests
         await container.Manager.DisconnectAsync();
 
         Assert.False(container.Manager.IsConnected);
-        await Assert.ThrowsAsync<InvalidOperationException>(
+        var error = await Assert.ThrowsAsync<InvalidOperationException>(
             () => container.Get<IMachineStateService>().GetMachineStateAsync());
+        Assert.Contains("not connected", error.Message, StringComparison.OrdinalIgnoreCase);
     }
 }

@@ -18,7 +18,7 @@ public class MockAgent : IAsyncLifetime
 
     private CliTestAgent? _agent;
 
-    public HttpClient Http { get; private set; } = null!;
+    public HttpClient Http => _agent!.Http;
 
     public string StartupId => _agent!.StartupId;
 
@@ -32,8 +32,6 @@ public class MockAgent : IAsyncLifetime
     public async Task InitializeAsync()
     {
         _agent = await CliTestAgent.StartAsync();
-        Http = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{Port}"), Timeout = StepTimeout };
-        Http.DefaultRequestHeaders.Add("X-DORRONO-Agent-Token", Token);
         if (ConnectOnStart)
         {
             await EnsureConnectedAsync();
@@ -42,7 +40,6 @@ public class MockAgent : IAsyncLifetime
 
     public async Task DisposeAsync()
     {
-        Http.Dispose();
         if (_agent is not null)
         {
             await _agent.DisposeAsync();

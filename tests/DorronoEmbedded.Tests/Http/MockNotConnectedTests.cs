@@ -5,18 +5,17 @@ using Xunit;
 namespace DorronoEmbedded.Tests.Http;
 
 /// <summary>
-/// Every device route of the mock device's jobs, on an agent that runs with the mock device but has
+/// The device routes of the mock device's jobs, on an agent that runs with the mock device but has
 /// connected to nothing: the not-connected error maps to 409, while the snapshot routes answer 200
-/// and say so.
+/// and say so. One route per group and per mapping branch (the queued command with and without a
+/// result, the point-cloud stream's own check).
 /// </summary>
 public sealed class MockNotConnectedTests(DisconnectedMockAgent agent) : IClassFixture<DisconnectedMockAgent>
 {
     [Theory]
     [InlineData("POST", "/api/machine/cooling/percent", """{"coolingType":"air","percent":10}""")]
-    [InlineData("PUT", "/api/machine/device-name", """{"deviceName":"Bench"}""")]
     [InlineData("GET", "/api/tasks/packages", null)]
     [InlineData("POST", "/api/tasks/start", """{"taskName":"part"}""")]
-    [InlineData("POST", "/api/tasks/confirm-machining-start", """{"confirmed":true}""")]
     [InlineData("GET", "/api/tool-info", null)]
     [InlineData("PUT", "/api/tool-info/1", """{"infoJson":"{}"}""")]
     [InlineData("POST", "/api/reconstruction/start", "{}")]
@@ -24,7 +23,6 @@ public sealed class MockNotConnectedTests(DisconnectedMockAgent agent) : IClassF
     [InlineData("GET", "/api/events/point-cloud", null)]
     [InlineData("GET", "/api/calibration-coordinate/result/1", null)]
     [InlineData("GET", "/api/led/main-light/status?deviceId=main_light_0", null)]
-    [InlineData("POST", "/api/led/main-light/brightness", """{"percent":50}""")]
     public async Task Device_routes_answer_409_while_no_device_is_connected(string method, string path, string? body)
     {
         using var request = new HttpRequestMessage(new HttpMethod(method), path);

@@ -2,11 +2,7 @@ using System.Text;
 using System.Text.Json;
 using Dorrono;
 using Dorrono.Generated;
-using DORRONO.Embedded.LocalAgent.Configuration;
-using DORRONO.Embedded.LocalAgent.Security;
 using DorronoEmbedded.Tests.LocalAgent;
-using Microsoft.Extensions.Hosting.Internal;
-using Microsoft.Extensions.Options;
 using Xunit;
 
 namespace DorronoEmbedded.Tests.Http;
@@ -33,7 +29,7 @@ public class StandInAgent : IAsyncLifetime
 
     private CliTestAgent? _serve;
 
-    public HttpClient Http { get; private set; } = null!;
+    public HttpClient Http => _serve!.Http;
 
     public DorronoSdkLibrary Library => SharedLibrary.Value;
 
@@ -48,15 +44,10 @@ public class StandInAgent : IAsyncLifetime
     {
         _ = SharedLibrary.Value;
         _serve = await CliTestAgent.StartAsync([]);
-        // The agent's own token store hands out the token its auth middleware checks.
-        var token = await new AgentTokenStore(Options.Create(new AgentOptions()), new HostingEnvironment()).GetOrCreateTokenAsync();
-        Http = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{_serve.Port}"), Timeout = TimeSpan.FromSeconds(30) };
-        Http.DefaultRequestHeaders.Add("X-DORRONO-Agent-Token", token);
     }
 
     public virtual async Task DisposeAsync()
     {
-        Http?.Dispose();
         if (_serve is not null)
         {
             await _serve.DisposeAsync();
@@ -124,7 +115,7 @@ public class StandInAgent : IAsyncLifetime
 /// plays the device: it answers the services whose reply the agent reads (the stand-in answers an
 /// unanswered call with an empty reply) and publishes the device's machine status.
 /// </summary>
-public sealed class ConnectedStandInAgent : StandInAgent
+public class ConnectedStandInAgent : StandInAgent
 {
     public const string RefusedCameraId = "camera-offline";
 

@@ -2,25 +2,31 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text.Json;
 using DORRONO.Embedded.LocalAgent.Cli;
+using DORRONO.Embedded.LocalAgent.Configuration;
+using DORRONO.Embedded.LocalAgent.Security;
+using Microsoft.Extensions.Hosting.Internal;
+using Microsoft.Extensions.Options;
 
 namespace DorronoEmbedded.Tests.LocalAgent;
 
 /// <summary>
 /// Runs the CLI as Program.Main does, and starts an agent in the background the way a launcher
-/// does: "serve --mock-device --port auto --json --startup-id", on a free loopback port.
+/// does: "serve --mock-device --port auto --json --startup-id", on a free loopback port, with an
+/// HTTP client that carries the agent token.
 /// </summary>
 internal sealed class CliTestAgent : IAsyncDisposable
 {
     private static readonly TimeSpan StartTimeout = TimeSpan.FromSeconds(60);
     private readonly CancellationTokenSource _cancellation;
 
-    private CliTestAgent(string startupId, JsonElement startupEvent, Task<int> serveTask, CancellationTokenSource cancellation, StringWriter stderr)
+    private CliTestAgent(string startupId, JsonElement startupEvent, Task<int> serveTask, CancellationTokenSource cancellation, StringWriter stderr, HttpClient http)
     {
         StartupId = startupId;
         StartupEvent = startupEvent;
         ServeTask = serveTask;
         _cancellation = cancellation;
         Stderr = stderr;
+        Http = http;
     }
 
     public string StartupId { get; }
@@ -32,6 +38,8 @@ internal sealed class CliTestAgent : IAsyncDisposable
     public Task<int> ServeTask { get; }
 
     public StringWriter Stderr { get; }
+
+    public HttpClient Http { get; }
 
     /// <param name="modeArgs">Take the place of "--mock-device"; [] starts the agent on the real path.</param>
     public static async Task<CliTestAgent> StartAsync(string[]? modeArgs = null)
@@ -54,7 +62,15 @@ internal sealed class CliTestAgent : IAsyncDisposable
         }
 
         var startupEvent = JsonDocument.Parse(await stdout.FirstLine).RootElement.Clone();
-        return new CliTestAgent(startupId, startupEvent, serveTask, cancellation, stderr);
+        // The agent's own token store hands out the token its auth middleware checks.
+        var token = await new AgentTokenStore(Options.Create(new AgentOptions()), new HostingEnvironment()).GetOrCreateTokenAsync();
+        var http = new HttpClient
+        {
+            BaseAddress = new Uri($"http://127.0.0.1:{startupEvent.GetProperty("port").GetInt32()}"),
+            Timeout = TimeSpan.FromSeconds(30),
+        };
+        http.DefaultRequestHeaders.Add("X-DORRONO-Agent-Token", token);
+        return new CliTestAgent(startupId, startupEvent, serveTask, cancellation, stderr, http);
     }
 
     /// <summary>
@@ -80,6 +96,7 @@ internal sealed class CliTestAgent : IAsyncDisposable
 
     public async ValueTask DisposeAsync()
     {
+        Http.Dispose();
         await _cancellation.CancelAsync();
         try
         {

@@ -1,16 +1,11 @@
 using System.Formats.Tar;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
-using Dorrono;
 using Dorrono.Generated;
-using DORRONO.Embedded.LocalAgent.Hosting;
-using DORRONO.Embedded.LocalAgent.Security;
+using DorronoEmbedded.Tests.Http;
 using DorronoEmbedded.Tests.Native;
-using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Hosting;
 using Xunit;
 using ZstdSharp;
 
@@ -20,35 +15,42 @@ namespace DorronoEmbedded.Tests.LocalAgent;
 /// The fixture library through the running host and its HTTP API, connected to the native SDK
 /// stand-in's listed device: sync admission, the device check, the package relay and the notice,
 /// and the device's own ensure-SKU request. They share the stand-in tests' collection, because the
-/// device's services answer whichever session registered first.
+/// device's services answer whichever session registered first. Each test has an agent of its
+/// own, so no operation left waiting for its package holds up the next test's.
 /// </summary>
 [Collection(nameof(NativeSdkStandInTests))]
-public sealed class FixtureLibraryTests
+public sealed class FixtureLibraryTests : IAsyncLifetime
 {
     private static readonly TimeSpan StepTimeout = TimeSpan.FromSeconds(15);
+
+    private readonly FixtureAgent agent = new();
+
+    public Task InitializeAsync() => agent.InitializeAsync();
+
+    public Task DisposeAsync() => agent.DisposeAsync();
 
     [Fact]
     public async Task A_synced_sku_waits_for_its_package_then_is_relayed_notified_and_streamed()
     {
-        await using var agent = await StandInAgent.StartAsync();
         var sku = NewSku();
         var package = BuildPackage();
+        var mark = StandInAgent.MessageMark();
         using var events = await agent.OpenFixtureEventsAsync();
 
-        using var admitted = await agent.Http.PostAsync("/api/fixtures/sync", Json(new { sku }));
+        using var admitted = await agent.PostJsonAsync("/api/fixtures/sync", new { sku });
         Assert.Equal(HttpStatusCode.Accepted, admitted.StatusCode);
-        var operationId = (await ReadJsonAsync(admitted)).GetProperty("operationId").GetString()!;
+        var operationId = (await StandInAgent.ReadJsonAsync(admitted)).GetProperty("operationId").GetString()!;
         var listed = await agent.Http.GetStringAsync("/api/fixtures/operations");
         await agent.WaitForOperationAsync(operationId, "awaiting_package");
         using var uploaded = await agent.UploadPackageAsync(operationId, package, Sha256(package));
 
         Assert.Contains(operationId, listed);
         Assert.Equal(HttpStatusCode.OK, uploaded.StatusCode);
-        Assert.Equal("success", (await ReadJsonAsync(uploaded)).GetProperty("state").GetString());
-        Assert.Equal(package, await File.ReadAllBytesAsync(Path.Combine(StandIn.HomeDirectory, "storage", "fixtures", sku)));
+        Assert.Equal("success", (await StandInAgent.ReadJsonAsync(uploaded)).GetProperty("state").GetString());
+        Assert.Equal(package, await File.ReadAllBytesAsync(StandInAgent.StoragePath("fixtures", sku)));
         Assert.Contains(
-            StandIn.ReceivedMessages(),
-            message => message.Contains("\"notify_sku_assets_ready\"") && message.Contains(sku) && message.Contains("\\\"state\\\":0"));
+            StandInAgent.ReceivedSince(mark, "notify_sku_assets_ready"),
+            message => message.GetProperty("payload").GetString() is { } payload && payload.Contains(sku) && payload.Contains("\"state\":0"));
         await events.WaitForAsync(line => line.Contains(operationId) && line.Contains("\"awaiting_package\""));
         await events.WaitForAsync(line => line.Contains(operationId) && line.Contains("\"success\""));
     }
@@ -56,17 +58,16 @@ public sealed class FixtureLibraryTests
     [Fact]
     public async Task A_package_whose_digest_does_not_match_fails_with_the_inbox_code_and_the_operation_reports_it()
     {
-        await using var agent = await StandInAgent.StartAsync();
-        using var admitted = await agent.Http.PostAsync("/api/fixtures/sync", Json(new { sku = NewSku() }));
+        using var admitted = await agent.PostJsonAsync("/api/fixtures/sync", new { sku = NewSku() });
         Assert.Equal(HttpStatusCode.Accepted, admitted.StatusCode);
-        var operationId = (await ReadJsonAsync(admitted)).GetProperty("operationId").GetString()!;
+        var operationId = (await StandInAgent.ReadJsonAsync(admitted)).GetProperty("operationId").GetString()!;
         await agent.WaitForOperationAsync(operationId, "awaiting_package");
 
         using var uploaded = await agent.UploadPackageAsync(operationId, BuildPackage(), new string('0', 64));
         var operation = await agent.WaitForOperationAsync(operationId, "completed");
 
         Assert.Equal(HttpStatusCode.UnprocessableEntity, uploaded.StatusCode);
-        Assert.Equal("PACKAGE_DIGEST_MISMATCH", (await ReadJsonAsync(uploaded)).GetProperty("code").GetString());
+        Assert.Equal("PACKAGE_DIGEST_MISMATCH", (await StandInAgent.ReadJsonAsync(uploaded)).GetProperty("code").GetString());
         Assert.Equal("failed", operation.GetProperty("state").GetString());
         Assert.Equal("PACKAGE_DIGEST_MISMATCH", operation.GetProperty("error").GetProperty("code").GetString());
     }
@@ -74,7 +75,6 @@ public sealed class FixtureLibraryTests
     [Fact]
     public async Task The_devices_ensure_sku_request_reaches_the_registered_handler_and_is_admitted()
     {
-        await using var agent = await StandInAgent.StartAsync();
         var sku = NewSku();
 
         var response = await agent.CallEnsureSkuAssetsAsync(sku);
@@ -87,12 +87,6 @@ public sealed class FixtureLibraryTests
     }
 
     private static string NewSku() => $"FX-{Guid.NewGuid():N}"[..16];
-
-    private static StringContent Json(object value) =>
-        new(JsonSerializer.Serialize(value), Encoding.UTF8, "application/json");
-
-    private static async Task<JsonElement> ReadJsonAsync(HttpResponseMessage response) =>
-        JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.Clone();
 
     private static string Sha256(byte[] bytes) => Convert.ToHexString(SHA256.HashData(bytes)).ToLowerInvariant();
 
@@ -116,106 +110,48 @@ public sealed class FixtureLibraryTests
     }
 
     /// <summary>
-    /// The stand-in library as 002 loads it, and the folder where it keeps storage and the
-    /// received-messages file.
+    /// The agent on the real path, connected by pairing code to the stand-in's device, whose
+    /// session also answers the fixture services (the stand-in's default empty reply carries no
+    /// success flag, which 002 counts as a refusal) and sends the device's ensure-SKU request.
     /// </summary>
-    private static class StandIn
+    private sealed class FixtureAgent : ConnectedStandInAgent
     {
-        public const string DeviceId = "STUB-DEVICE-0001";
+        private IDisposable[] _fixtureAnswers = [];
 
-        public static readonly string LibraryPath = ResolveLibraryPath();
-
-        public static readonly Lazy<DorronoSdkLibrary> Library = new(() => DorronoSdk.GetDefaultLibrary(LibraryPath));
-
-        public static string HomeDirectory =>
-            Environment.GetEnvironmentVariable("DORRONO_STUB_HOME") is { Length: > 0 } home
-                ? home
-                : Path.Combine(Path.GetDirectoryName(LibraryPath)!, "dorrono-stub-home");
-
-        public static IReadOnlyList<string> ReceivedMessages() =>
-            File.ReadAllLines(Path.Combine(HomeDirectory, "received-messages.jsonl"));
-
-        /// <summary>
-        /// 002 reads DORRONO_SDK_NATIVE_DLL; without it, the stand-in the build places beside the
-        /// tests is named there, the same library the native stand-in tests load.
-        /// </summary>
-        private static string ResolveLibraryPath()
+        public override async Task InitializeAsync()
         {
-            var configured = Environment.GetEnvironmentVariable("DORRONO_SDK_NATIVE_DLL");
-            if (!string.IsNullOrWhiteSpace(configured))
-            {
-                return Path.GetFullPath(configured);
-            }
-
-            var path = Path.Combine(AppContext.BaseDirectory, "libimos_sdk.so");
-            Environment.SetEnvironmentVariable("DORRONO_SDK_NATIVE_DLL", path);
-            return path;
-        }
-    }
-
-    /// <summary>
-    /// The agent's host as the program builds it, on a free loopback port, connected by pairing
-    /// code to the stand-in's device. A session of its own plays the device: it answers the
-    /// fixture services (the stand-in's default empty reply carries no success flag, which 002
-    /// counts as a refusal) and sends the device's ensure-SKU request.
-    /// </summary>
-    private sealed class StandInAgent : IAsyncDisposable
-    {
-        private readonly IHost _host;
-        private readonly Session _device;
-        private readonly IDisposable[] _answers;
-
-        private StandInAgent(IHost host, HttpClient http, Session device, IDisposable[] answers)
-        {
-            _host = host;
-            Http = http;
-            _device = device;
-            _answers = answers;
-        }
-
-        public HttpClient Http { get; }
-
-        public static async Task<StandInAgent> StartAsync()
-        {
-            var library = StandIn.Library.Value;
-            var baseUrl = $"http://127.0.0.1:{FreePort()}";
-            var host = LocalAgentHost.CreateHostBuilder(["--urls", baseUrl]).Build();
-            await host.StartAsync();
-            var token = await host.Services.GetRequiredService<AgentTokenStore>().GetOrCreateTokenAsync();
-            var http = new HttpClient { BaseAddress = new Uri(baseUrl), Timeout = StepTimeout * 2 };
-            http.DefaultRequestHeaders.Add("X-DORRONO-Agent-Token", token);
-
-            var pairCode = DorronoSdk.PairingCodeEncode(1, 0x7F000001, 4242, library);
-            using var connected = await http.PostAsync(
-                "/api/session/connect-by-pair-code",
-                Json(new { pairCode, deviceId = StandIn.DeviceId }));
-            Assert.True(connected.IsSuccessStatusCode, await connected.Content.ReadAsStringAsync());
-
-            var device = Session.Create(library);
-            device.ConnectDeviceInfoV2(StandIn.DeviceId);
-            device.WaitForConnected(1000);
-            IDisposable[] answers =
+            await base.InitializeAsync();
+            _fixtureAnswers =
             [
-                ListFixtureAssetsRequestService.Register(device, _ => new ListFixtureAssetsResponse
+                ListFixtureAssetsRequestService.Register(Device, _ => new ListFixtureAssetsResponse
                 {
                     Success = true,
                     Message = "ok",
                     Fixtures = [],
                 }),
-                RequestFileTransferRequestService.Register(device, request => new RequestFileTransferResponse
+                RequestFileTransferRequestService.Register(Device, request => new RequestFileTransferResponse
                 {
                     Success = true,
                     Message = "ok",
                     File_name = request.File_name,
                     Remote_path = request.Remote_directory,
                 }),
-                NotifySkuAssetsReadyRequestService.Register(device, _ => new NotifySkuAssetsReadyResponse
+                NotifySkuAssetsReadyRequestService.Register(Device, _ => new NotifySkuAssetsReadyResponse
                 {
                     Success = true,
                     Message = "ok",
                 }),
             ];
-            return new StandInAgent(host, http, device, answers);
+        }
+
+        public override async Task DisposeAsync()
+        {
+            foreach (var answer in _fixtureAnswers)
+            {
+                answer.Dispose();
+            }
+
+            await base.DisposeAsync();
         }
 
         public async Task<FixtureEvents> OpenFixtureEventsAsync()
@@ -262,7 +198,7 @@ public sealed class FixtureLibraryTests
             var deadline = DateTime.UtcNow + StepTimeout;
             while (true)
             {
-                var response = _device.Call<EnsureSkuAssetsRequest, EnsureSkuAssetsResponse>(
+                var response = Device.Call<EnsureSkuAssetsRequest, EnsureSkuAssetsResponse>(
                     new EnsureSkuAssetsRequest { Skus = [sku] },
                     2000);
                 if (response.IsValid.Ret)
@@ -273,26 +209,6 @@ public sealed class FixtureLibraryTests
                 Assert.True(DateTime.UtcNow < deadline, "the agent never registered its ensure-SKU handler");
                 await Task.Delay(200);
             }
-        }
-
-        public async ValueTask DisposeAsync()
-        {
-            foreach (var answer in _answers)
-            {
-                answer.Dispose();
-            }
-
-            _device.Dispose();
-            Http.Dispose();
-            await _host.StopAsync();
-            _host.Dispose();
-        }
-
-        private static int FreePort()
-        {
-            using var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            return ((IPEndPoint)listener.LocalEndpoint).Port;
         }
     }
 
