@@ -211,6 +211,22 @@ public static class LocalAgentHost
 
     private static void ConfigureApplication(IApplicationBuilder app)
     {
+        // A request also ends when the host stops, so an open event stream, which otherwise ends
+        // only when its client leaves, does not hold the shutdown for the host's full timeout.
+        app.Use(async (context, next) =>
+        {
+            var stopping = context.RequestServices.GetRequiredService<IHostApplicationLifetime>().ApplicationStopping;
+            using var aborted = CancellationTokenSource.CreateLinkedTokenSource(context.RequestAborted, stopping);
+            context.RequestAborted = aborted.Token;
+            try
+            {
+                await next(context);
+            }
+            catch (OperationCanceledException) when (stopping.IsCancellationRequested)
+            {
+                // The response ends cleanly, so the client sees the stream close.
+            }
+        });
         app.UseRouting();
         // The private-network header is added before CORS answers the preflight, and CORS answers
         // it before the token check, which would refuse a preflight.

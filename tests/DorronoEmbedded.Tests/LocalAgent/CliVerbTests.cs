@@ -66,11 +66,16 @@ public sealed class CliVerbTests
     public async Task Stop_stops_the_agent()
     {
         await using var agent = await CliTestAgent.StartAsync();
+        // A browser front end always holds an event stream open.
+        using var stream = await agent.Http.GetAsync("/api/events/session", HttpCompletionOption.ResponseHeadersRead);
+        using var events = new StreamReader(await stream.Content.ReadAsStreamAsync());
+        Assert.Equal("event: session", await events.ReadLineAsync());
 
         var run = await CliTestAgent.RunAsync("stop", "--startup-id", agent.StartupId, "--json");
 
         Assert.True(run.ExitCode == 0, run.ToString());
         Assert.Equal("stopped", run.Json.GetProperty("state").GetString());
+        await events.ReadToEndAsync().WaitAsync(TimeSpan.FromSeconds(5));
         Assert.Equal(0, await agent.ServeTask.WaitAsync(TimeSpan.FromSeconds(30)));
         Assert.Equal(10, (await CliTestAgent.RunAsync("status", "--startup-id", agent.StartupId)).ExitCode);
     }
