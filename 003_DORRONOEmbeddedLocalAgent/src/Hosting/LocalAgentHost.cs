@@ -154,6 +154,7 @@ public static class LocalAgentHost
         LocalAgentUrlResolver.ValidateConfiguredBindings(context.Configuration);
 
         services.AddDorronoEmbedded();
+        services.AddOpenApi();
         // 002 leaves the SDK log path to the host; without one the SDK log is never started and
         // the diagnostics archive has no SDK logs to package. Its file sits beside the agent's.
         services.Configure<DORRONO.Embedded.Configuration.DorronoSdkLogOptions>(options =>
@@ -242,6 +243,7 @@ public static class LocalAgentHost
         endpoints.MapGet("/api/health", () => Results.Ok(new { status = "ok" }));
         endpoints.MapGet("/api/health/runtime", AgentEndpoints.GetRuntimeHealth);
         endpoints.MapGet("/api/agent/info", AgentEndpoints.GetInfo);
+        endpoints.MapOpenApi();
 
         endpoints.MapSessionEndpoints();
         endpoints.MapDeviceEndpoints();

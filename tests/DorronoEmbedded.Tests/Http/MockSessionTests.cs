@@ -71,6 +71,17 @@ public sealed class MockSessionTests(MockAgent agent) : IClassFixture<MockAgent>
     }
 
     [Fact]
+    public async Task Api_description_needs_no_token_and_lists_the_routes()
+    {
+        using var anonymous = new HttpClient { BaseAddress = agent.Http.BaseAddress };
+
+        var document = JsonDocument.Parse(await anonymous.GetStringAsync("/openapi/v1.json")).RootElement;
+
+        var status = document.GetProperty("paths").GetProperty("/api/machine/status").GetProperty("get");
+        Assert.Contains("CurrentMachineStatus", status.GetProperty("responses").GetProperty("200").GetRawText());
+    }
+
+    [Fact]
     public async Task Mock_switches_on_the_control_pipe_change_agent_info_and_the_session()
     {
         await agent.EnsureConnectedAsync();
