@@ -35,13 +35,22 @@ public sealed class LocalAgentControlHostedService(
     /// <param name="stoppingToken">停止令牌</param>
     protected override async Task ExecuteAsync(CancellationToken stoppingToken)
     {
+        // One server instance serves every client in turn: a new instance per client leaves a
+        // moment, on Unix, when a client queued on the closing one has its connection reset.
+        await using var pipe = CreatePipeServer(_descriptor.ControlPipeName);
         while (!stoppingToken.IsCancellationRequested)
         {
-            var pipe = CreatePipeServer(_descriptor.ControlPipeName);
             try
             {
                 await pipe.WaitForConnectionAsync(stoppingToken);
-                await HandleConnectionAsync(pipe, stoppingToken);
+                try
+                {
+                    await HandleConnectionAsync(pipe, stoppingToken);
+                }
+                finally
+                {
+                    pipe.Disconnect();
+                }
             }
             // 捕获由 stoppingToken 停止触发的操作取消异常，退出循环
             catch (OperationCanceledException) when (stoppingToken.IsCancellationRequested)
@@ -51,10 +60,6 @@ public sealed class LocalAgentControlHostedService(
             catch (IOException exception)
             {
                 _logger.LogWarning(exception, "LocalAgent lifecycle control pipe connection failed.");
-            }
-            finally
-            {
-                await pipe.DisposeAsync();
             }
         }
     }

@@ -63,6 +63,17 @@ public sealed class CliVerbTests
     }
 
     [Fact]
+    public async Task Control_pipe_serves_clients_that_call_at_once()
+    {
+        await using var agent = await CliTestAgent.StartAsync();
+
+        var runs = await Task.WhenAll(Enumerable.Range(0, 4).Select(_ =>
+            CliTestAgent.RunAsync("mock", "status", "--startup-id", agent.StartupId, "--json")));
+
+        Assert.All(runs, run => Assert.True(run.ExitCode == 0, run.ToString()));
+    }
+
+    [Fact]
     public async Task Stop_stops_the_agent()
     {
         await using var agent = await CliTestAgent.StartAsync();
