@@ -45,7 +45,7 @@ public static class DoctorCommand
 
         process.Dispose();
         checks.ProcessRunning = true;
-        var timeout = TimeSpan.FromMilliseconds(Math.Min(options.TimeoutMs, 30000));
+        var timeout = options.ControlTimeout;
         try
         {
             var response = await new LocalAgentControlClient().SendAsync(descriptor.ControlPipeName, "ping", timeout, cancellationToken);

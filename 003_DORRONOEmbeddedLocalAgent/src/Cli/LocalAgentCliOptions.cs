@@ -10,6 +10,12 @@ public sealed class LocalAgentCliOptions
 {
     public bool Json { get; init; }
     public int TimeoutMs { get; init; } = 10000;
+
+    /// <summary>
+    /// The wait for a control-pipe reply: TimeoutMs capped at 30 seconds, as "mock" caps it, so a
+    /// large --timeout-ms cannot hang the command.
+    /// </summary>
+    public TimeSpan ControlTimeout => TimeSpan.FromMilliseconds(Math.Min(TimeoutMs, 30000));
     public string? Urls { get; init; }
     public bool MockDevice { get; init; }
     public bool AutoPort { get; init; }

@@ -26,21 +26,17 @@ public static class MockCommand
         var descriptor = descriptorStore.Read(options.StartupId);
         if (descriptor is null)
         {
-            return Stopped(options);
+            return Stopped(options.Json, options.StartupId);
         }
 
         // Only a vanished process counts as "stopped" and lets its descriptor be removed. Any
         // other validation reason leaves the descriptor in place and reports unreachable with
         // managed=false.
-        if (!descriptorStore.TryValidateProcess(descriptor, out var expectedProcess, out var validationReason))
+        if (!descriptorStore.TryValidateManaged(descriptor, out var expectedProcess, out var stopped, out var validationReason))
         {
-            if (validationReason == "process-not-found")
-            {
-                descriptorStore.DeleteIfMatches(descriptor);
-                return Stopped(options);
-            }
-
-            return Unreachable(options.Json, false, validationReason, "LocalAgent descriptor is not manageable.", options.StartupId);
+            return stopped
+                ? Stopped(options.Json, options.StartupId)
+                : Unreachable(options.Json, false, validationReason, "LocalAgent descriptor is not manageable.", options.StartupId);
         }
 
         // The validated process handle is used only for the check above. It is released before the
@@ -206,14 +202,17 @@ public static class MockCommand
         return true;
     }
 
-    private static LocalAgentCommandResult Stopped(MockCommandOptions options)
+    /// <summary>
+    /// Also the "status" and "stop" verbs' answer when no agent runs.
+    /// </summary>
+    internal static LocalAgentCommandResult Stopped(bool json, string? startupId)
     {
         // startupId appears in the payload only when the user supplied one, keeping the JSON shape
         // unchanged for plain invocations.
-        object payload = options.StartupId is null
+        object payload = startupId is null
             ? new { schemaVersion = 1, state = "stopped", managed = false }
-            : new { schemaVersion = 1, state = "stopped", managed = false, startupId = options.StartupId };
-        return new LocalAgentCommandResult(10, "LocalAgent is not running.", payload, options.Json);
+            : new { schemaVersion = 1, state = "stopped", managed = false, startupId };
+        return new LocalAgentCommandResult(10, "LocalAgent is not running.", payload, json);
     }
 
     private static LocalAgentCommandResult Unreachable(bool json, bool managed, string reason, string message, string? startupId)

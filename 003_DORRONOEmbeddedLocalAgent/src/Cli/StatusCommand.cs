@@ -25,19 +25,18 @@ public static class StatusCommand
         var descriptor = descriptorStore.Read(options.StartupId);
         if (descriptor is null)
         {
-            return Stopped(options);
+            return MockCommand.Stopped(options.Json, options.StartupId);
         }
 
         if (!descriptorStore.TryValidateManaged(descriptor, out var process, out var stopped, out var validationReason))
         {
             return stopped
-                ? Stopped(options)
+                ? MockCommand.Stopped(options.Json, options.StartupId)
                 : Result(15, options, descriptor, "unreachable", false, validationReason, "LocalAgent descriptor is not manageable.");
         }
 
         process.Dispose();
-        // The same cap as "mock", so a large --timeout-ms cannot hang the command.
-        var timeout = TimeSpan.FromMilliseconds(Math.Min(options.TimeoutMs, 30000));
+        var timeout = options.ControlTimeout;
         LocalAgentControlResponse? response;
         try
         {
@@ -74,18 +73,6 @@ public static class StatusCommand
         return snapshot.Reachable
             ? Result(14, options, descriptor, "conflict", true, "port-conflict", $"LocalAgent process {descriptor.Pid} is running, but {descriptor.BaseUrl} does not answer as LocalAgent.")
             : Result(15, options, descriptor, "unreachable", true, "http-unreachable", $"LocalAgent process {descriptor.Pid} is running, but {descriptor.BaseUrl} is unreachable.");
-    }
-
-    /// <summary>
-    /// Also the "stop" verb's answer when no agent runs.
-    /// </summary>
-    internal static LocalAgentCommandResult Stopped(LocalAgentCliOptions options)
-    {
-        // startupId appears only when the user supplied one, as in "mock".
-        object payload = options.StartupId is null
-            ? new { schemaVersion = 1, state = "stopped", managed = false }
-            : new { schemaVersion = 1, state = "stopped", managed = false, startupId = options.StartupId };
-        return new LocalAgentCommandResult(10, "LocalAgent is not running.", payload, options.Json);
     }
 
     private static LocalAgentCommandResult Result(

@@ -30,13 +30,13 @@ public static class StopCommand
         var descriptor = descriptorStore.Read(options.StartupId);
         if (descriptor is null)
         {
-            return StatusCommand.Stopped(options);
+            return MockCommand.Stopped(options.Json, options.StartupId);
         }
 
         if (!descriptorStore.TryValidateManaged(descriptor, out var process, out var stopped, out var validationReason))
         {
             return stopped
-                ? StatusCommand.Stopped(options)
+                ? MockCommand.Stopped(options.Json, options.StartupId)
                 : Result(15, options, descriptor, "unreachable", false, validationReason, "LocalAgent descriptor is not manageable.");
         }
 
@@ -49,7 +49,7 @@ public static class StopCommand
                 response = await new LocalAgentControlClient().SendAsync(
                     descriptor.ControlPipeName,
                     "shutdown",
-                    TimeSpan.FromMilliseconds(Math.Min(options.TimeoutMs, 30000)),
+                    options.ControlTimeout,
                     cancellationToken);
             }
             catch (Exception exception) when (exception is IOException or TimeoutException or OperationCanceledException)

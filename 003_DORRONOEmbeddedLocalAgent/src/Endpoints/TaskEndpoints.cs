@@ -483,7 +483,7 @@ public static class TaskEndpoints
         return true;
     }
 
-    private static long GetMaxUploadBytes(IConfiguration configuration)
+    internal static long GetMaxUploadBytes(IConfiguration configuration)
     {
         var value = configuration.GetValue<long?>("Agent:TaskPackageMaxUploadBytes");
         // Zero, negative or missing configuration values fall back to the default of 268435456

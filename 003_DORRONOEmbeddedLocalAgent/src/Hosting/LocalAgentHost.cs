@@ -27,7 +27,6 @@ public static class LocalAgentHost
     /// diagnostic log archive collects and dates.
     /// </summary>
     private const string AgentLogFileName = "dorrono-embedded-agent-.log";
-    private const long DefaultTaskPackageMaxUploadBytes = 268435456;
 
     /// <summary>
     /// The full host without a runtime descriptor, and therefore without the control pipe.
@@ -131,10 +130,7 @@ public static class LocalAgentHost
     {
         // The task package upload is the largest body the agent accepts; Kestrel's own default
         // would refuse it above 30,000,000 bytes.
-        var taskPackageMaxUploadBytes = context.Configuration.GetValue<long?>("Agent:TaskPackageMaxUploadBytes");
-        kestrel.Limits.MaxRequestBodySize = taskPackageMaxUploadBytes is > 0
-            ? taskPackageMaxUploadBytes.Value
-            : DefaultTaskPackageMaxUploadBytes;
+        kestrel.Limits.MaxRequestBodySize = TaskEndpoints.GetMaxUploadBytes(context.Configuration);
 
         // Without a configured binding the agent listens on its default loopback origin, never on
         // Kestrel's own default.

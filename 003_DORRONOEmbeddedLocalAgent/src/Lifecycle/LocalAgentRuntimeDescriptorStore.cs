@@ -195,7 +195,7 @@ public sealed class LocalAgentRuntimeDescriptorStore
     }
 
     /// <summary>
-    /// 供管理运行中实例的命令检查描述的进程：与 mock 命令一样，只有进程已不在表示实例已停止，
+    /// 供管理运行中实例的命令检查描述的进程：只有进程已不在表示实例已停止，
     /// 此时删除这份描述；其他原因保留描述
     /// </summary>
     /// <param name="descriptor">运行时描述</param>

@@ -97,9 +97,9 @@ public sealed class DeviceTelemetrySubscriptionService :
     public Task StartAsync(CancellationToken cancellationToken)
     {
         // Subscribed before the first attempt so a state change during startup is not missed.
-        _connectionSubscription = _sessionManager.ConnectionStates.Subscribe(new ConnectionObserver(
+        _connectionSubscription = _sessionManager.ConnectionStates.Subscribe(
             OnConnectionStateChanged,
-            exception => _logger.LogWarning(exception, "Device telemetry subscription stopped receiving session state updates.")));
+            exception => _logger.LogWarning(exception, "Device telemetry subscription stopped receiving session state updates."));
         TrySubscribeToCurrentSession();
         return Task.CompletedTask;
     }
@@ -148,7 +148,7 @@ public sealed class DeviceTelemetrySubscriptionService :
     {
         if (IsConnectedButWarmingUp(snapshot, out var remaining))
         {
-            _ = RetrySubscribeAfterWarmupAsync(remaining <= TimeSpan.Zero ? TimeSpan.Zero : remaining + TimeSpan.FromMilliseconds(100));
+            _ = RetrySubscribeAfterWarmupAsync(remaining);
             return;
         }
 
@@ -189,13 +189,16 @@ public sealed class DeviceTelemetrySubscriptionService :
         QueueDispose(subscriptions, "embedded session state changed to disconnected");
     }
 
-    private async Task RetrySubscribeAfterWarmupAsync(TimeSpan delay)
+    /// <summary>
+    /// A positive remaining warm-up gets a 100 ms margin, so the retry lands after warm-up ends.
+    /// </summary>
+    private async Task RetrySubscribeAfterWarmupAsync(TimeSpan remaining)
     {
         try
         {
-            if (delay > TimeSpan.Zero)
+            if (remaining > TimeSpan.Zero)
             {
-                await Task.Delay(delay).ConfigureAwait(false);
+                await Task.Delay(remaining + TimeSpan.FromMilliseconds(100)).ConfigureAwait(false);
             }
 
             // Session and snapshot are read again, so a retry after a disconnect does nothing.
@@ -218,7 +221,7 @@ public sealed class DeviceTelemetrySubscriptionService :
 
         if (IsConnectedButWarmingUp(snapshot, out var remaining))
         {
-            _ = RetrySubscribeAfterWarmupAsync(remaining + TimeSpan.FromMilliseconds(100));
+            _ = RetrySubscribeAfterWarmupAsync(remaining);
             return;
         }
 
@@ -748,17 +751,4 @@ public sealed class DeviceTelemetrySubscriptionService :
         string Name,
         dorrono_topic_route_scope_t RouteScope,
         Action<ulong, byte[], DateTimeOffset> Handle);
-
-    private sealed class ConnectionObserver(
-        Action<EmbeddedConnectionSnapshot> onNext,
-        Action<Exception> onError) : IObserver<EmbeddedConnectionSnapshot>
-    {
-        public void OnCompleted()
-        {
-        }
-
-        public void OnError(Exception error) => onError(error);
-
-        public void OnNext(EmbeddedConnectionSnapshot value) => onNext(value);
-    }
 }
