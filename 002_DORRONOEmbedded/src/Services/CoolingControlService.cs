@@ -63,14 +63,10 @@ public sealed class CoolingControlService : EmbeddedSessionServiceBase, ICooling
                 () => session.Call<ExecutePeripheralActionRequest, ExecutePeripheralActionResponse>(request, requestTimeoutMs))
             .ConfigureAwait(false);
 
-        var message = response.IsValid.Message && !string.IsNullOrWhiteSpace(response.Message)
-            ? response.Message.Trim()
-            : null;
-        if (!(response.IsValid.Success && response.Success == true))
-        {
-            throw new EmbeddedDeviceBusinessException(
-                message ?? $"Embedded SDK set {coolingType} cooling to {percent}% request failed.");
-        }
+        EnsureSucceeded(
+            response.IsValid.Success ? response.Success : null,
+            response.IsValid.Message ? NormalizeOptional(response.Message) : null,
+            $"set {coolingType} cooling to {percent}%");
 
         _logger.LogInformation("Set {CoolingType} cooling to {Percent}%.", coolingType, percent);
         return new CoolingControlResult(coolingType, percent);

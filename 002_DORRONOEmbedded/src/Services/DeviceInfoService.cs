@@ -57,9 +57,7 @@ public sealed class DeviceInfoService : EmbeddedSessionServiceBase, IDeviceInfoS
             .ConfigureAwait(false);
 
         var success = response.IsValid.Success && response.Success == true;
-        var message = response.IsValid.Message && !string.IsNullOrWhiteSpace(response.Message)
-            ? response.Message.Trim()
-            : string.Empty;
+        var message = (response.IsValid.Message ? NormalizeOptional(response.Message) : null) ?? string.Empty;
         var reportedName = response.IsValid.Info && response.Info is { } info && info.IsValid.Device_name
             ? info.Device_name
             : null;

@@ -127,10 +127,4 @@ public sealed class DeviceTaskPlanService : EmbeddedSessionServiceBase, IDeviceT
                 ? (task.Setup_preview_image_paths ?? []).ToArray()
                 : []);
     }
-
-    /// <summary>
-    /// Blank strings collapse to null so one test covers "no value".
-    /// </summary>
-    private static string? NormalizeOptional(string? value)
-        => string.IsNullOrWhiteSpace(value) ? null : value.Trim();
 }

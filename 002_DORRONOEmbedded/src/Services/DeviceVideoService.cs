@@ -103,21 +103,4 @@ public sealed class DeviceVideoService : EmbeddedSessionServiceBase, IDeviceVide
             AppliedFormat: response.IsValid.Applied_format ? response.Applied_format : null,
             TopicName: response.IsValid.Topic_name ? response.Topic_name : string.Empty);
     }
-
-    /// <summary>
-    /// Only an explicit true counts as success, as in the main-light service; a blank device message
-    /// is replaced by one naming the operation.
-    /// </summary>
-    private static void EnsureSucceeded(bool? success, string? message, string operation)
-    {
-        if (success == true)
-        {
-            return;
-        }
-
-        throw new EmbeddedDeviceBusinessException(
-            string.IsNullOrWhiteSpace(message)
-                ? $"Embedded SDK {operation} request failed."
-                : message);
-    }
 }

@@ -1,4 +1,6 @@
 using DORRONO.Embedded.Configuration;
+using Dorrono;
+using Dorrono.Generated;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 
@@ -66,6 +68,49 @@ public abstract class EmbeddedSessionServiceBase
     /// </summary>
     protected uint GetRequestTimeoutMs(uint? timeoutMs)
         => timeoutMs is > 0 ? timeoutMs.Value : GetRequestTimeoutMs();
+
+    /// <summary>
+    /// Only an explicit true counts as success; a missing success flag is treated as failure, and a
+    /// blank device message is replaced with a generic one naming the operation.
+    /// </summary>
+    protected static void EnsureSucceeded(bool? success, string? message, string operation)
+    {
+        if (success == true)
+        {
+            return;
+        }
+
+        throw new EmbeddedDeviceBusinessException(
+            string.IsNullOrWhiteSpace(message)
+                ? $"Embedded SDK {operation} request failed."
+                : message);
+    }
+
+    /// <summary>
+    /// Blank strings collapse to null so callers only need one test for "no value".
+    /// </summary>
+    protected static string? NormalizeOptional(string? value)
+        => string.IsNullOrWhiteSpace(value) ? null : value.Trim();
+
+    /// <summary>
+    /// The upload ticket for a granted file transfer request. Missing fields fall back to empty
+    /// strings, fallbackFileName, or "http" for the protocol; a present field is never null in the
+    /// generated types and reading an absent one throws, so IsValid alone picks the value.
+    /// </summary>
+    protected static FileTransferTicket CreateUploadTicket(
+        RequestFileTransferResponse response,
+        string fallbackFileName)
+    {
+        return new FileTransferTicket(
+            dorrono_file_transfer_direction_t.DORRONO_FILE_TRANSFER_DIRECTION_UPLOAD,
+            dorrono_file_type_t.DORRONO_FILE_TYPE_FILE,
+            dorrono_file_packaging_t.DORRONO_FILE_PACKAGING_ZSTD,
+            response.IsValid.File_id ? response.File_id : string.Empty,
+            response.IsValid.File_name ? response.File_name : fallbackFileName,
+            response.IsValid.Remote_path ? response.Remote_path : string.Empty,
+            response.IsValid.Protocol ? response.Protocol : "http",
+            response.IsValid.Transfer_path ? response.Transfer_path : string.Empty);
+    }
 
     protected Task ExecuteWithRequestTimeoutAsync(
         string operationName,

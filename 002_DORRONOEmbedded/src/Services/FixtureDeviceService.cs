@@ -110,15 +110,7 @@ public sealed class FixtureDeviceService : EmbeddedSessionServiceBase, IFixtureD
             response.IsValid.Message ? response.Message : null,
             FixtureDeviceOperationErrorCode.TICKET_FAILED);
 
-        var ticket = new FileTransferTicket(
-            dorrono_file_transfer_direction_t.DORRONO_FILE_TRANSFER_DIRECTION_UPLOAD,
-            dorrono_file_type_t.DORRONO_FILE_TYPE_FILE,
-            dorrono_file_packaging_t.DORRONO_FILE_PACKAGING_ZSTD,
-            response.IsValid.File_id ? response.File_id : string.Empty,
-            response.IsValid.File_name ? response.File_name : fileName,
-            response.IsValid.Remote_path ? response.Remote_path : string.Empty,
-            response.IsValid.Protocol ? response.Protocol : "http",
-            response.IsValid.Transfer_path ? response.Transfer_path : string.Empty);
+        var ticket = CreateUploadTicket(response, fileName);
         var result = await ExecuteWithRequestTimeoutAsync(
                 "fixture:upload-by-ticket",
                 ct,

@@ -40,9 +40,7 @@ public sealed class MachineStateService : EmbeddedSessionServiceBase, IMachineSt
         // the session.
         ct.ThrowIfCancellationRequested();
         var session = GetConnectedSession(_stateSource, _logger, operationName);
-        var requestTimeoutMs = timeoutMs is > 0
-            ? timeoutMs.Value
-            : GetRequestTimeoutMs();
+        var requestTimeoutMs = GetRequestTimeoutMs(timeoutMs);
         var response = await ExecuteWithRequestTimeoutAsync(
                 operationName,
                 ct,

@@ -69,17 +69,8 @@ public sealed class MachiningTaskService : EmbeddedSessionServiceBase, IMachinin
                 throw new InvalidOperationException((response.IsValid.Message ? response.Message : null) ?? "Task package transfer request failed.");
             }
 
-            // Missing ticket fields fall back to empty strings, the resolved task name, or "http"
-            // for the protocol.
-            var ticket = new FileTransferTicket(
-                direction: dorrono_file_transfer_direction_t.DORRONO_FILE_TRANSFER_DIRECTION_UPLOAD,
-                file_type: dorrono_file_type_t.DORRONO_FILE_TYPE_FILE,
-                packaging: dorrono_file_packaging_t.DORRONO_FILE_PACKAGING_ZSTD,
-                file_id: (response.IsValid.File_id ? response.File_id : null) ?? string.Empty,
-                file_name: (response.IsValid.File_name ? response.File_name : null) ?? resolvedTaskName,
-                remote_path: (response.IsValid.Remote_path ? response.Remote_path : null) ?? string.Empty,
-                protocol: (response.IsValid.Protocol ? response.Protocol : null) ?? "http",
-                transfer_path: (response.IsValid.Transfer_path ? response.Transfer_path : null) ?? string.Empty);
+            // A missing file name falls back to the resolved task name.
+            var ticket = CreateUploadTicket(response, resolvedTaskName);
 
             var result = await ExecuteWithRequestTimeoutAsync(
                     "task-package:upload-by-ticket",

@@ -342,19 +342,6 @@ public sealed class MainLightService : EmbeddedSessionServiceBase, IMainLightSer
     private static EmbeddedDeviceBusinessException InvalidStatusValue(string statusId, string expected)
         => InvalidStatusesJson($"status '{statusId}' must be {expected}.");
 
-    private static void EnsureSucceeded(bool? success, string? message, string operation)
-    {
-        // Only an explicit true counts as success; a missing success flag is treated as failure,
-        // and a blank device message is replaced with a generic one naming the operation.
-        if (success == true)
-            return;
-
-        throw new EmbeddedDeviceBusinessException(
-            string.IsNullOrWhiteSpace(message)
-                ? $"Embedded SDK {operation} request failed."
-                : message);
-    }
-
     private static PeripheralDeviceDescriptorResult MapDevice(PeripheralDeviceDescriptor device)
     {
         return new PeripheralDeviceDescriptorResult(
@@ -414,12 +401,6 @@ public sealed class MainLightService : EmbeddedSessionServiceBase, IMainLightSer
             EventDriven: status.IsValid.Event_driven ? status.Event_driven : null,
             Description: status.IsValid.Description ? NormalizeOptional(status.Description) : null);
     }
-
-    /// <summary>
-    /// Blank strings collapse to null so callers only need one test for "no value".
-    /// </summary>
-    private static string? NormalizeOptional(string? value)
-        => string.IsNullOrWhiteSpace(value) ? null : value.Trim();
 
     /// <summary>
     /// Each field stays null when its status was not present in the reply.

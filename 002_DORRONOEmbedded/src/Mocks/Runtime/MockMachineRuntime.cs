@@ -18,13 +18,7 @@ namespace DORRONO.Embedded.Mocks.Runtime;
 internal sealed class MockMachineRuntime : IDisposable
 {
     private const string PointCloudTopicName = "tsdf_point_cloud";
-    private const string TaskPackageRoot = "/mnt/UDISK/tasks";
     private const string Source = "mock";
-    /// <summary>
-    /// Same bound as MockToolMagazine, so an id past it is answered with a business error rather
-    /// than as an empty slot.
-    /// </summary>
-    private const uint ToolSlotCount = 64;
     private const int FullPercentX10000 = 1_000_000;
     private const double SpindleSpeedRpm = 12_000;
     private const double FeedRateMmPerMin = 1_200;
@@ -213,9 +207,10 @@ internal sealed class MockMachineRuntime : IDisposable
             return new GetToolInfoResponse { Info = ErrorJson("Tool slot id is required.") };
         }
 
-        if (id >= ToolSlotCount)
+        // An id past the magazine is answered with a business error rather than as an empty slot.
+        if (id >= MockToolMagazine.MaximumSlotCount)
         {
-            return new GetToolInfoResponse { Info = ErrorJson($"Tool slot must be between 0 and {ToolSlotCount - 1}.") };
+            return new GetToolInfoResponse { Info = ErrorJson($"Tool slot must be between 0 and {MockToolMagazine.MaximumSlotCount - 1}.") };
         }
 
         // An empty slot answers an empty info string, which the services read as "missing".
@@ -237,7 +232,7 @@ internal sealed class MockMachineRuntime : IDisposable
 
         try
         {
-            _magazine.Set(id >= ToolSlotCount ? (int)ToolSlotCount : (int)id, request.Info);
+            _magazine.Set(id >= MockToolMagazine.MaximumSlotCount ? MockToolMagazine.MaximumSlotCount : (int)id, request.Info);
         }
         catch (Exception ex) when (ex is ArgumentException or JsonException)
         {
@@ -452,7 +447,7 @@ internal sealed class MockMachineRuntime : IDisposable
             {
                 Success = false,
                 Message = "Task packages are not supported by this mock device.",
-                Task_package_root = TaskPackageRoot,
+                Task_package_root = MockTaskPackageStore.TaskPackageRoot,
                 Tasks = []
             };
         }
@@ -468,7 +463,7 @@ internal sealed class MockMachineRuntime : IDisposable
         {
             Success = true,
             Message = "ok",
-            Task_package_root = TaskPackageRoot,
+            Task_package_root = MockTaskPackageStore.TaskPackageRoot,
             Tasks = _store.List().Select(package => new TaskPackageSummary
             {
                 Task_id = package.TaskId,
@@ -1435,7 +1430,12 @@ internal sealed class MockMachineRuntime : IDisposable
     }
 
     /// <summary>
-    /// Reports the cooler last switched, as the CoolingControlType numbers (1 air, 2 liquid).
+    /// The cooler last switched, as the CoolingControlType numbers (1 air, 2 liquid).
+    /// </summary>
+    private uint CoolingType => _coolingDeviceId == CoolingControlService.LiquidCoolingDeviceId ? 2u : 1u;
+
+    /// <summary>
+    /// Reports the cooler last switched.
     /// </summary>
     private CoolingStatus BuildCoolingStatus(DateTimeOffset now)
     {
@@ -1443,7 +1443,7 @@ internal sealed class MockMachineRuntime : IDisposable
         return new CoolingStatus
         {
             Header = CreateHeader("cooling", now),
-            Cooling_type = _coolingDeviceId == CoolingControlService.LiquidCoolingDeviceId ? 2u : 1u,
+            Cooling_type = CoolingType,
             State = state.Enabled ? 1u : 0u,
             Working = state.Enabled,
             Ready = true,
@@ -1471,7 +1471,7 @@ internal sealed class MockMachineRuntime : IDisposable
             Liquid_cooling_available = true,
             Liquid_cooling_enabled = liquid.Enabled,
             Liquid_cooling_level = liquid.Percent,
-            Cooling_type = _coolingDeviceId == CoolingControlService.LiquidCoolingDeviceId ? 2u : 1u,
+            Cooling_type = CoolingType,
             Cooling_state = cooling.Enabled ? 1u : 0u,
             Cooling_level = cooling.Percent
         };

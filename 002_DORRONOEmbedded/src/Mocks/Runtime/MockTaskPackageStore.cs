@@ -11,6 +11,8 @@ namespace DORRONO.Embedded.Mocks.Runtime;
 /// </summary>
 internal sealed class MockTaskPackageStore
 {
+    /// <summary>The device folder that uploaded packages are reported under.</summary>
+    internal const string TaskPackageRoot = "/mnt/UDISK/tasks";
     private static readonly TimeSpan TicketLifetime = TimeSpan.FromMinutes(5);
 
     private readonly MockScenarioOptions _scenario;
@@ -49,7 +51,7 @@ internal sealed class MockTaskPackageStore
         // "task", so the ticket never points outside the tasks folder.
         var taskName = NormalizeSegment(request.File_name, "task");
         var fileId = $"mock-task-{Guid.NewGuid():N}";
-        var remotePath = $"/mnt/UDISK/tasks/{taskName}";
+        var remotePath = $"{TaskPackageRoot}/{taskName}";
         var transferPath = $"/mock-upload/{fileId}";
         var ticket = new PendingTicket(fileId, taskName, remotePath, "mock", transferPath, _timeProvider.GetUtcNow().Add(TicketLifetime));
         lock (_gate)

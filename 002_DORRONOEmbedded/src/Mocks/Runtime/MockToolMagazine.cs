@@ -11,7 +11,7 @@ internal sealed class MockToolMagazine
     /// </summary>
     private readonly List<string?> _slots;
     private readonly object _gate = new();
-    private const int MaximumSlotCount = 64;
+    internal const int MaximumSlotCount = 64;
 
     public MockToolMagazine()
     {
