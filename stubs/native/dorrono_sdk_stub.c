@@ -360,6 +360,17 @@ static uint64_t now_ms(void)
     return (uint64_t)tv.tv_sec * 1000u + (uint64_t)tv.tv_usec / 1000u;
 }
 
+/* The instant timeout_ms from now, on the clock pthread_cond_timedwait measures against. */
+static struct timespec deadline_after(uint32_t timeout_ms)
+{
+    struct timespec deadline;
+    clock_gettime(CLOCK_REALTIME, &deadline);
+    deadline.tv_sec += timeout_ms / 1000;
+    deadline.tv_nsec += (long)(timeout_ms % 1000) * 1000000L;
+    if (deadline.tv_nsec >= 1000000000L) { deadline.tv_sec++; deadline.tv_nsec -= 1000000000L; }
+    return deadline;
+}
+
 static void copy_str(void *dst, size_t cap, const char *src)
 {
     char *d = dst;
@@ -911,11 +922,7 @@ EXPORT dorrono_status_t dorrono_stop_session(void *session)
 
 EXPORT dorrono_status_t dorrono_wait_for_session_connected(void *session, uint32_t timeout_ms)
 {
-    struct timespec deadline;
-    clock_gettime(CLOCK_REALTIME, &deadline);
-    deadline.tv_sec += timeout_ms / 1000;
-    deadline.tv_nsec += (long)(timeout_ms % 1000) * 1000000L;
-    if (deadline.tv_nsec >= 1000000000L) { deadline.tv_sec++; deadline.tv_nsec -= 1000000000L; }
+    struct timespec deadline = deadline_after(timeout_ms);
     LOCK_SESSION(s, session);
     int id = s->id;
     dorrono_status_t st;
@@ -965,14 +972,22 @@ EXPORT dorrono_link_type_t dorrono_get_active_link(void *session)
     return link;
 }
 
+/* Points the session at the listed device device_id names (caller holds g_lock). */
+static dorrono_status_t target_listed(session_t *s, const char *device_id)
+{
+    device_t d;
+    if (!find_listed(device_id, &d)) return fail(s, DORRONO_STATUS_NOT_FOUND, "device %s is not in the device list", device_id);
+    s->target = d;
+    s->have_target = 1;
+    return DORRONO_STATUS_OK;
+}
+
 static dorrono_status_t set_target_by_id(void *session, const char *device_id)
 {
     LOCK_SESSION(s, session);
-    dorrono_status_t st = DORRONO_STATUS_OK;
-    device_t d;
+    dorrono_status_t st;
     if (!device_id || !*device_id) st = fail(s, DORRONO_STATUS_INVALID_ARGUMENT, "device id is required");
-    else if (!find_listed(device_id, &d)) st = fail(s, DORRONO_STATUS_NOT_FOUND, "device %s is not in the device list", device_id);
-    else { s->target = d; s->have_target = 1; }
+    else st = target_listed(s, device_id);
     pthread_mutex_unlock(&g_lock);
     return st;
 }
@@ -992,14 +1007,8 @@ EXPORT dorrono_status_t dorrono_connect_device_info_v2(void *session, const char
     events_t ev = { 0 };
     LOCK_SESSION(s, session);
     dorrono_status_t st;
-    device_t d;
     if (!device_id || !*device_id) st = fail(s, DORRONO_STATUS_INVALID_ARGUMENT, "device id is required");
-    else if (!find_listed(device_id, &d)) st = fail(s, DORRONO_STATUS_NOT_FOUND, "device %s is not in the device list", device_id);
-    else {
-        s->target = d;
-        s->have_target = 1;
-        st = connect_locked(s, &d, &ev);
-    }
+    else if ((st = target_listed(s, device_id)) == DORRONO_STATUS_OK) st = connect_locked(s, &s->target, &ev);
     pthread_mutex_unlock(&g_lock);
     fire(&ev);
     return st;
@@ -1298,10 +1307,8 @@ EXPORT dorrono_status_t dorrono_session_load_credentials(void *session, const ch
         else if (!strncmp(l, "verify_code=", 12)) verify = (unsigned)strtoul(l + 12, NULL, 10);
     }
     fclose(f);
-    device_t d;
     if (!header || !device_id[0]) st = fail(s, DORRONO_STATUS_FORMAT_ERROR, "%s is not a credentials file", path);
-    else if (!find_listed(device_id, &d)) st = fail(s, DORRONO_STATUS_NOT_FOUND, "device %s is not in the device list", device_id);
-    else { s->target = d; s->have_target = 1; s->verify_code = verify; }
+    else if ((st = target_listed(s, device_id)) == DORRONO_STATUS_OK) s->verify_code = verify;
 done:
     pthread_mutex_unlock(&g_lock);
     return st;
@@ -1966,11 +1973,7 @@ EXPORT dorrono_status_t dorrono_file_transfer_get_result(void *transfer, dorrono
  * DORRONO_STATUS_TIMEOUT while it is still running after timeout_ms. */
 EXPORT dorrono_status_t dorrono_file_transfer_wait(void *transfer, uint32_t timeout_ms)
 {
-    struct timespec deadline;
-    clock_gettime(CLOCK_REALTIME, &deadline);
-    deadline.tv_sec += timeout_ms / 1000;
-    deadline.tv_nsec += (long)(timeout_ms % 1000) * 1000000L;
-    if (deadline.tv_nsec >= 1000000000L) { deadline.tv_sec++; deadline.tv_nsec -= 1000000000L; }
+    struct timespec deadline = deadline_after(timeout_ms);
     pthread_mutex_lock(&g_lock);
     transfer_t *t = find_transfer(transfer);
     dorrono_status_t st;
