@@ -502,14 +502,14 @@ namespace Dorrono.Generated
             }
             else
             {
-                // A negative qos cast to uint? wraps around, so -1 becomes 4294967295 instead of
-                // falling back to the default of 0.
+                // A null qos falls back to DorronoQos; any other value, negative included, is
+                // passed on as it is.
                 client.PublishRawName(
                     "probe_ring_calibration_status",
                     dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE,
                     payloadBytes,
                     ProbeRingCalibrationStatus.DorronoEncoding,
-                    (int)((uint?)qos ?? ProbeRingCalibrationStatus.DorronoQos));
+                    qos ?? (int)ProbeRingCalibrationStatus.DorronoQos);
             }
             // The method always returns 0 whatever the publish call did, so the return value
             // reports nothing about success.

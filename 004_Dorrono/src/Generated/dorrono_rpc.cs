@@ -848,9 +848,8 @@ namespace Dorrono.Generated
                 session.PublishReliableRawName("ensure_sku_assets_response", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, _payload, EnsureSkuAssetsResponse.DorronoEncoding);
                 return 0;
             }
-            // A null qos becomes 0; a negative value wraps to a large uint in the cast, for
-            // example -1 becomes 4294967295.
-            client.PublishRawName("ensure_sku_assets_response", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, _payload, EnsureSkuAssetsResponse.DorronoEncoding, (int)(uint)qos.GetValueOrDefault());
+            // A null qos becomes 0; any other value, negative included, is passed on as it is.
+            client.PublishRawName("ensure_sku_assets_response", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, _payload, EnsureSkuAssetsResponse.DorronoEncoding, qos.GetValueOrDefault());
             return 0;
         }
 

@@ -156,8 +156,8 @@ public static class MockTestCMDPubSub
             // Both paths return 0 whatever the client does, so the result carries no status.
             return 0;
         }
-        // A null qos falls back to 0; a negative value wraps when cast to uint.
-        client.PublishRawName("mock_test_cmd", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, payload, MockTestCMD.DorronoEncoding, (int)(uint)(qos ?? 0));
+        // A null qos falls back to 0; any other value, negative included, is passed on as it is.
+        client.PublishRawName("mock_test_cmd", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, payload, MockTestCMD.DorronoEncoding, qos ?? 0);
         return 0;
     }
 
