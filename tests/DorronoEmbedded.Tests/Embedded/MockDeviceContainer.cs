@@ -1,5 +1,6 @@
 using DORRONO.Embedded.Extensions;
 using DORRONO.Embedded.Services;
+using DorronoEmbedded.Tests.Http;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -12,8 +13,6 @@ namespace DorronoEmbedded.Tests.Embedded;
 /// </summary>
 internal sealed class MockDeviceContainer : IAsyncDisposable
 {
-    public const string MockDeviceId = "dorrono-mock-usb-001";
-
     private readonly string _root;
 
     private MockDeviceContainer(ServiceProvider services, string root)
@@ -57,7 +56,7 @@ internal sealed class MockDeviceContainer : IAsyncDisposable
     public static async Task<MockDeviceContainer> ConnectedAsync()
     {
         var container = Create();
-        await container.Manager.ConnectAsync(MockDeviceId);
+        await container.Manager.ConnectAsync(MockAgent.MockDeviceId);
         return container;
     }
 

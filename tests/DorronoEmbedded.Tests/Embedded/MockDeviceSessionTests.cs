@@ -1,6 +1,7 @@
 using Dorrono;
 using DORRONO.Embedded.Diagnostics;
 using DORRONO.Embedded.Services;
+using DorronoEmbedded.Tests.Http;
 using Xunit;
 
 namespace DorronoEmbedded.Tests.Embedded;
@@ -20,7 +21,7 @@ public sealed class MockDeviceSessionTests
         var state = await container.Get<IMachineStateService>().GetMachineStateAsync();
 
         Assert.True(container.Manager.IsConnected);
-        Assert.Equal(MockDeviceContainer.MockDeviceId, container.Get<IEmbeddedSessionStateSource>().CurrentSnapshot.DeviceId);
+        Assert.Equal(MockAgent.MockDeviceId, container.Get<IEmbeddedSessionStateSource>().CurrentSnapshot.DeviceId);
         Assert.True(state.Success);
         Assert.NotNull(state.Snapshot);
         Assert.False(string.IsNullOrWhiteSpace(state.Snapshot.MachineState));
@@ -51,7 +52,7 @@ public sealed class MockDeviceSessionTests
         await using var container = await MockDeviceContainer.ConnectedAsync();
 
         var error = await Assert.ThrowsAsync<EmbeddedSessionLifecycleException>(
-            () => container.Manager.ConnectAsync(MockDeviceContainer.MockDeviceId));
+            () => container.Manager.ConnectAsync(MockAgent.MockDeviceId));
 
         Assert.Equal(EmbeddedConnectionLifecycleState.Connected, error.LifecycleState);
         Assert.True(container.Manager.IsConnected);

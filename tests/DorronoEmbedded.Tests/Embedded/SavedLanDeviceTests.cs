@@ -1,6 +1,6 @@
-using System.Net;
-using Dorrono;
 using DORRONO.Embedded.Services;
+using DorronoEmbedded.Tests.Http;
+using DorronoEmbedded.Tests.Native;
 using Xunit;
 
 namespace DorronoEmbedded.Tests.Embedded;
@@ -20,7 +20,7 @@ public sealed class SavedLanDeviceTests
         var (deviceId, ipv4Addr) = await FirstListedLanDeviceAsync(manager);
 
         var refused = await Assert.ThrowsAsync<EmbeddedPairCodeRequiredException>(() => manager.ConnectAsync(deviceId));
-        var added = await manager.AddDeviceByPairCodeAsync(PairCodeFor(ipv4Addr));
+        var added = await manager.AddDeviceByPairCodeAsync(NativeSdkStandIn.PairCode(ipv4Addr, 4242));
         var saved = await manager.ListSavedDevicesAsync();
         await manager.DisconnectAsync();
         await manager.ConnectAsync(deviceId);
@@ -50,17 +50,7 @@ public sealed class SavedLanDeviceTests
     {
         var devices = await manager.ListDevicesV2Async();
         var device = devices.Devices.First(entry =>
-            entry.GetProperty("device_id").GetString() != MockDeviceContainer.MockDeviceId);
+            entry.GetProperty("device_id").GetString() != MockAgent.MockDeviceId);
         return (device.GetProperty("device_id").GetString()!, device.GetProperty("ipv4_addr").GetString()!);
-    }
-
-    /// <summary>
-    /// The code is made by the loaded SDK library from the device's address, as the device shows it.
-    /// </summary>
-    private static string PairCodeFor(string ipv4Addr)
-    {
-        var octets = IPAddress.Parse(ipv4Addr).GetAddressBytes();
-        var addressBe = (uint)octets[0] << 24 | (uint)octets[1] << 16 | (uint)octets[2] << 8 | octets[3];
-        return DorronoSdk.PairingCodeEncode(1, addressBe, 4242);
     }
 }

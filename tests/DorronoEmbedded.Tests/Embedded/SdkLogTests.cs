@@ -1,7 +1,6 @@
-using System.Formats.Tar;
-using System.Text;
 using Dorrono;
 using DORRONO.Embedded.Services;
+using DorronoEmbedded.Tests.Native;
 using Xunit;
 
 namespace DorronoEmbedded.Tests.Embedded;
@@ -30,15 +29,7 @@ public sealed class SdkLogTests
             var package = logService.TryPackageLogs();
 
             Assert.Null(package.SkippedReason);
-            using var reader = new TarReader(File.OpenRead(package.ArchivePath!));
-            var found = false;
-            while (reader.GetNextEntry() is { } entry)
-            {
-                using var content = new StreamReader(entry.DataStream!, Encoding.UTF8);
-                found |= content.ReadToEnd().Contains(line);
-            }
-
-            Assert.True(found);
+            Assert.True(NativeSdkStandIn.LogPackageHolds(File.OpenRead(package.ArchivePath!), line));
             Assert.Contains(line, File.ReadAllText(logPath));
         }
         finally

@@ -1,5 +1,4 @@
 using System.Net;
-using System.Text;
 using Xunit;
 
 namespace DorronoEmbedded.Tests.Http;
@@ -25,13 +24,7 @@ public sealed class MockNotConnectedTests(DisconnectedMockAgent agent) : IClassF
     [InlineData("GET", "/api/led/main-light/status?deviceId=main_light_0", null)]
     public async Task Device_routes_answer_409_while_no_device_is_connected(string method, string path, string? body)
     {
-        using var request = new HttpRequestMessage(new HttpMethod(method), path);
-        if (body is not null)
-        {
-            request.Content = new StringContent(body, Encoding.UTF8, "application/json");
-        }
-
-        using var response = await agent.Http.SendAsync(request);
+        using var response = await agent.SendAsync(method, path, body);
         Assert.Equal(HttpStatusCode.Conflict, response.StatusCode);
     }
 

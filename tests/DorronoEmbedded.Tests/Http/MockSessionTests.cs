@@ -63,7 +63,7 @@ public sealed class MockSessionTests(MockAgent agent) : IClassFixture<MockAgent>
         using var anonymous = new HttpClient { BaseAddress = agent.Http.BaseAddress };
         Assert.Equal(HttpStatusCode.OK, (await anonymous.GetAsync("/api/health")).StatusCode);
         Assert.Equal(HttpStatusCode.Unauthorized, (await anonymous.GetAsync("/api/session/status")).StatusCode);
-        Assert.Equal(HttpStatusCode.Unauthorized, (await anonymous.GetAsync("/api/session/status?token=%3Cagent-token%3E")).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await anonymous.GetAsync($"/api/session/status?token={Uri.EscapeDataString(agent.Token)}")).StatusCode);
         Assert.Equal(HttpStatusCode.Unauthorized, (await anonymous.GetAsync("/api/events/session?token=wrong")).StatusCode);
 
         using var events = await agent.OpenEventsAsync("/api/events/session");
@@ -91,26 +91,37 @@ public sealed class MockSessionTests(MockAgent agent) : IClassFixture<MockAgent>
         var info = await agent.GetJsonAsync("/api/agent/info");
         Assert.Contains("DORRONO Embedded Local Agent", info.GetProperty("name").GetString());
         Assert.True(info.GetProperty("mockDeviceEnabled").GetBoolean());
+        var status = await Mock("status");
+        Assert.True(status.GetProperty("offline").GetProperty("deviceEnabled").GetBoolean());
 
-        await Mock("disable", "mock-disabled");
+        var disabled = await Mock("disable");
+        Assert.Equal("mock-disabled", disabled.GetProperty("state").GetString());
+        Assert.False(disabled.GetProperty("offline").GetProperty("deviceEnabled").GetBoolean());
         Assert.False((await agent.GetJsonAsync("/api/agent/info")).GetProperty("mockDeviceEnabled").GetBoolean());
         Assert.False((await agent.GetJsonAsync("/api/session/status")).GetProperty("isConnected").GetBoolean());
         Assert.True((await agent.GetJsonAsync("/api/health/runtime")).GetProperty("agentAvailable").GetBoolean());
 
-        await Mock("enable", "mock-enabled");
+        var enabled = await Mock("enable");
+        Assert.Equal("mock-enabled", enabled.GetProperty("state").GetString());
+        Assert.True(enabled.GetProperty("offline").GetProperty("deviceEnabled").GetBoolean());
         Assert.True((await agent.GetJsonAsync("/api/agent/info")).GetProperty("mockDeviceEnabled").GetBoolean());
         Assert.False((await agent.GetJsonAsync("/api/session/status")).GetProperty("isConnected").GetBoolean());
 
-        await Mock("connect", "mock-connected");
-        var status = await agent.GetJsonAsync("/api/session/status");
-        Assert.True(status.GetProperty("isConnected").GetBoolean());
-        Assert.Equal(MockAgent.MockDeviceId, status.GetProperty("deviceId").GetString());
+        var connected = await Mock("connect");
+        Assert.Equal("mock-connected", connected.GetProperty("state").GetString());
+        Assert.True(connected.GetProperty("offline").GetProperty("activeConnectionIsMock").GetBoolean());
+        var session = await agent.GetJsonAsync("/api/session/status");
+        Assert.True(session.GetProperty("isConnected").GetBoolean());
+        Assert.Equal(MockAgent.MockDeviceId, session.GetProperty("deviceId").GetString());
     }
 
-    private async Task Mock(string action, string state)
+    /// <summary>
+    /// Runs one "mock" action of the CLI against the agent; its JSON output comes back.
+    /// </summary>
+    private async Task<JsonElement> Mock(string action)
     {
         var run = await CliTestAgent.RunAsync("mock", action, "--startup-id", agent.StartupId, "--json");
         Assert.True(run.ExitCode == 0, run.ToString());
-        Assert.Equal(state, run.Json.GetProperty("state").GetString());
+        return run.Json;
     }
 }

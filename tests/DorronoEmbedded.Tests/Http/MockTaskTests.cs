@@ -75,7 +75,7 @@ public sealed class MockTaskTests(MockAgent agent) : IClassFixture<MockAgent>
         await client.ConnectAsync(IPAddress.Loopback, agent.Port);
         await using var stream = client.GetStream();
         var head = "POST /api/tasks/package/upload HTTP/1.1\r\nHost: 127.0.0.1\r\n"
-            + $"X-DORRONO-Agent-Token: {MockAgent.Token}\r\n"
+            + $"X-DORRONO-Agent-Token: {agent.Token}\r\n"
             + "Content-Type: multipart/form-data; boundary=b\r\nContent-Length: 268435457\r\n\r\n";
         await stream.WriteAsync(Encoding.ASCII.GetBytes(head));
         using var reader = new StreamReader(stream, Encoding.ASCII);

@@ -1,8 +1,7 @@
-using System.Text;
 using System.Text.Json;
 using Dorrono;
 using Dorrono.Generated;
-using DorronoEmbedded.Tests.LocalAgent;
+using DorronoEmbedded.Tests.Native;
 using Xunit;
 
 namespace DorronoEmbedded.Tests.Http;
@@ -15,55 +14,38 @@ namespace DorronoEmbedded.Tests.Http;
 /// beside the library. Its library, log and device are one per process, so the classes that use
 /// it share the stand-in tests' collection.
 /// </summary>
-public class StandInAgent : IAsyncLifetime
+public class StandInAgent : AgentFixture
 {
     public const string DeviceId = "STUB-DEVICE-0001";
 
-    private static readonly string LibraryPath = ResolveLibraryPath();
-
-    /// <summary>
-    /// Loaded before the agent's first session, like the other stand-in tests' library: loading it
-    /// anew later would end the SDK log the agent started.
-    /// </summary>
-    private static readonly Lazy<DorronoSdkLibrary> SharedLibrary = new(() => DorronoSdk.GetDefaultLibrary(LibraryPath));
-
-    private CliTestAgent? _serve;
-
-    public HttpClient Http => _serve!.Http;
-
-    public DorronoSdkLibrary Library => SharedLibrary.Value;
+    public DorronoSdkLibrary Library => NativeSdkStandIn.Library;
 
     public static string HomeDirectory =>
         Environment.GetEnvironmentVariable("DORRONO_STUB_HOME") is { Length: > 0 } home
             ? home
-            : Path.Combine(Path.GetDirectoryName(LibraryPath)!, "dorrono-stub-home");
+            : Path.Combine(Path.GetDirectoryName(NativeSdkStandIn.LibraryPath)!, "dorrono-stub-home");
 
     public static string StoragePath(params string[] parts) => Path.Combine([HomeDirectory, "storage", .. parts]);
 
-    public virtual async Task InitializeAsync()
-    {
-        _ = SharedLibrary.Value;
-        _serve = await CliTestAgent.StartAsync([]);
-    }
+    /// <summary>
+    /// No "--mock-device": the real path.
+    /// </summary>
+    protected override string[] ModeArgs => [];
 
-    public virtual async Task DisposeAsync()
+    public override async Task InitializeAsync()
     {
-        if (_serve is not null)
-        {
-            await _serve.DisposeAsync();
-        }
+        // 002 reads DORRONO_SDK_NATIVE_DLL; without it, the stand-in beside the tests is named there.
+        Environment.SetEnvironmentVariable("DORRONO_SDK_NATIVE_DLL", NativeSdkStandIn.LibraryPath);
+        // Loaded before the agent's first session: loading it anew later would end the SDK log the
+        // agent started.
+        _ = NativeSdkStandIn.Library;
+        await base.InitializeAsync();
     }
 
     /// <summary>
     /// A pairing code the stand-in's encoder makes for its device's address.
     /// </summary>
-    public string PairCode(uint verifyCode) => DorronoSdk.PairingCodeEncode(1, 0x7F000001, verifyCode, Library);
-
-    public async Task<HttpResponseMessage> PostJsonAsync(string path, object body) =>
-        await Http.PostAsync(path, new StringContent(JsonSerializer.Serialize(body), Encoding.UTF8, "application/json"));
-
-    public static async Task<JsonElement> ReadJsonAsync(HttpResponseMessage response) =>
-        JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.Clone();
+    public string PairCode(uint verifyCode) => NativeSdkStandIn.PairCode("127.0.0.1", verifyCode, Library);
 
     /// <summary>
     /// Where the stand-in's received-messages file ends now; messages after it came later.
@@ -92,22 +74,6 @@ public class StandInAgent : IAsyncLifetime
         var path = Path.Combine(HomeDirectory, "received-messages.jsonl");
         return File.Exists(path) ? File.ReadAllLines(path) : [];
     }
-
-    /// <summary>
-    /// 002 reads DORRONO_SDK_NATIVE_DLL; without it, the stand-in beside the tests is named there.
-    /// </summary>
-    private static string ResolveLibraryPath()
-    {
-        var configured = Environment.GetEnvironmentVariable("DORRONO_SDK_NATIVE_DLL");
-        if (!string.IsNullOrWhiteSpace(configured))
-        {
-            return Path.GetFullPath(configured);
-        }
-
-        var path = Path.Combine(AppContext.BaseDirectory, "libimos_sdk.so");
-        Environment.SetEnvironmentVariable("DORRONO_SDK_NATIVE_DLL", path);
-        return path;
-    }
 }
 
 /// <summary>
@@ -131,7 +97,7 @@ public class ConnectedStandInAgent : StandInAgent
     public override async Task InitializeAsync()
     {
         await base.InitializeAsync();
-        using var connected = await PostJsonAsync("/api/session/connect-by-pair-code", new { pairCode = PairCode(4242), deviceId = DeviceId });
+        using var connected = await PostAsync("/api/session/connect-by-pair-code", new { pairCode = PairCode(4242), deviceId = DeviceId });
         Assert.True(connected.IsSuccessStatusCode, await connected.Content.ReadAsStringAsync());
 
         Device = Session.Create(Library);

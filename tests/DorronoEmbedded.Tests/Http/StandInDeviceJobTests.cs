@@ -1,4 +1,3 @@
-using System.Formats.Tar;
 using System.IO.Compression;
 using System.Net;
 using System.Text;
@@ -25,7 +24,7 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
         var stepSize = Random.Shared.Next(1, 1000) / 8.0;
         var feedRate = Random.Shared.Next(100, 5000);
 
-        using var response = await agent.PostJsonAsync("/api/jog", new { axis = "z", stepSize, feedRate });
+        using var response = await agent.PostAsync("/api/jog", new { axis = "z", stepSize, feedRate });
 
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         var jog = StandInAgent.ReceivedPayload(mark, "jog_command");
@@ -39,7 +38,7 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
     {
         var mark = StandInAgent.MessageMark();
 
-        using var response = await agent.PostJsonAsync("/api/zero/set", new { axis = "y", centeringMode = 2 });
+        using var response = await agent.PostAsync("/api/zero/set", new { axis = "y", centeringMode = 2 });
 
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         var zero = StandInAgent.ReceivedPayload(mark, "zero_set_command");
@@ -53,7 +52,7 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
     {
         var mark = StandInAgent.MessageMark();
 
-        using var response = await agent.PostJsonAsync("/api/zero/return", new { axis = "a" });
+        using var response = await agent.PostAsync("/api/zero/return", new { axis = "a" });
 
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         var zero = StandInAgent.ReceivedPayload(mark, "zero_set_command");
@@ -70,7 +69,7 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
     {
         var mark = StandInAgent.MessageMark();
 
-        using var response = await agent.Http.PostAsync(path, new StringContent(body, Encoding.UTF8, "application/json"));
+        using var response = await agent.SendAsync("POST", path, body);
 
         Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
         Assert.Equal(mark, StandInAgent.MessageMark());
@@ -83,7 +82,7 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
         var setupIndex = Random.Shared.Next(1, 50);
         var partHeight = Random.Shared.Next(1, 400) / 4.0;
 
-        using var response = await agent.PostJsonAsync("/api/measuring/start", new { setupIndex, partHeight });
+        using var response = await agent.PostAsync("/api/measuring/start", new { setupIndex, partHeight });
 
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         var call = StandInAgent.ReceivedPayload(mark, "measuring_control");
@@ -100,11 +99,11 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
 
         foreach (var (command, gCode) in new[] { ("start", program), ("pause", ""), ("resume", ""), ("stop", "") })
         {
-            using var response = await agent.PostJsonAsync($"/api/program/{command}", new { gCode });
+            using var response = await agent.PostAsync($"/api/program/{command}", new { gCode });
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         }
 
-        var last = (await StandInAgent.ReadJsonAsync(await agent.Http.GetAsync("/api/program/last-command"))).GetProperty("recorded");
+        var last = (await agent.GetJsonAsync("/api/program/last-command")).GetProperty("recorded");
         var published = StandInAgent.ReceivedSince(mark, "program_command")
             .Select(message => JsonDocument.Parse(message.GetProperty("payload").GetString()!).RootElement)
             .ToArray();
@@ -129,7 +128,7 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
         {
             agent.Device.PublishRawName(MachineStatus.DorronoMessageName, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, status, dorrono_encoding_t.DORRONO_ENCODING_JSON, 1);
             await Task.Delay(100);
-            current = JsonDocument.Parse(await agent.Http.GetStringAsync("/api/program/current")).RootElement.Clone();
+            current = await agent.GetJsonAsync("/api/program/current");
         }
         while (current.GetProperty("programName").GetString() != program && DateTime.UtcNow < deadline);
 
@@ -145,8 +144,7 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
 
         using var response = await agent.Http.PostAsync("/api/gcodes/upload", GCodeForm(name, bytes));
 
-        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-        var result = await StandInAgent.ReadJsonAsync(response);
+        var result = await StandInAgent.ReadJsonAsync(response, HttpStatusCode.OK);
         Assert.Equal(name, result.GetProperty("fileName").GetString());
         Assert.Equal($"/gcode/{name}", result.GetProperty("remotePath").GetString());
         Assert.Equal(bytes, await File.ReadAllBytesAsync(StandInAgent.StoragePath("gcode", name)));
@@ -161,8 +159,7 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
 
         using var response = await agent.Http.PostAsync("/api/gcodes/upload-and-start", GCodeForm(name, bytes));
 
-        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-        Assert.True((await StandInAgent.ReadJsonAsync(response)).GetProperty("started").GetBoolean());
+        Assert.True((await StandInAgent.ReadJsonAsync(response, HttpStatusCode.OK)).GetProperty("started").GetBoolean());
         Assert.Equal(bytes, await File.ReadAllBytesAsync(StandInAgent.StoragePath("gcode", name)));
         Assert.Single(StandInAgent.ReceivedSince(mark, "get_gcode_list"));
         var start = StandInAgent.ReceivedPayload(mark, "program_command");
@@ -201,8 +198,7 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
     {
         using var response = await agent.Http.GetAsync("/api/led/devices");
 
-        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-        var device = Assert.Single((await StandInAgent.ReadJsonAsync(response)).GetProperty("devices").EnumerateArray());
+        var device = Assert.Single((await StandInAgent.ReadJsonAsync(response, HttpStatusCode.OK)).GetProperty("devices").EnumerateArray());
         Assert.Equal(agent.MainLightId, device.GetProperty("deviceId").GetString());
         Assert.Equal("Main light", device.GetProperty("displayName").GetString());
     }
@@ -214,9 +210,8 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
 
         using var response = await agent.Http.GetAsync($"/api/led/main-light/capabilities?deviceId={agent.MainLightId}");
 
-        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        var result = await StandInAgent.ReadJsonAsync(response, HttpStatusCode.OK);
         Assert.Equal(agent.MainLightId, StandInAgent.ReceivedPayload(mark, "get_peripheral_capabilities").GetProperty("device_id").GetString());
-        var result = await StandInAgent.ReadJsonAsync(response);
         Assert.True(result.GetProperty("success").GetBoolean());
         Assert.Equal(agent.MainLightId, result.GetProperty("device").GetProperty("deviceId").GetString());
     }
@@ -227,13 +222,12 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
         var mark = StandInAgent.MessageMark();
         var cameraId = $"camera-{Random.Shared.Next(1, 99)}";
 
-        using var response = await agent.PostJsonAsync("/api/video/rtsp-url", new { cameraId, clientHost = "127.0.0.1" });
+        using var response = await agent.PostAsync("/api/video/rtsp-url", new { cameraId, clientHost = "127.0.0.1" });
 
-        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        var result = await StandInAgent.ReadJsonAsync(response, HttpStatusCode.OK);
         var call = StandInAgent.ReceivedPayload(mark, "get_rtsp_url");
         Assert.Equal(cameraId, call.GetProperty("camera_id").GetString());
         Assert.Equal("127.0.0.1", call.GetProperty("client_host").GetString());
-        var result = await StandInAgent.ReadJsonAsync(response);
         Assert.Equal($"rtsp://127.0.0.1:8554/{cameraId}", result.GetProperty("rtspUrl").GetString());
         Assert.Equal(90u, result.GetProperty("expiresInSec").GetUInt32());
     }
@@ -241,12 +235,11 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
     [Fact]
     public async Task Rtsp_url_the_device_refuses_is_unprocessable_with_the_devices_message()
     {
-        using var response = await agent.PostJsonAsync("/api/video/rtsp-url", new { cameraId = ConnectedStandInAgent.RefusedCameraId });
+        using var response = await agent.PostAsync("/api/video/rtsp-url", new { cameraId = ConnectedStandInAgent.RefusedCameraId });
 
-        Assert.Equal(HttpStatusCode.UnprocessableEntity, response.StatusCode);
         Assert.Equal(
             $"{ConnectedStandInAgent.RefusedCameraId} is not streaming",
-            (await StandInAgent.ReadJsonAsync(response)).GetProperty("message").GetString());
+            (await StandInAgent.ReadJsonAsync(response, HttpStatusCode.UnprocessableEntity)).GetProperty("message").GetString());
     }
 
     [Fact]
@@ -255,14 +248,13 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
         var mark = StandInAgent.MessageMark();
         var format = (uint)Random.Shared.Next(1, 5);
 
-        using var response = await agent.PostJsonAsync("/api/video/stream/configure", new { cameraId = "camera-1", format });
+        using var response = await agent.PostAsync("/api/video/stream/configure", new { cameraId = "camera-1", format });
 
-        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        var result = await StandInAgent.ReadJsonAsync(response, HttpStatusCode.OK);
         var call = Assert.Single(StandInAgent.ReceivedSince(mark, "configure_camera_stream"));
         var request = ConfigureCameraStreamRequest.FromDorronoPayloadBytes(Convert.FromBase64String(call.GetProperty("payload_base64").GetString()!))!;
         Assert.Equal("camera-1", request.Camera_id);
         Assert.Equal(format, request.Format);
-        var result = await StandInAgent.ReadJsonAsync(response);
         Assert.Equal(format, result.GetProperty("appliedFormat").GetUInt32());
         Assert.Equal("camera/camera-1/stream", result.GetProperty("topicName").GetString());
     }
@@ -283,21 +275,7 @@ public sealed class StandInDeviceJobTests(ConnectedStandInAgent agent) : IClassF
         using var zip = new ZipArchive(new MemoryStream(await response.Content.ReadAsByteArrayAsync()));
         var sdkPackage = zip.GetEntry("sdk/dorrono-sdk-logs.tar");
         Assert.NotNull(sdkPackage);
-        using var tar = new MemoryStream();
-        await using (var entryStream = sdkPackage.Open())
-        {
-            await entryStream.CopyToAsync(tar);
-        }
-
-        tar.Position = 0;
-        using var reader = new TarReader(tar);
-        var logged = false;
-        while (reader.GetNextEntry() is { DataStream: not null } entry)
-        {
-            logged |= new StreamReader(entry.DataStream, Encoding.UTF8).ReadToEnd().Contains(name);
-        }
-
-        Assert.True(logged);
+        Assert.True(NativeSdkStandIn.LogPackageHolds(sdkPackage.Open(), name));
     }
 
     private static MultipartFormDataContent GCodeForm(string name, byte[] bytes) =>

@@ -23,11 +23,10 @@ public sealed class StandInSessionTests(StandInAgent agent) : IClassFixture<Stan
     [Fact]
     public async Task Devices_lists_the_device_the_stand_in_discovers()
     {
-        using var response = await agent.Http.GetAsync("/api/session/devices");
+        var devices = await agent.GetJsonAsync("/api/session/devices");
 
-        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         var device = Assert.Single(
-            (await StandInAgent.ReadJsonAsync(response)).GetProperty("devices").EnumerateArray(),
+            devices.GetProperty("devices").EnumerateArray(),
             device => device.GetProperty("device_id").GetString() == StandInAgent.DeviceId);
         Assert.Equal("127.0.0.1", device.GetProperty("ipv4_addr").GetString());
         Assert.Equal("DORRONO_LINK_LAN", device.GetProperty("source_link").GetString());
@@ -39,16 +38,15 @@ public sealed class StandInSessionTests(StandInAgent agent) : IClassFixture<Stan
     {
         var savedAfter = DateTimeOffset.UtcNow;
 
-        using var added = await agent.PostJsonAsync("/api/devices/add-by-pair-code", new { pairCode = agent.PairCode(31337) });
-        using var saved = await agent.Http.GetAsync("/api/session/saved-devices");
+        using var added = await agent.PostAsync("/api/devices/add-by-pair-code", new { pairCode = agent.PairCode(31337) });
+        var saved = await agent.GetJsonAsync("/api/session/saved-devices");
 
-        Assert.Equal(HttpStatusCode.OK, added.StatusCode);
-        var result = await StandInAgent.ReadJsonAsync(added);
+        var result = await StandInAgent.ReadJsonAsync(added, HttpStatusCode.OK);
         Assert.Equal(StandInAgent.DeviceId, result.GetProperty("device").GetProperty("deviceId").GetString());
         Assert.Equal("127.0.0.1", result.GetProperty("pairCodeIpv4Addr").GetString());
         Assert.Equal("31337", result.GetProperty("pairCodeVerifyCode").GetString());
         Assert.True(await IsConnectedToStandInAsync());
-        Assert.True(SavedAt(await StandInAgent.ReadJsonAsync(saved)) >= savedAfter);
+        Assert.True(SavedAt(saved) >= savedAfter);
     }
 
     [Fact]
@@ -56,23 +54,22 @@ public sealed class StandInSessionTests(StandInAgent agent) : IClassFixture<Stan
     {
         var savedAfter = DateTimeOffset.UtcNow;
 
-        using var connected = await agent.PostJsonAsync(
+        using var connected = await agent.PostAsync(
             "/api/session/connect-by-pair-code",
             new { pairCode = agent.PairCode(4242), deviceId = StandInAgent.DeviceId });
-        using var saved = await agent.Http.GetAsync("/api/session/saved-devices");
+        var saved = await agent.GetJsonAsync("/api/session/saved-devices");
 
-        Assert.Equal(HttpStatusCode.OK, connected.StatusCode);
-        var device = (await StandInAgent.ReadJsonAsync(connected)).GetProperty("device");
+        var device = (await StandInAgent.ReadJsonAsync(connected, HttpStatusCode.OK)).GetProperty("device");
         Assert.Equal(StandInAgent.DeviceId, device.GetProperty("deviceId").GetString());
         Assert.Equal("Stand-in device", device.GetProperty("deviceName").GetString());
         Assert.True(await IsConnectedToStandInAsync());
-        Assert.True(SavedAt(await StandInAgent.ReadJsonAsync(saved)) >= savedAfter);
+        Assert.True(SavedAt(saved) >= savedAfter);
     }
 
     [Fact]
     public async Task Connect_by_device_id_uses_the_saved_pairing()
     {
-        using (var added = await agent.PostJsonAsync("/api/devices/add-by-pair-code", new { pairCode = agent.PairCode(4242) }))
+        using (var added = await agent.PostAsync("/api/devices/add-by-pair-code", new { pairCode = agent.PairCode(4242) }))
         {
             Assert.Equal(HttpStatusCode.OK, added.StatusCode);
         }
@@ -82,7 +79,7 @@ public sealed class StandInSessionTests(StandInAgent agent) : IClassFixture<Stan
             Assert.Equal(HttpStatusCode.OK, disconnected.StatusCode);
         }
 
-        using var connected = await agent.PostJsonAsync("/api/session/connect", new { deviceId = StandInAgent.DeviceId });
+        using var connected = await agent.PostAsync("/api/session/connect", new { deviceId = StandInAgent.DeviceId });
 
         Assert.Equal(HttpStatusCode.OK, connected.StatusCode);
         Assert.True(await IsConnectedToStandInAsync());
@@ -94,7 +91,7 @@ public sealed class StandInSessionTests(StandInAgent agent) : IClassFixture<Stan
         var code = agent.PairCode(4242);
         var broken = code[..^1] + (code[^1] == '0' ? '1' : '0');
 
-        using var response = await agent.PostJsonAsync("/api/session/connect-by-pair-code", new { pairCode = broken });
+        using var response = await agent.PostAsync("/api/session/connect-by-pair-code", new { pairCode = broken });
 
         Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
         Assert.False(await IsConnectedToStandInAsync());
@@ -103,7 +100,7 @@ public sealed class StandInSessionTests(StandInAgent agent) : IClassFixture<Stan
     [Fact]
     public async Task A_pair_code_for_a_device_discovery_does_not_list_is_a_bad_request()
     {
-        using var response = await agent.PostJsonAsync(
+        using var response = await agent.PostAsync(
             "/api/session/connect-by-pair-code",
             new { pairCode = agent.PairCode(4242), deviceId = $"NOT-LISTED-{Guid.NewGuid():N}" });
 
@@ -117,13 +114,8 @@ public sealed class StandInSessionTests(StandInAgent agent) : IClassFixture<Stan
     public async Task A_device_command_without_a_connection_is_a_conflict(string method, string path, string? body)
     {
         var mark = StandInAgent.MessageMark();
-        using var request = new HttpRequestMessage(new HttpMethod(method), path);
-        if (body is not null)
-        {
-            request.Content = new StringContent(body, System.Text.Encoding.UTF8, "application/json");
-        }
 
-        using var response = await agent.Http.SendAsync(request);
+        using var response = await agent.SendAsync(method, path, body);
 
         Assert.Equal(HttpStatusCode.Conflict, response.StatusCode);
         Assert.Equal(mark, StandInAgent.MessageMark());
@@ -131,7 +123,7 @@ public sealed class StandInSessionTests(StandInAgent agent) : IClassFixture<Stan
 
     private async Task<bool> IsConnectedToStandInAsync()
     {
-        var status = JsonDocument.Parse(await agent.Http.GetStringAsync("/api/session/status")).RootElement;
+        var status = await agent.GetJsonAsync("/api/session/status");
         return status.GetProperty("isConnected").GetBoolean()
                && status.GetProperty("deviceId").GetString() == StandInAgent.DeviceId
                && status.GetProperty("deviceIpv4Addr").GetString() == "127.0.0.1";

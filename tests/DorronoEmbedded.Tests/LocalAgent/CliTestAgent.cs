@@ -19,13 +19,14 @@ internal sealed class CliTestAgent : IAsyncDisposable
     private static readonly TimeSpan StartTimeout = TimeSpan.FromSeconds(60);
     private readonly CancellationTokenSource _cancellation;
 
-    private CliTestAgent(string startupId, JsonElement startupEvent, Task<int> serveTask, CancellationTokenSource cancellation, StringWriter stderr, HttpClient http)
+    private CliTestAgent(string startupId, JsonElement startupEvent, Task<int> serveTask, CancellationTokenSource cancellation, StringWriter stderr, string token, HttpClient http)
     {
         StartupId = startupId;
         StartupEvent = startupEvent;
         ServeTask = serveTask;
         _cancellation = cancellation;
         Stderr = stderr;
+        Token = token;
         Http = http;
     }
 
@@ -38,6 +39,8 @@ internal sealed class CliTestAgent : IAsyncDisposable
     public Task<int> ServeTask { get; }
 
     public StringWriter Stderr { get; }
+
+    public string Token { get; }
 
     public HttpClient Http { get; }
 
@@ -70,7 +73,7 @@ internal sealed class CliTestAgent : IAsyncDisposable
             Timeout = TimeSpan.FromSeconds(30),
         };
         http.DefaultRequestHeaders.Add("X-DORRONO-Agent-Token", token);
-        return new CliTestAgent(startupId, startupEvent, serveTask, cancellation, stderr, http);
+        return new CliTestAgent(startupId, startupEvent, serveTask, cancellation, stderr, token, http);
     }
 
     /// <summary>

@@ -4,7 +4,8 @@ using Xunit;
 namespace DorronoEmbedded.Tests.LocalAgent;
 
 /// <summary>
-/// One test per CLI verb, each against its own agent on a free loopback port.
+/// One test per CLI verb, each against its own agent on a free loopback port; the mock verb's
+/// actions are tested with the agent info and session they change, in MockSessionTests.
 /// </summary>
 public sealed class CliVerbTests
 {
@@ -39,27 +40,6 @@ public sealed class CliVerbTests
         Assert.Equal(agent.Port, run.Json.GetProperty("port").GetInt32());
         Assert.Equal(Environment.ProcessId, run.Json.GetProperty("pid").GetInt32());
         Assert.True(run.Json.GetProperty("mockDeviceEnabled").GetBoolean());
-    }
-
-    [Fact]
-    public async Task Mock_actions_drive_the_agent_over_the_control_pipe()
-    {
-        await using var agent = await CliTestAgent.StartAsync();
-
-        var status = await Mock(agent, "status");
-        Assert.True(status.GetProperty("offline").GetProperty("deviceEnabled").GetBoolean());
-
-        var disabled = await Mock(agent, "disable");
-        Assert.Equal("mock-disabled", disabled.GetProperty("state").GetString());
-        Assert.False(disabled.GetProperty("offline").GetProperty("deviceEnabled").GetBoolean());
-
-        var enabled = await Mock(agent, "enable");
-        Assert.Equal("mock-enabled", enabled.GetProperty("state").GetString());
-        Assert.True(enabled.GetProperty("offline").GetProperty("deviceEnabled").GetBoolean());
-
-        var connected = await Mock(agent, "connect");
-        Assert.Equal("mock-connected", connected.GetProperty("state").GetString());
-        Assert.True(connected.GetProperty("offline").GetProperty("activeConnectionIsMock").GetBoolean());
     }
 
     [Fact]
@@ -144,13 +124,6 @@ public sealed class CliVerbTests
 
         Assert.Equal(2, run.ExitCode);
         Assert.Contains("Unknown LocalAgent command 'frobnicate'", run.Stderr);
-    }
-
-    private static async Task<JsonElement> Mock(CliTestAgent agent, string action)
-    {
-        var run = await CliTestAgent.RunAsync("mock", action, "--startup-id", agent.StartupId, "--json");
-        Assert.True(run.ExitCode == 0, run.ToString());
-        return run.Json;
     }
 
     private static async Task WaitForHealthAsync(string url, Task<int> serve)

@@ -1,13 +1,9 @@
-using System.Formats.Tar;
 using System.Net;
-using System.Security.Cryptography;
-using System.Text;
 using System.Text.Json;
 using Dorrono.Generated;
 using DorronoEmbedded.Tests.Http;
 using DorronoEmbedded.Tests.Native;
 using Xunit;
-using ZstdSharp;
 
 namespace DorronoEmbedded.Tests.LocalAgent;
 
@@ -21,8 +17,6 @@ namespace DorronoEmbedded.Tests.LocalAgent;
 [Collection(nameof(NativeSdkStandInTests))]
 public sealed class FixtureLibraryTests : IAsyncLifetime
 {
-    private static readonly TimeSpan StepTimeout = TimeSpan.FromSeconds(15);
-
     private readonly FixtureAgent agent = new();
 
     public Task InitializeAsync() => agent.InitializeAsync();
@@ -35,39 +29,38 @@ public sealed class FixtureLibraryTests : IAsyncLifetime
         var sku = NewSku();
         var package = BuildPackage();
         var mark = StandInAgent.MessageMark();
-        using var events = await agent.OpenFixtureEventsAsync();
+        using var events = await agent.OpenEventsAsync("/api/events/fixture-library-sync");
 
-        using var admitted = await agent.PostJsonAsync("/api/fixtures/sync", new { sku });
-        Assert.Equal(HttpStatusCode.Accepted, admitted.StatusCode);
-        var operationId = (await StandInAgent.ReadJsonAsync(admitted)).GetProperty("operationId").GetString()!;
+        using var admitted = await agent.PostAsync("/api/fixtures/sync", new { sku });
+        var operationId = (await StandInAgent.ReadJsonAsync(admitted, HttpStatusCode.Accepted)).GetProperty("operationId").GetString()!;
         var listed = await agent.Http.GetStringAsync("/api/fixtures/operations");
         await agent.WaitForOperationAsync(operationId, "awaiting_package");
-        using var uploaded = await agent.UploadPackageAsync(operationId, package, Sha256(package));
+        using var uploaded = await agent.UploadPackageAsync(operationId, package.Bytes, package.Digest);
 
         Assert.Contains(operationId, listed);
-        Assert.Equal(HttpStatusCode.OK, uploaded.StatusCode);
-        Assert.Equal("success", (await StandInAgent.ReadJsonAsync(uploaded)).GetProperty("state").GetString());
-        Assert.Equal(package, await File.ReadAllBytesAsync(StandInAgent.StoragePath("fixtures", sku)));
+        Assert.Equal("success", (await StandInAgent.ReadJsonAsync(uploaded, HttpStatusCode.OK)).GetProperty("state").GetString());
+        Assert.Equal(package.Bytes, await File.ReadAllBytesAsync(StandInAgent.StoragePath("fixtures", sku)));
         Assert.Contains(
             StandInAgent.ReceivedSince(mark, "notify_sku_assets_ready"),
             message => message.GetProperty("payload").GetString() is { } payload && payload.Contains(sku) && payload.Contains("\"state\":0"));
-        await events.WaitForAsync(line => line.Contains(operationId) && line.Contains("\"awaiting_package\""));
-        await events.WaitForAsync(line => line.Contains(operationId) && line.Contains("\"success\""));
+        // The stream carries each change in order: the wait for the package, then the success.
+        await events.NextAsync(SyncEvent, operation => operation.GetProperty("operationId").GetString() == operationId
+            && operation.GetProperty("phase").GetString() == "awaiting_package");
+        await events.NextAsync(SyncEvent, operation => operation.GetProperty("operationId").GetString() == operationId
+            && operation.GetProperty("state").GetString() == "success");
     }
 
     [Fact]
     public async Task A_package_whose_digest_does_not_match_fails_with_the_inbox_code_and_the_operation_reports_it()
     {
-        using var admitted = await agent.PostJsonAsync("/api/fixtures/sync", new { sku = NewSku() });
-        Assert.Equal(HttpStatusCode.Accepted, admitted.StatusCode);
-        var operationId = (await StandInAgent.ReadJsonAsync(admitted)).GetProperty("operationId").GetString()!;
+        using var admitted = await agent.PostAsync("/api/fixtures/sync", new { sku = NewSku() });
+        var operationId = (await StandInAgent.ReadJsonAsync(admitted, HttpStatusCode.Accepted)).GetProperty("operationId").GetString()!;
         await agent.WaitForOperationAsync(operationId, "awaiting_package");
 
-        using var uploaded = await agent.UploadPackageAsync(operationId, BuildPackage(), new string('0', 64));
+        using var uploaded = await agent.UploadPackageAsync(operationId, BuildPackage().Bytes, new string('0', 64));
         var operation = await agent.WaitForOperationAsync(operationId, "completed");
 
-        Assert.Equal(HttpStatusCode.UnprocessableEntity, uploaded.StatusCode);
-        Assert.Equal("PACKAGE_DIGEST_MISMATCH", (await StandInAgent.ReadJsonAsync(uploaded)).GetProperty("code").GetString());
+        Assert.Equal("PACKAGE_DIGEST_MISMATCH", (await StandInAgent.ReadJsonAsync(uploaded, HttpStatusCode.UnprocessableEntity)).GetProperty("code").GetString());
         Assert.Equal("failed", operation.GetProperty("state").GetString());
         Assert.Equal("PACKAGE_DIGEST_MISMATCH", operation.GetProperty("error").GetProperty("code").GetString());
     }
@@ -86,28 +79,14 @@ public sealed class FixtureLibraryTests : IAsyncLifetime
         Assert.Contains("\"trigger\":\"automatic\"", operations);
     }
 
+    private const string SyncEvent = "fixture-library-sync";
+
     private static string NewSku() => $"FX-{Guid.NewGuid():N}"[..16];
 
-    private static string Sha256(byte[] bytes) => Convert.ToHexString(SHA256.HashData(bytes)).ToLowerInvariant();
-
     /// <summary>
-    /// A one-SKU package by the validator's rules: ustar entries with data.yaml at the root,
-    /// zstd-compressed.
+    /// A one-SKU package by the validator's rules: data.yaml at the root.
     /// </summary>
-    private static byte[] BuildPackage()
-    {
-        using var tar = new MemoryStream();
-        using (var writer = new TarWriter(tar, TarEntryFormat.Ustar, leaveOpen: true))
-        {
-            writer.WriteEntry(new UstarTarEntry(TarEntryType.RegularFile, "data.yaml")
-            {
-                DataStream = new MemoryStream(Encoding.UTF8.GetBytes($"id: {Guid.NewGuid():N}\n")),
-            });
-        }
-
-        using var compressor = new Compressor();
-        return compressor.Wrap(tar.ToArray()).ToArray();
-    }
+    private static FixturePackage BuildPackage() => FixturePackage.Build(("data.yaml", $"id: {Guid.NewGuid():N}\n"));
 
     /// <summary>
     /// The agent on the real path, connected by pairing code to the stand-in's device, whose
@@ -154,13 +133,6 @@ public sealed class FixtureLibraryTests : IAsyncLifetime
             await base.DisposeAsync();
         }
 
-        public async Task<FixtureEvents> OpenFixtureEventsAsync()
-        {
-            var response = await Http.GetAsync("/api/events/fixture-library-sync", HttpCompletionOption.ResponseHeadersRead);
-            response.EnsureSuccessStatusCode();
-            return new FixtureEvents(response);
-        }
-
         public async Task<HttpResponseMessage> UploadPackageAsync(string operationId, byte[] package, string digest)
         {
             var request = new HttpRequestMessage(HttpMethod.Post, $"/api/fixtures/operations/{operationId}/package")
@@ -173,21 +145,8 @@ public sealed class FixtureLibraryTests : IAsyncLifetime
             return await Http.SendAsync(request);
         }
 
-        public async Task<JsonElement> WaitForOperationAsync(string operationId, string phase)
-        {
-            var deadline = DateTime.UtcNow + StepTimeout;
-            while (true)
-            {
-                var operation = JsonDocument.Parse(await Http.GetStringAsync($"/api/fixtures/operations/{operationId}")).RootElement.Clone();
-                if (operation.GetProperty("phase").GetString() == phase)
-                {
-                    return operation;
-                }
-
-                Assert.True(DateTime.UtcNow < deadline, $"operation never reached {phase}: {operation}");
-                await Task.Delay(100);
-            }
-        }
+        public Task<JsonElement> WaitForOperationAsync(string operationId, string phase) =>
+            WaitForAsync($"/api/fixtures/operations/{operationId}", operation => operation.GetProperty("phase").GetString() == phase);
 
         /// <summary>
         /// The agent registers its handler once the session's warm-up has passed; until then the
@@ -208,67 +167,6 @@ public sealed class FixtureLibraryTests : IAsyncLifetime
 
                 Assert.True(DateTime.UtcNow < deadline, "the agent never registered its ensure-SKU handler");
                 await Task.Delay(200);
-            }
-        }
-    }
-
-    /// <summary>
-    /// Collects the data lines of the fixture SSE stream in the background.
-    /// </summary>
-    private sealed class FixtureEvents : IDisposable
-    {
-        private readonly HttpResponseMessage _response;
-        private readonly List<string> _lines = [];
-        private readonly CancellationTokenSource _stop = new();
-
-        public FixtureEvents(HttpResponseMessage response)
-        {
-            _response = response;
-            _ = ReadAsync();
-        }
-
-        public async Task WaitForAsync(Func<string, bool> match)
-        {
-            var deadline = DateTime.UtcNow + StepTimeout;
-            while (true)
-            {
-                lock (_lines)
-                {
-                    if (_lines.Any(match))
-                    {
-                        return;
-                    }
-                }
-
-                Assert.True(DateTime.UtcNow < deadline, "the expected fixture sync event never arrived");
-                await Task.Delay(100);
-            }
-        }
-
-        public void Dispose()
-        {
-            _stop.Cancel();
-            _response.Dispose();
-        }
-
-        private async Task ReadAsync()
-        {
-            try
-            {
-                using var reader = new StreamReader(await _response.Content.ReadAsStreamAsync(_stop.Token));
-                while (await reader.ReadLineAsync(_stop.Token) is { } line)
-                {
-                    if (line.StartsWith("data: ", StringComparison.Ordinal))
-                    {
-                        lock (_lines)
-                        {
-                            _lines.Add(line);
-                        }
-                    }
-                }
-            }
-            catch (Exception exception) when (exception is OperationCanceledException or IOException or ObjectDisposedException)
-            {
             }
         }
     }

@@ -1,9 +1,5 @@
-using System.Formats.Tar;
-using System.Security.Cryptography;
-using System.Text;
 using DORRONO.Embedded.LocalAgent.Services;
 using Xunit;
-using ZstdSharp;
 
 namespace DorronoEmbedded.Tests.LocalAgent;
 
@@ -114,28 +110,14 @@ public sealed class FixturePackageValidatorTests : IDisposable
             package.Path, package.Length, package.Digest, FixturePackageScope.SingleSku, Sku, CancellationToken.None);
 
     /// <summary>
-    /// Builds a package the way a package source does: ustar entries, zstd-compressed, with the
-    /// SHA-256 of the compressed bytes as the digest.
+    /// Writes a package built as a package source builds one to a file of its own.
     /// </summary>
     private Package WritePackage(params (string Name, string Content)[] files)
     {
-        using var tar = new MemoryStream();
-        using (var writer = new TarWriter(tar, TarEntryFormat.Ustar, leaveOpen: true))
-        {
-            foreach (var (name, content) in files)
-            {
-                writer.WriteEntry(new UstarTarEntry(TarEntryType.RegularFile, name)
-                {
-                    DataStream = new MemoryStream(Encoding.UTF8.GetBytes(content)),
-                });
-            }
-        }
-
-        using var compressor = new Compressor();
-        var compressed = compressor.Wrap(tar.ToArray()).ToArray();
+        var package = FixturePackage.Build(files);
         var path = Path.Combine(_directory, $"{Guid.NewGuid():N}.tar.zst");
-        File.WriteAllBytes(path, compressed);
-        return new Package(path, compressed.Length, Convert.ToHexString(SHA256.HashData(compressed)).ToLowerInvariant());
+        File.WriteAllBytes(path, package.Bytes);
+        return new Package(path, package.Bytes.Length, package.Digest);
     }
 
     private sealed record Package(string Path, long Length, string Digest);

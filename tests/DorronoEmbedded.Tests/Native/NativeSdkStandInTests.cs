@@ -1,5 +1,3 @@
-using System.Formats.Tar;
-using System.Text;
 using System.Text.Json;
 using Dorrono;
 using Dorrono.Generated;
@@ -16,18 +14,10 @@ namespace DorronoEmbedded.Tests.Native;
 [Collection(nameof(NativeSdkStandInTests))]
 public sealed class NativeSdkStandInTests
 {
-    private static readonly Lazy<DorronoSdkLibrary> Library = new(() =>
-    {
-        var path = Environment.GetEnvironmentVariable("DORRONO_SDK_NATIVE_DLL");
-        return DorronoSdk.GetDefaultLibrary(string.IsNullOrWhiteSpace(path)
-            ? Path.Combine(AppContext.BaseDirectory, "libimos_sdk.so")
-            : Path.GetFullPath(path));
-    });
-
     [Fact]
     public void ConnectDeviceInfoV2_ListedDevice_ConnectsAndReportsIt()
     {
-        using var session = Session.Create(Library.Value);
+        using var session = Session.Create(NativeSdkStandIn.Library);
         var states = new List<dorrono_session_state_t>();
         session.SetSessionStatusCallback((state, _) => { lock (states) { states.Add(state); } });
         var deviceId = FirstListedDevice(session).GetProperty("device_id").GetString()!;
@@ -46,7 +36,7 @@ public sealed class NativeSdkStandInTests
     [Fact]
     public void ConnectDeviceInfoV2_UnlistedId_FailsWithNotFound()
     {
-        using var session = Session.Create(Library.Value);
+        using var session = Session.Create(NativeSdkStandIn.Library);
         var deviceId = $"NOT-LISTED-{Guid.NewGuid():N}";
 
         var error = Assert.Throws<DorronoError>(() => session.ConnectDeviceInfoV2(deviceId));
@@ -59,11 +49,9 @@ public sealed class NativeSdkStandInTests
     [Fact]
     public void ApplyPairingCode_AddressOfListedDevice_ConnectsToIt()
     {
-        using var session = Session.Create(Library.Value);
+        using var session = Session.Create(NativeSdkStandIn.Library);
         var device = FirstListedDevice(session);
-        var address = device.GetProperty("ipv4_addr").GetString()!;
-        var octets = address.Split('.').Select(uint.Parse).ToArray();
-        var code = DorronoSdk.PairingCodeEncode(1, octets[0] << 24 | octets[1] << 16 | octets[2] << 8 | octets[3], 4242, Library.Value);
+        var code = NativeSdkStandIn.PairCode(device.GetProperty("ipv4_addr").GetString()!, 4242, NativeSdkStandIn.Library);
 
         session.SetLinkEnabled(dorrono_link_type_t.DORRONO_LINK_USB, 0);
         session.SetLinkEnabled(dorrono_link_type_t.DORRONO_LINK_LAN, 1);
@@ -78,9 +66,9 @@ public sealed class NativeSdkStandInTests
     [Fact]
     public void PairingCode_EncodedThenDecoded_GivesBackItsParts()
     {
-        var code = DorronoSdk.PairingCodeEncode(1, 0x7F000001, 123456789, Library.Value);
+        var code = DorronoSdk.PairingCodeEncode(1, 0x7F000001, 123456789, NativeSdkStandIn.Library);
 
-        var info = DorronoSdk.PairingCodeDecode(code, Library.Value);
+        var info = DorronoSdk.PairingCodeDecode(code, NativeSdkStandIn.Library);
 
         Assert.Equal(DorronoConstants.DORRONO_PAIRING_CODE_CANONICAL_LENGTH, code.Length);
         Assert.Equal((byte)1, info.Version);
@@ -158,24 +146,16 @@ public sealed class NativeSdkStandInTests
         var line = $"native stand-in log line {Guid.NewGuid():N}";
         try
         {
-            DorronoSdk.InitializeLog(Path.Combine(folder.FullName, "sdk.log"), dorrono_log_level_t.DORRONO_LOG_LEVEL_INFO, truncateFile: true, Library.Value);
-            DorronoSdk.WriteLog(dorrono_log_level_t.DORRONO_LOG_LEVEL_INFO, line, Library.Value);
+            DorronoSdk.InitializeLog(Path.Combine(folder.FullName, "sdk.log"), dorrono_log_level_t.DORRONO_LOG_LEVEL_INFO, truncateFile: true, NativeSdkStandIn.Library);
+            DorronoSdk.WriteLog(dorrono_log_level_t.DORRONO_LOG_LEVEL_INFO, line, NativeSdkStandIn.Library);
 
-            var archive = DorronoSdk.PackageLogs(Library.Value);
+            var archive = DorronoSdk.PackageLogs(NativeSdkStandIn.Library);
 
-            using var reader = new TarReader(File.OpenRead(archive));
-            var found = false;
-            while (reader.GetNextEntry() is { } entry)
-            {
-                using var content = new StreamReader(entry.DataStream!, Encoding.UTF8);
-                found |= content.ReadToEnd().Contains(line);
-            }
-
-            Assert.True(found);
+            Assert.True(NativeSdkStandIn.LogPackageHolds(File.OpenRead(archive), line));
         }
         finally
         {
-            DorronoSdk.ShutdownLog(Library.Value);
+            DorronoSdk.ShutdownLog(NativeSdkStandIn.Library);
             folder.Delete(recursive: true);
         }
     }
@@ -188,7 +168,7 @@ public sealed class NativeSdkStandInTests
 
     private static Session ConnectedSession()
     {
-        var session = Session.Create(Library.Value);
+        var session = Session.Create(NativeSdkStandIn.Library);
         session.ConnectDeviceInfoV2(FirstListedDevice(session).GetProperty("device_id").GetString()!);
         session.WaitForConnected(1000);
         return session;
