@@ -272,7 +272,9 @@ public sealed class MachiningTaskService : EmbeddedSessionServiceBase, IMachinin
         if (string.IsNullOrWhiteSpace(taskName) ||
             taskName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 ||
             taskName.Contains('/') ||
-            taskName.Contains('\\'))
+            taskName.Contains('\\') ||
+            taskName == "." ||
+            taskName == "..")
         {
             throw new ArgumentException("Task name must be a non-empty file name segment.", nameof(requestedTaskName));
         }
