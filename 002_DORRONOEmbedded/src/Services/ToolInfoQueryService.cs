@@ -275,7 +275,7 @@ public sealed class ToolInfoQueryService(
         {
             using var document = JsonDocument.Parse(infoJson);
 
-            // Only a non-empty string "error" at the root counts here; a non-string error value is
+            // Only a non-blank string "error" at the root counts here; a non-string error value is
             // passed on to parsing.
             if (document.RootElement.ValueKind == JsonValueKind.Object &&
                 TryGetProperty(document.RootElement, out var error, "error") &&
@@ -283,7 +283,7 @@ public sealed class ToolInfoQueryService(
             {
                 var value = error.GetString();
 
-                if (!string.IsNullOrEmpty(value))
+                if (!string.IsNullOrWhiteSpace(value))
                 {
                     message = value;
                     return true;
