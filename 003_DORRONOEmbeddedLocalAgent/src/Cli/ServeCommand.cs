@@ -257,7 +257,7 @@ public static class ServeCommand
                         onStarted();
                     }
                 },
-                enableConsoleLogging: options.Json,
+                enableConsoleLogging: !options.Json,
                 cancellationToken: cancellationToken);
             return true;
         }

@@ -39,8 +39,8 @@ public static class LocalAgentHost
     /// onStartedAsync runs only once the port is bound; a bind failure is thrown before it.
     /// </summary>
     /// <param name="enableConsoleLogging">
-    /// Logs to standard error, because standard output then carries only the CLI's JSON startup
-    /// event; without it, console logging follows Diagnostics:ConsoleEnabledInProduction.
+    /// Logs to standard error for a person running serve; without it, as under "serve --json",
+    /// console logging follows Diagnostics:ConsoleEnabledInProduction.
     /// </param>
     public static async Task RunAsync(
         string[] hostArgs,
