@@ -10,6 +10,10 @@ namespace DORRONO.Embedded.LocalAgent.Services
         /// while unrelated callers see zero.
         /// </summary>
         private readonly AsyncLocal<int> _activeCommandDepth = new();
+        /// <summary>
+        /// Admits one top-level command at a time; held until the command body itself finishes.
+        /// </summary>
+        private readonly SemaphoreSlim _commandGate = new(1, 1);
 
         public MachineCommandQueue(ILogger<MachineCommandQueue>? logger = null)
         {
@@ -54,7 +58,18 @@ namespace DORRONO.Embedded.LocalAgent.Services
                 // Run the operation on a thread-pool thread; caller
                 // cancellation still bounds the wait for its result.
                 commandTask = Task.Run(
-                    () => ExecuteCommandBodyAsync(command, commandToken),
+                    async () =>
+                    {
+                        await _commandGate.WaitAsync(commandToken).ConfigureAwait(false);
+                        try
+                        {
+                            return await ExecuteCommandBodyAsync(command, commandToken).ConfigureAwait(false);
+                        }
+                        finally
+                        {
+                            _commandGate.Release();
+                        }
+                    },
                     CancellationToken.None);
                 // WaitAsync stops only the wait. The command keeps running until it notices the
                 // cancelled commandToken, so the task can outlive this call.
