@@ -214,6 +214,14 @@ public class OwnedHandle<THandle> : IDisposable where THandle : struct
                 throw new InvalidOperationException($"Destroy function metadata mismatch: {_destroyFunction}");
             }
 
+            // Once the library has freed its module the exports point into unloaded code, so the
+            // destroy call is skipped and the handle is treated as gone with the module.
+            if (_library.IsUnloaded)
+            {
+                _disposed = true;
+                return;
+            }
+
             // _disposed is set only after the destroy call returns, so if destroy throws, the
             // handle still counts as live and a later Dispose or the finalizer calls destroy
             // again.
@@ -510,6 +518,11 @@ public sealed class DorronoSdkLibrary : IDisposable
             }
         }
     }
+
+    /// <summary>
+    /// True once Dispose has freed a module this instance owns; a shared instance never frees it.
+    /// </summary>
+    internal bool IsUnloaded => _ownsHandle && IsDisposed;
 
     /// <summary>
     /// Unlike DisposeCore, this leaves _disposed false and the library loaded; it only stops native
