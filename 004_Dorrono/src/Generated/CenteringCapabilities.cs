@@ -112,10 +112,22 @@ public sealed class CenteringCapabilities : IDorronoJsonPayload<CenteringCapabil
         return JsonSerializer.Serialize(ToDictionary());
     }
 
+    private static JsonDocument? TryParseDocument(string json)
+    {
+        try
+        {
+            return JsonDocument.Parse(json);
+        }
+        catch (JsonException)
+        {
+            return null;
+        }
+    }
+
     public static CenteringCapabilities? FromJson(string json)
     {
-        using var document = JsonDocument.Parse(json);
-        if (document.RootElement.ValueKind != JsonValueKind.Object)
+        using var document = TryParseDocument(json);
+        if (document == null || document.RootElement.ValueKind != JsonValueKind.Object)
         {
             return null;
         }
