@@ -495,7 +495,15 @@ public static class DeviceInfoPubSub
             {
                 // The buffer may be longer than the message, so only the first payloadSize bytes
                 // are decoded.
-                var message = DeviceInfo.FromDorronoPayloadBytes(payload.Take((int)payloadSize).ToArray());
+                DeviceInfo? message;
+                try
+                {
+                    message = DeviceInfo.FromDorronoPayloadBytes(payload.Take((int)payloadSize).ToArray());
+                }
+                catch (JsonException)
+                {
+                    return;
+                }
                 // Payloads whose root is not a JSON object are dropped without invoking the
                 // callback.
                 if (message is not null)
