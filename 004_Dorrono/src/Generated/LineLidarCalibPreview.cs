@@ -242,7 +242,7 @@ namespace Dorrono.Generated
             var pb = new Dorrono.GatewayRos.LineLidarCalibPreview();
             if (IsValid.Header && Header != null) { pb.Header = Header.ToProtobufMessage(); }
             // The protobuf scalar has no presence of its own, so a present zero is written as the
-            // default. On the way back it reads as absent.
+            // default. On the way back the index always reads as present.
             if (IsValid.Landmark_index && Landmark_index != null) { pb.LandmarkIndex = Landmark_index.Value; }
             if (IsValid.Total_landmarks && Total_landmarks != null) { pb.TotalLandmarks = Total_landmarks.Value; }
             if (IsValid.Current_landmark && Current_landmark != null) { pb.CurrentLandmark = Current_landmark; }
@@ -272,9 +272,9 @@ namespace Dorrono.Generated
             // A submessage absent on the wire is null in Google.Protobuf, so presence survives the
             // round trip for message fields.
             if (pb.Header != null) { obj.Header = RosHeader.FromProtobufMessage(pb.Header); obj.IsValid.Header = true; }
-            // Proto3 scalars do not keep presence, so zero is taken to mean absent. A landmark
-            // index of 0 sent on the wire comes back with IsValid false, and the getter throws.
-            obj.Landmark_index = pb.LandmarkIndex; obj.IsValid.Landmark_index = pb.LandmarkIndex != 0;
+            // Proto3 scalars do not keep presence. A landmark index of 0 is a valid first index,
+            // so the index is always marked present; other scalars take zero to mean absent.
+            obj.Landmark_index = pb.LandmarkIndex; obj.IsValid.Landmark_index = true;
             obj.Total_landmarks = pb.TotalLandmarks; obj.IsValid.Total_landmarks = pb.TotalLandmarks != 0;
             // The empty string is treated as unset, to match proto3 defaults, even though the JSON
             // path keeps it as present.
@@ -292,7 +292,7 @@ namespace Dorrono.Generated
             if (pb.WallTargetNormal.Count > 0) { obj.Wall_target_normal = pb.WallTargetNormal.Select(item => Vector3.FromProtobufMessage(item)).ToList(); obj.IsValid.Wall_target_normal = true; }
             if (pb.CumulativePerLandmarkResidualM.Count > 0) { obj.Cumulative_per_landmark_residual_m = pb.CumulativePerLandmarkResidualM.ToList(); obj.IsValid.Cumulative_per_landmark_residual_m = true; }
             if (pb.CncPosition != null) { obj.Cnc_position = Point.FromProtobufMessage(pb.CncPosition); obj.IsValid.Cnc_position = true; }
-            // Same zero-means-absent rule as Landmark_index. A stage value of 0 cannot be told
+            // Same zero-means-absent rule as Total_landmarks. A stage value of 0 cannot be told
             // apart from a missing one.
             obj.Stage = pb.Stage; obj.IsValid.Stage = pb.Stage != 0;
             return obj;

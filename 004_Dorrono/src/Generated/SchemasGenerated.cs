@@ -560,11 +560,11 @@ public sealed class RgbCalibPreview : IDorronoJsonPayload<RgbCalibPreview>, IDor
             msg.Header = RosHeader.FromProtobufMessage(pb.Header);
             msg.IsValid.Header = true;
         }
-        // Protobuf scalars carry no presence, so a zero on the wire is read as absent: a pose
-        // index of 0 arrives with IsValid.Pose_index false and its getter throws. Total_poses,
-        // Detected_corner_count and Stage follow the same rule.
+        // Protobuf scalars carry no presence. A pose index of 0 is a valid first index, so the
+        // index is always marked present; Total_poses, Detected_corner_count and Stage take zero
+        // to mean absent.
         msg.Pose_index = pb.PoseIndex;
-        msg.IsValid.Pose_index = pb.PoseIndex != 0;
+        msg.IsValid.Pose_index = true;
         msg.Total_poses = pb.TotalPoses;
         msg.IsValid.Total_poses = pb.TotalPoses != 0;
         // An empty label is treated as absent, so "" written by ToProtobufMessage comes back with
