@@ -425,7 +425,15 @@ public static class OtaCheckCloudVersionResponsePubSub
         {
             // The payload is trimmed to payloadSize before decoding, since the buffer may be
             // longer than the message.
-            var decoded = OtaCheckCloudVersionResponse.FromDorronoPayloadBytes(payload.Take((int)payloadSize).ToArray());
+            OtaCheckCloudVersionResponse? decoded;
+            try
+            {
+                decoded = OtaCheckCloudVersionResponse.FromDorronoPayloadBytes(payload.Take((int)payloadSize).ToArray());
+            }
+            catch (JsonException)
+            {
+                return;
+            }
             if (decoded is null)
             {
                 return;
