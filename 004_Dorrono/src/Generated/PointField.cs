@@ -260,9 +260,9 @@ public sealed class PointField : IDorronoJsonPayload<PointField>, IDorronoPayloa
             message.IsValid.Name = true;
         }
         message.Offset = pb.Offset;
-        // An offset of 0, which a first field would normally have, decodes as absent, so reading
-        // Offset then throws.
-        message.IsValid.Offset = pb.Offset != default;
+        // An offset of 0, which a first field would normally have, is a valid offset and stays
+        // present.
+        message.IsValid.Offset = true;
         message.Datatype = pb.Datatype;
         message.IsValid.Datatype = pb.Datatype != default;
         message.Count = pb.Count;
