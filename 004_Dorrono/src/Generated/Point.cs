@@ -209,18 +209,18 @@ public sealed class Point : IDorronoJsonPayload<Point>, IDorronoPayload<Point>
     }
 
     /// <summary>
-    /// Presence is inferred from the value, so an explicit 0.0 coordinate comes back absent. For
-    /// example, (0, 2, 0) decodes with only Y present, and reading X then throws.
+    /// Protobuf scalars carry no presence bit, so every coordinate is read back as present,
+    /// including one of exactly 0: (0, 2, 0) decodes with X, Y and Z present.
     /// </summary>
     public static Point? FromProtobufMessage(GatewayRos.Point pb)
     {
         var message = new Point();
         message.X = pb.X;
-        message.IsValid.X = pb.X != default;
+        message.IsValid.X = true;
         message.Y = pb.Y;
-        message.IsValid.Y = pb.Y != default;
+        message.IsValid.Y = true;
         message.Z = pb.Z;
-        message.IsValid.Z = pb.Z != default;
+        message.IsValid.Z = true;
         return message;
     }
 

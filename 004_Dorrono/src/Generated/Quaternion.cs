@@ -230,22 +230,20 @@ namespace Dorrono.Generated
         }
 
         /// <summary>
-        /// A component counts as present only when it is non-zero. An identity quaternion (0, 0, 0,
-        /// 1), for example, comes back with only W present, and reading X then throws.
+        /// Protobuf scalars carry no presence bit, so every component is read back as present,
+        /// including one of exactly 0: an identity quaternion (0, 0, 0, 1) keeps all four.
         /// </summary>
         public static Quaternion? FromProtobufMessage(global::Dorrono.GatewayRos.Quaternion pb)
         {
             var obj = new Quaternion();
-            // The setter marks the component present, and the next line overwrites that flag based
-            // on the zero check. Keep the two lines in this order.
             obj.X = (double)pb.X;
-            obj.IsValid.X = pb.X != default(double);
+            obj.IsValid.X = true;
             obj.Y = (double)pb.Y;
-            obj.IsValid.Y = pb.Y != default(double);
+            obj.IsValid.Y = true;
             obj.Z = (double)pb.Z;
-            obj.IsValid.Z = pb.Z != default(double);
+            obj.IsValid.Z = true;
             obj.W = (double)pb.W;
-            obj.IsValid.W = pb.W != default(double);
+            obj.IsValid.W = true;
             return obj;
         }
 

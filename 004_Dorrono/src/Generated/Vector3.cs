@@ -152,8 +152,8 @@ namespace Dorrono.Generated
         /// <summary>Convert this SDK value to the generated protobuf wire message.</summary>
         public GatewayRos.Vector3 ToProtobufMessage()
         {
-            // Absent fields are written as 0, which FromProtobufMessage then reads as absent. A
-            // field that is present with value 0 therefore does not survive a round trip through
+            // Absent fields are written as 0, which FromProtobufMessage then reads as present with
+            // value 0. A field that is absent therefore does not survive a round trip through
             // bytes.
             var pb = new GatewayRos.Vector3();
             if (IsValid.X)
@@ -192,14 +192,13 @@ namespace Dorrono.Generated
         {
             var message = new Vector3();
             message.X = pb.X;
-            // Protobuf scalars carry no presence bit, so a coordinate of exactly 0 is read back as
-            // absent and its getter throws. A vector (0, 2.5, 0) decodes with only Y present, and
-            // its ToDictionary holds only "y".
-            message.IsValid.X = pb.X != 0d;
+            // Protobuf scalars carry no presence bit, so every coordinate is read back as present,
+            // including one of exactly 0. A vector (0, 2.5, 0) decodes with X, Y and Z present.
+            message.IsValid.X = true;
             message.Y = pb.Y;
-            message.IsValid.Y = pb.Y != 0d;
+            message.IsValid.Y = true;
             message.Z = pb.Z;
-            message.IsValid.Z = pb.Z != 0d;
+            message.IsValid.Z = true;
             return message;
         }
         /// <summary>Decode this SDK value from protobuf wire bytes.</summary>
