@@ -746,7 +746,17 @@ public sealed class Session : OwnedHandle<dorrono_session_handle_t>, IRawMessage
         }
         else
         {
-            dorrono_session_status_callback_t nativeCallback = (state, link, nativeUserData) => callback(state, link);
+            dorrono_session_status_callback_t nativeCallback = (state, link, nativeUserData) =>
+            {
+                try
+                {
+                    callback(state, link);
+                }
+                catch
+                {
+                    // Exceptions never cross into native code.
+                }
+            };
             NativeStatus.RequireOk(Library.dorrono_set_session_status_callback(Handle, nativeCallback, IntPtr.Zero), nameof(NativeLibrary.dorrono_set_session_status_callback));
             // Stored only after native accepted it, replacing any earlier delegate under the same
             // key.
@@ -773,9 +783,16 @@ public sealed class Session : OwnedHandle<dorrono_session_handle_t>, IRawMessage
         ArgumentNullException.ThrowIfNull(callback);
         dorrono_raw_message_callback_t nativeCallback = (topicPtr, payloadPtr, payloadSize, nativeUserData) =>
         {
-            // A zero size or a null pointer gives an empty array, so callbacks never receive null.
-            var managed = payloadSize == 0 || payloadPtr == IntPtr.Zero ? [] : ((Func<byte[]>)(() => { var buffer = new byte[(int)payloadSize]; Marshal.Copy(payloadPtr, buffer, 0, buffer.Length); return buffer; }))();
-            callback(NativeText.ReadUtf8Pointer(topicPtr), managed, payloadSize, userData);
+            try
+            {
+                // A zero size or a null pointer gives an empty array, so callbacks never receive null.
+                var managed = payloadSize == 0 || payloadPtr == IntPtr.Zero ? [] : ((Func<byte[]>)(() => { var buffer = new byte[(int)payloadSize]; Marshal.Copy(payloadPtr, buffer, 0, buffer.Length); return buffer; }))();
+                callback(NativeText.ReadUtf8Pointer(topicPtr), managed, payloadSize, userData);
+            }
+            catch
+            {
+                // Exceptions never cross into native code.
+            }
         };
         dorrono_subscription_handle_t handle;
         NativeStatus.RequireOk(Library.dorrono_subscribe_raw(Handle, topicName, nativeCallback, IntPtr.Zero, out handle), nameof(NativeLibrary.dorrono_subscribe_raw));
@@ -790,8 +807,15 @@ public sealed class Session : OwnedHandle<dorrono_session_handle_t>, IRawMessage
         ArgumentNullException.ThrowIfNull(callback);
         dorrono_raw_message_callback_t nativeCallback = (topicPtr, payloadPtr, payloadSize, nativeUserData) =>
         {
-            var managed = payloadSize == 0 || payloadPtr == IntPtr.Zero ? [] : ((Func<byte[]>)(() => { var buffer = new byte[(int)payloadSize]; Marshal.Copy(payloadPtr, buffer, 0, buffer.Length); return buffer; }))();
-            callback(NativeText.ReadUtf8Pointer(topicPtr), managed, payloadSize, userData);
+            try
+            {
+                var managed = payloadSize == 0 || payloadPtr == IntPtr.Zero ? [] : ((Func<byte[]>)(() => { var buffer = new byte[(int)payloadSize]; Marshal.Copy(payloadPtr, buffer, 0, buffer.Length); return buffer; }))();
+                callback(NativeText.ReadUtf8Pointer(topicPtr), managed, payloadSize, userData);
+            }
+            catch
+            {
+                // Exceptions never cross into native code.
+            }
         };
         dorrono_subscription_handle_t handle;
         NativeStatus.RequireOk(Library.dorrono_subscribe_raw_name(Handle, messageName, routeScope, nativeCallback, IntPtr.Zero, out handle), nameof(NativeLibrary.dorrono_subscribe_raw_name));

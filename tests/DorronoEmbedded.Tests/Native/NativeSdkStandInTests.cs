@@ -82,6 +82,8 @@ public sealed class NativeSdkStandInTests
     {
         using var session = ConnectedSession();
         var received = new TaskCompletionSource<TimeSync>(TaskCreationOptions.RunContinuationsAsynchronously);
+        // A callback that throws must not end the process, nor keep the message from the others.
+        using var failing = session.Subscribe<TimeSync>(_ => throw new InvalidOperationException("callback failed"));
         using var subscription = session.Subscribe<TimeSync>(message => received.TrySetResult(message));
 
         session.Publish(new TimeSync { Synced = true, Source = "native-stand-in-test" });
