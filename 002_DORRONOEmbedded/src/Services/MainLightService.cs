@@ -85,7 +85,7 @@ public sealed class MainLightService : EmbeddedSessionServiceBase, IMainLightSer
                     requestTimeoutMs))
             .ConfigureAwait(false);
 
-        var success = response.IsValid.Success ? response.Success : (bool?)null;
+        var success = response.IsValid.Success ? response.Success : null;
         var message = response.IsValid.Message ? NormalizeOptional(response.Message) : null;
         EnsureSucceeded(success, message, $"get peripheral capabilities for {normalizedDeviceId}");
 
@@ -180,7 +180,7 @@ public sealed class MainLightService : EmbeddedSessionServiceBase, IMainLightSer
                     requestTimeoutMs))
             .ConfigureAwait(false);
 
-        var success = response.IsValid.Success ? response.Success : (bool?)null;
+        var success = response.IsValid.Success ? response.Success : null;
         var message = response.IsValid.Message ? NormalizeOptional(response.Message) : null;
         EnsureSucceeded(success, message, $"execute main light action {actionId} for {normalizedDeviceId}");
 
@@ -220,7 +220,7 @@ public sealed class MainLightService : EmbeddedSessionServiceBase, IMainLightSer
         GetPeripheralValuesResponse response,
         string deviceId)
     {
-        var success = response.IsValid.Success ? response.Success : (bool?)null;
+        var success = response.IsValid.Success ? response.Success : null;
         var message = response.IsValid.Message ? NormalizeOptional(response.Message) : null;
         EnsureSucceeded(success, message, $"get peripheral values for {deviceId}");
 

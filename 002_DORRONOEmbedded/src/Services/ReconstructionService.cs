@@ -245,11 +245,11 @@ public sealed class ReconstructionService : EmbeddedSessionServiceBase, IReconst
     }
 
     private static ReconstructionFetchResult ExtractReconstructionResult(
-        Dorrono.Generated.SyncReconstructionResultRequest payload,
+        Dorrono.Generated.SyncReconstructionResultRequest request,
         Dorrono.Generated.SyncReconstructionResultResponse response,
         ParsedReconstructionResponse? parsedResponse)
     {
-        var stocks = payload.IsValid.Stocks ? payload.Stocks ?? [] : [];
+        var stocks = request.IsValid.Stocks ? request.Stocks ?? [] : [];
         // Stocks from the typed message take precedence. The JSON stocks from the response message
         // are used only when the typed list is empty or not marked valid.
         ReconstructionFetchStock[] mappedStocks =
@@ -258,7 +258,7 @@ public sealed class ReconstructionService : EmbeddedSessionServiceBase, IReconst
                 : parsedResponse?.Stocks.ToArray() ?? [];
         // A "ret" from the JSON message overrides the typed Ret. A missing or invalid value falls
         // back to 0, which is treated as success.
-        var ret = parsedResponse?.Ret ?? (payload.IsValid.Ret ? payload.Ret ?? 0 : 0);
+        var ret = parsedResponse?.Ret ?? (request.IsValid.Ret ? request.Ret ?? 0 : 0);
         // Success counts only when the field is marked valid and set to true. An unset or invalid
         // flag reads as false.
         var responseSuccess = response?.IsValid.Success == true && response.Success == true;

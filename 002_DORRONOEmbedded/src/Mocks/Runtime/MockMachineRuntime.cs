@@ -513,7 +513,7 @@ internal sealed class MockMachineRuntime : IDisposable
         {
             Success = success,
             Message = message,
-            Result_code = success ? 0u : (uint)dorrono_status_t.DORRONO_STATUS_INVALID_STATE,
+            Result_code = success ? (uint)dorrono_status_t.DORRONO_STATUS_OK : (uint)dorrono_status_t.DORRONO_STATUS_INVALID_STATE,
             Mismatch_tool_numbers = [],
             Missing_accessory_ids = [],
             Precheck_issue_flags = 0
@@ -1432,7 +1432,7 @@ internal sealed class MockMachineRuntime : IDisposable
     /// <summary>
     /// The cooler last switched, as the CoolingControlType numbers (1 air, 2 liquid).
     /// </summary>
-    private uint CoolingType => _coolingDeviceId == CoolingControlService.LiquidCoolingDeviceId ? 2u : 1u;
+    private uint CoolingType => _coolingDeviceId == CoolingControlService.LiquidCoolingDeviceId ? (uint)CoolingControlType.Liquid : (uint)CoolingControlType.Air;
 
     /// <summary>
     /// Reports the cooler last switched.

@@ -36,9 +36,9 @@ internal sealed class MockTaskPackageStore
 
     public RequestFileTransferResponse CreateTicket(RequestFileTransferRequest request)
     {
-        // Only direction 1 gets a ticket; any other direction returns an unsuccessful response
+        // Only uploads get a ticket; any other direction returns an unsuccessful response
         // rather than throwing.
-        if (request.Direction != 1)
+        if (request.Direction != (uint)dorrono_file_transfer_direction_t.DORRONO_FILE_TRANSFER_DIRECTION_UPLOAD)
         {
             return new RequestFileTransferResponse
             {
@@ -118,14 +118,14 @@ internal sealed class MockTaskPackageStore
         using var hashInput = File.OpenRead(targetPath);
         // The hash is read back from the stored copy, not the source; the id is "task-" plus its
         // first 12 hex characters, so identical content gives the same id.
-        var symbolicChecksum = Convert.ToHexString(SHA256.HashData(hashInput)).ToLowerInvariant();
+        var sha256Hex = Convert.ToHexString(SHA256.HashData(hashInput)).ToLowerInvariant();
         var package = new MockTaskPackage(
-            TaskId: "task-" + symbolicChecksum[..12],
+            TaskId: "task-" + sha256Hex[..12],
             TaskName: issued.TaskName,
             OriginalFilename: uploadedFileName,
             PackageRoot: issued.RemotePath,
             StoredPath: targetPath,
-            Sha256: symbolicChecksum,
+            Sha256: sha256Hex,
             UploadedAtUtc: _timeProvider.GetUtcNow(),
             EstimatedSeconds: Math.Max(1, _scenario.TaskEstimatedSeconds),
             SetupCount: Math.Max(1, _scenario.SetupCount),
