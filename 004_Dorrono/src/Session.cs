@@ -36,7 +36,7 @@ public sealed class Session : OwnedHandle<dorrono_session_handle_t>, IRawMessage
     }
 
     /// <summary>
-    /// Calls a remote service and returns the reply bytes with the reported transport time. The
+    /// Calls a remote service and returns the reply bytes with the request's message id. The
     /// reply buffer grows until the native side accepts it.
     /// </summary>
     public ServiceResponse CallRawService(string topicName, string serviceName, byte[] requestPayload, dorrono_encoding_t encoding, uint timeoutMs)
@@ -52,7 +52,7 @@ public sealed class Session : OwnedHandle<dorrono_session_handle_t>, IRawMessage
             var buffer = new byte[capacity];
             var bufferPin = GCHandle.Alloc(buffer, GCHandleType.Pinned);
             nuint bufferSize = (nuint)capacity;
-            ulong transportMs = 0;
+            ulong requestMsgId = 0;
             dorrono_status_t status;
             try
             {
@@ -66,7 +66,7 @@ public sealed class Session : OwnedHandle<dorrono_session_handle_t>, IRawMessage
                     timeoutMs,
                     bufferPin.AddrOfPinnedObject(),
                     ref bufferSize,
-                    ref transportMs);
+                    ref requestMsgId);
                 if (status == dorrono_status_t.DORRONO_STATUS_BUFFER_TOO_SMALL)
                 {
                     // Takes the larger of double the capacity and the size the native side
@@ -81,7 +81,7 @@ public sealed class Session : OwnedHandle<dorrono_session_handle_t>, IRawMessage
                 // Trims the buffer to the byte count the native side wrote, so the response
                 // carries no unused tail.
                 Array.Resize(ref buffer, checked((int)bufferSize));
-                return new ServiceResponse(buffer, transportMs);
+                return new ServiceResponse(buffer, requestMsgId);
             }
             finally
             {
@@ -104,7 +104,7 @@ public sealed class Session : OwnedHandle<dorrono_session_handle_t>, IRawMessage
             var buffer = new byte[capacity];
             var bufferPin = GCHandle.Alloc(buffer, GCHandleType.Pinned);
             nuint bufferSize = (nuint)capacity;
-            ulong transportMs = 0;
+            ulong requestMsgId = 0;
             dorrono_status_t status;
             try
             {
@@ -118,7 +118,7 @@ public sealed class Session : OwnedHandle<dorrono_session_handle_t>, IRawMessage
                     timeoutMs,
                     bufferPin.AddrOfPinnedObject(),
                     ref bufferSize,
-                    ref transportMs);
+                    ref requestMsgId);
                 if (status == dorrono_status_t.DORRONO_STATUS_BUFFER_TOO_SMALL)
                 {
                     // Same rule as in CallRawService: double the capacity or use the reported
@@ -129,7 +129,7 @@ public sealed class Session : OwnedHandle<dorrono_session_handle_t>, IRawMessage
 
                 NativeStatus.RequireOk(status, nameof(NativeLibrary.dorrono_call_raw_service_name));
                 Array.Resize(ref buffer, checked((int)bufferSize));
-                return new ServiceResponse(buffer, transportMs);
+                return new ServiceResponse(buffer, requestMsgId);
             }
             finally
             {

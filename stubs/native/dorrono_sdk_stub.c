@@ -1,7 +1,7 @@
 /*
  * dorrono_sdk_stub.c - stand-in for the device maker's native SDK library (libimos_sdk.so).
  *
- * 004_Dorrono (src/Dorrono.cs) loads the native SDK at run time and binds all 69 of its exports
+ * 004_Dorrono (src/DorronoSdkLibrary.cs) loads the native SDK at run time and binds all 69 of its exports
  * at once. The maker's library and the machining device behind it are not part of this
  * repository, so this file replaces the library: it exports every bound name with the signature
  * 004 declares (Cdecl, UTF-8 strings, the sequential structs of src/DorronoStructs.cs and
@@ -404,7 +404,7 @@ static const char *link_name(dorrono_link_type_t link)
 static const char *state_name(dorrono_session_state_t st)
 {
     static const char *names[] = { "IDLE", "PREPARED", "CONNECTING", "CONNECTED", "STOPPED", "FAILED" };
-    return st >= 0 && st <= 5 ? names[st] : "UNKNOWN";
+    return st >= ST_IDLE && st <= ST_FAILED ? names[st] : "UNKNOWN";
 }
 
 static int mkdirs(const char *path)
@@ -518,7 +518,7 @@ static void sb_base64(sb_t *b, const uint8_t *p, size_t n)
     }
 }
 
-/* Text output under the buffer protocol of 004 (see gaps §5). */
+/* Text output under the buffer protocol of 004 (see "Output buffers" at the top). */
 static dorrono_status_t out_text(const char *text, void *out, size_t *inout)
 {
     if (!inout) return DORRONO_STATUS_INVALID_ARGUMENT;
@@ -534,7 +534,7 @@ static dorrono_status_t out_text(const char *text, void *out, size_t *inout)
 static const char *level_name(dorrono_log_level_t l)
 {
     static const char *names[] = { "TRACE", "DEBUG", "INFO", "WARN", "ERROR", "CRITICAL", "OFF" };
-    return l >= 0 && l <= 6 ? names[l] : "?";
+    return l >= LOG_TRACE && l <= LOG_OFF ? names[l] : "?";
 }
 
 static void log_line_locked(dorrono_log_level_t level, const char *fmt, ...)
