@@ -16,7 +16,7 @@ namespace Dorrono.GatewayRos
     IDeepCloneable<Stock>,
     IBufferMessage
   {
-    private static readonly MessageParser<Stock> _parser = new MessageParser<Stock>((Func<Stock>) (() => new Stock()));
+    private static readonly MessageParser<Stock> _parser = new MessageParser<Stock>(() => new Stock());
     private UnknownFieldSet _unknownFields;
     public const int IdFieldNumber = 1;
     private uint id_;
@@ -74,12 +74,12 @@ namespace Dorrono.GatewayRos
       this.geomType_ = other.geomType_;
       this.geomSize_ = other.geomSize_.Clone();
       this.skuCode_ = other.skuCode_;
-      this.transWorktableStock_ = other.transWorktableStock_ != null ? other.transWorktableStock_.Clone() : (Transform) null;
+      this.transWorktableStock_ = other.transWorktableStock_ != null ? other.transWorktableStock_.Clone() : null;
       this.stockCornerDetected_ = other.stockCornerDetected_;
       this.invadedFixture2DContours_ = other.invadedFixture2DContours_.Clone();
-      this.points_ = other.points_ != null ? other.points_.Clone() : (PointCloud2) null;
+      this.points_ = other.points_ != null ? other.points_.Clone() : null;
       this.modelId_ = other.modelId_;
-      this.transWorktableCamProgram_ = other.transWorktableCamProgram_ != null ? other.transWorktableCamProgram_.Clone() : (Transform) null;
+      this.transWorktableCamProgram_ = other.transWorktableCamProgram_ != null ? other.transWorktableCamProgram_.Clone() : null;
       this.completeness_ = other.completeness_;
       this._unknownFields = UnknownFieldSet.Clone(other._unknownFields);
     }
@@ -117,7 +117,7 @@ namespace Dorrono.GatewayRos
     public string SkuCode
     {
       get => this.skuCode_;
-      set => this.skuCode_ = ProtoPreconditions.CheckNotNull<string>(value, nameof (value));
+      set => this.skuCode_ = ProtoPreconditions.CheckNotNull(value, nameof (value));
     }
 
     [DebuggerNonUserCode]
@@ -153,7 +153,7 @@ namespace Dorrono.GatewayRos
     public string ModelId
     {
       get => this.modelId_;
-      set => this.modelId_ = ProtoPreconditions.CheckNotNull<string>(value, nameof (value));
+      set => this.modelId_ = ProtoPreconditions.CheckNotNull(value, nameof (value));
     }
 
     [DebuggerNonUserCode]
@@ -194,64 +194,63 @@ namespace Dorrono.GatewayRos
         return false;
       if (this.SkuCode != other.SkuCode)
         return false;
-      if (!object.Equals((object) this.TransWorktableStock, (object) other.TransWorktableStock))
+      if (!object.Equals(this.TransWorktableStock, other.TransWorktableStock))
         return false;
       if (this.StockCornerDetected != other.StockCornerDetected)
         return false;
       if (!this.invadedFixture2DContours_.Equals(other.invadedFixture2DContours_))
         return false;
-      if (!object.Equals((object) this.Points, (object) other.Points))
+      if (!object.Equals(this.Points, other.Points))
         return false;
       if (this.ModelId != other.ModelId)
         return false;
-      if (!object.Equals((object) this.TransWorktableCamProgram, (object) other.TransWorktableCamProgram))
+      if (!object.Equals(this.TransWorktableCamProgram, other.TransWorktableCamProgram))
         return false;
       if (this.Completeness != other.Completeness)
         return false;
-      return object.Equals((object) this._unknownFields, (object) other._unknownFields);
+      return object.Equals(this._unknownFields, other._unknownFields);
     }
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
     public override int GetHashCode()
     {
-      int num1 = 1;
-      int num2 = this.Id != 0U ? num1 ^ this.Id.GetHashCode() : num1;
-      int hashCode1 = (int) this.fixtureIds_.GetHashCode();
-      int num3 = num2 ^ hashCode1;
-      int num4 = this.GeomType != 0U ? num3 ^ this.GeomType.GetHashCode() : num3;
-      int hashCode2 = (int) this.geomSize_.GetHashCode();
-      int num5 = num4 ^ hashCode2;
+      int hash = 1;
+      if (this.Id != 0U)
+        hash ^= this.Id.GetHashCode();
+      hash ^= this.fixtureIds_.GetHashCode();
+      if (this.GeomType != 0U)
+        hash ^= this.GeomType.GetHashCode();
+      hash ^= this.geomSize_.GetHashCode();
       if (this.SkuCode.Length != 0)
-        num5 ^= this.SkuCode.GetHashCode();
+        hash ^= this.SkuCode.GetHashCode();
       if (this.transWorktableStock_ != null)
-        num5 ^= this.TransWorktableStock.GetHashCode();
+        hash ^= this.TransWorktableStock.GetHashCode();
       if (this.StockCornerDetected)
-        num5 ^= this.StockCornerDetected.GetHashCode();
-      int hashCode3 = (int) this.invadedFixture2DContours_.GetHashCode();
-      int num6 = num5 ^ hashCode3;
+        hash ^= this.StockCornerDetected.GetHashCode();
+      hash ^= this.invadedFixture2DContours_.GetHashCode();
       if (this.points_ != null)
-        num6 ^= this.Points.GetHashCode();
+        hash ^= this.Points.GetHashCode();
       if (this.ModelId.Length != 0)
-        num6 ^= this.ModelId.GetHashCode();
+        hash ^= this.ModelId.GetHashCode();
       if (this.transWorktableCamProgram_ != null)
-        num6 ^= this.TransWorktableCamProgram.GetHashCode();
+        hash ^= this.TransWorktableCamProgram.GetHashCode();
       if (this.Completeness != 0U)
-        num6 ^= this.Completeness.GetHashCode();
+        hash ^= this.Completeness.GetHashCode();
       if (this._unknownFields != null)
-        num6 ^= this._unknownFields.GetHashCode();
-      return num6;
+        hash ^= this._unknownFields.GetHashCode();
+      return hash;
     }
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
-    public override string ToString() => JsonFormatter.ToDiagnosticString((IMessage) this);
+    public override string ToString() => JsonFormatter.ToDiagnosticString(this);
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
     public void WriteTo(CodedOutputStream output)
     {
-      output.WriteRawMessage((IMessage) this);
+      output.WriteRawMessage(this);
     }
 
     [DebuggerNonUserCode]
@@ -260,50 +259,50 @@ namespace Dorrono.GatewayRos
     {
       if (this.Id != 0U)
       {
-        output.WriteRawTag((byte) 8);
+        output.WriteRawTag(8);
         output.WriteUInt32(this.Id);
       }
       this.fixtureIds_.WriteTo(ref output, Stock._repeated_fixtureIds_codec);
       if (this.GeomType != 0U)
       {
-        output.WriteRawTag((byte) 24);
+        output.WriteRawTag(24);
         output.WriteUInt32(this.GeomType);
       }
       this.geomSize_.WriteTo(ref output, Stock._repeated_geomSize_codec);
       if (this.SkuCode.Length != 0)
       {
-        output.WriteRawTag((byte) 42);
+        output.WriteRawTag(42);
         output.WriteString(this.SkuCode);
       }
       if (this.transWorktableStock_ != null)
       {
-        output.WriteRawTag((byte) 50);
-        output.WriteMessage((IMessage) this.TransWorktableStock);
+        output.WriteRawTag(50);
+        output.WriteMessage(this.TransWorktableStock);
       }
       if (this.StockCornerDetected)
       {
-        output.WriteRawTag((byte) 56);
+        output.WriteRawTag(56);
         output.WriteBool(this.StockCornerDetected);
       }
       this.invadedFixture2DContours_.WriteTo(ref output, Stock._repeated_invadedFixture2DContours_codec);
       if (this.points_ != null)
       {
-        output.WriteRawTag((byte) 74);
-        output.WriteMessage((IMessage) this.Points);
+        output.WriteRawTag(74);
+        output.WriteMessage(this.Points);
       }
       if (this.ModelId.Length != 0)
       {
-        output.WriteRawTag((byte) 82);
+        output.WriteRawTag(82);
         output.WriteString(this.ModelId);
       }
       if (this.transWorktableCamProgram_ != null)
       {
-        output.WriteRawTag((byte) 90);
-        output.WriteMessage((IMessage) this.TransWorktableCamProgram);
+        output.WriteRawTag(90);
+        output.WriteMessage(this.TransWorktableCamProgram);
       }
       if (this.Completeness != 0U)
       {
-        output.WriteRawTag((byte) 96);
+        output.WriteRawTag(96);
         output.WriteUInt32(this.Completeness);
       }
       if (this._unknownFields == null)
@@ -315,31 +314,31 @@ namespace Dorrono.GatewayRos
     [GeneratedCode("protoc", null)]
     public int CalculateSize()
     {
-      int num = 0;
+      int size = 0;
       if (this.Id != 0U)
-        num += 1 + CodedOutputStream.ComputeUInt32Size(this.Id);
-      int size1 = num + this.fixtureIds_.CalculateSize(Stock._repeated_fixtureIds_codec);
+        size += 1 + CodedOutputStream.ComputeUInt32Size(this.Id);
+      size += this.fixtureIds_.CalculateSize(Stock._repeated_fixtureIds_codec);
       if (this.GeomType != 0U)
-        size1 += 1 + CodedOutputStream.ComputeUInt32Size(this.GeomType);
-      int size2 = size1 + this.geomSize_.CalculateSize(Stock._repeated_geomSize_codec);
+        size += 1 + CodedOutputStream.ComputeUInt32Size(this.GeomType);
+      size += this.geomSize_.CalculateSize(Stock._repeated_geomSize_codec);
       if (this.SkuCode.Length != 0)
-        size2 += 1 + CodedOutputStream.ComputeStringSize(this.SkuCode);
+        size += 1 + CodedOutputStream.ComputeStringSize(this.SkuCode);
       if (this.transWorktableStock_ != null)
-        size2 += 1 + CodedOutputStream.ComputeMessageSize((IMessage) this.TransWorktableStock);
+        size += 1 + CodedOutputStream.ComputeMessageSize(this.TransWorktableStock);
       if (this.StockCornerDetected)
-        size2 += 2;
-      int size3 = size2 + this.invadedFixture2DContours_.CalculateSize(Stock._repeated_invadedFixture2DContours_codec);
+        size += 2;
+      size += this.invadedFixture2DContours_.CalculateSize(Stock._repeated_invadedFixture2DContours_codec);
       if (this.points_ != null)
-        size3 += 1 + CodedOutputStream.ComputeMessageSize((IMessage) this.Points);
+        size += 1 + CodedOutputStream.ComputeMessageSize(this.Points);
       if (this.ModelId.Length != 0)
-        size3 += 1 + CodedOutputStream.ComputeStringSize(this.ModelId);
+        size += 1 + CodedOutputStream.ComputeStringSize(this.ModelId);
       if (this.transWorktableCamProgram_ != null)
-        size3 += 1 + CodedOutputStream.ComputeMessageSize((IMessage) this.TransWorktableCamProgram);
+        size += 1 + CodedOutputStream.ComputeMessageSize(this.TransWorktableCamProgram);
       if (this.Completeness != 0U)
-        size3 += 1 + CodedOutputStream.ComputeUInt32Size(this.Completeness);
+        size += 1 + CodedOutputStream.ComputeUInt32Size(this.Completeness);
       if (this._unknownFields != null)
-        size3 += this._unknownFields.CalculateSize();
-      return size3;
+        size += this._unknownFields.CalculateSize();
+      return size;
     }
 
     [DebuggerNonUserCode]
@@ -350,10 +349,10 @@ namespace Dorrono.GatewayRos
         return;
       if (other.Id != 0U)
         this.Id = other.Id;
-      this.fixtureIds_.Add((IEnumerable<uint>) other.fixtureIds_);
+      this.fixtureIds_.Add(other.fixtureIds_);
       if (other.GeomType != 0U)
         this.GeomType = other.GeomType;
-      this.geomSize_.Add((IEnumerable<float>) other.geomSize_);
+      this.geomSize_.Add(other.geomSize_);
       if (other.SkuCode.Length != 0)
         this.SkuCode = other.SkuCode;
       if (other.transWorktableStock_ != null)
@@ -364,7 +363,7 @@ namespace Dorrono.GatewayRos
       }
       if (other.StockCornerDetected)
         this.StockCornerDetected = other.StockCornerDetected;
-      this.invadedFixture2DContours_.Add((IEnumerable<Contour2D>) other.invadedFixture2DContours_);
+      this.invadedFixture2DContours_.Add(other.invadedFixture2DContours_);
       if (other.points_ != null)
       {
         if (this.points_ == null)
@@ -388,17 +387,17 @@ namespace Dorrono.GatewayRos
     [GeneratedCode("protoc", null)]
     public void MergeFrom(CodedInputStream input)
     {
-      input.ReadRawMessage((IMessage) this);
+      input.ReadRawMessage(this);
     }
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
     void IBufferMessage.InternalMergeFrom(ref ParseContext input)
     {
-      uint num;
-      while ((num = input.ReadTag()) != 0U)
+      uint tag;
+      while ((tag = input.ReadTag()) != 0U)
       {
-        switch (num)
+        switch (tag)
         {
           case 8:
             this.Id = input.ReadUInt32();
@@ -420,7 +419,7 @@ namespace Dorrono.GatewayRos
           case 50:
             if (this.transWorktableStock_ == null)
               this.TransWorktableStock = new Transform();
-            input.ReadMessage((IMessage) this.TransWorktableStock);
+            input.ReadMessage(this.TransWorktableStock);
             continue;
           case 56:
             this.StockCornerDetected = input.ReadBool();
@@ -431,7 +430,7 @@ namespace Dorrono.GatewayRos
           case 74:
             if (this.points_ == null)
               this.Points = new PointCloud2();
-            input.ReadMessage((IMessage) this.Points);
+            input.ReadMessage(this.Points);
             continue;
           case 82:
             this.ModelId = input.ReadString();
@@ -439,7 +438,7 @@ namespace Dorrono.GatewayRos
           case 90:
             if (this.transWorktableCamProgram_ == null)
               this.TransWorktableCamProgram = new Transform();
-            input.ReadMessage((IMessage) this.TransWorktableCamProgram);
+            input.ReadMessage(this.TransWorktableCamProgram);
             continue;
           case 96:
             this.Completeness = input.ReadUInt32();
@@ -458,7 +457,7 @@ namespace Dorrono.GatewayRos
     IDeepCloneable<SyncReconstructionResultRequest>,
     IBufferMessage
   {
-    private static readonly MessageParser<SyncReconstructionResultRequest> _parser = new MessageParser<SyncReconstructionResultRequest>((Func<SyncReconstructionResultRequest>) (() => new SyncReconstructionResultRequest()));
+    private static readonly MessageParser<SyncReconstructionResultRequest> _parser = new MessageParser<SyncReconstructionResultRequest>(() => new SyncReconstructionResultRequest());
     private UnknownFieldSet _unknownFields;
     public const int SetupIdxFieldNumber = 1;
     private uint setupIdx_;
@@ -552,38 +551,37 @@ namespace Dorrono.GatewayRos
         return false;
       if (!this.fixtures_.Equals(other.fixtures_))
         return false;
-      return object.Equals((object) this._unknownFields, (object) other._unknownFields);
+      return object.Equals(this._unknownFields, other._unknownFields);
     }
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
     public override int GetHashCode()
     {
-      int num1 = 1;
-      int num2 = this.SetupIdx != 0U ? num1 ^ this.SetupIdx.GetHashCode() : num1;
+      int hash = 1;
+      if (this.SetupIdx != 0U)
+        hash ^= this.SetupIdx.GetHashCode();
       if (this.Ret != 0)
-        num2 ^= this.Ret.GetHashCode();
-      int hashCode2 = this.stocks_.GetHashCode();
-      int num3 = num2 ^ hashCode2;
-      int hashCode3 = (int) this.fixtures_.GetHashCode();
-      int num4 = num3 ^ hashCode3;
+        hash ^= this.Ret.GetHashCode();
+      hash ^= this.stocks_.GetHashCode();
+      hash ^= this.fixtures_.GetHashCode();
       if (this._unknownFields != null)
-        num4 ^= this._unknownFields.GetHashCode();
-      return num4;
+        hash ^= this._unknownFields.GetHashCode();
+      return hash;
     }
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
     public override string ToString()
     {
-      return JsonFormatter.ToDiagnosticString((IMessage) this);
+      return JsonFormatter.ToDiagnosticString(this);
     }
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
     public void WriteTo(CodedOutputStream output)
     {
-      output.WriteRawMessage((IMessage) this);
+      output.WriteRawMessage(this);
     }
 
     [DebuggerNonUserCode]
@@ -592,12 +590,12 @@ namespace Dorrono.GatewayRos
     {
       if (this.SetupIdx != 0U)
       {
-        output.WriteRawTag((byte) 8);
+        output.WriteRawTag(8);
         output.WriteUInt32(this.SetupIdx);
       }
       if (this.Ret != 0)
       {
-        output.WriteRawTag((byte) 16);
+        output.WriteRawTag(16);
         output.WriteInt32(this.Ret);
       }
       this.stocks_.WriteTo(ref output, SyncReconstructionResultRequest._repeated_stocks_codec);
@@ -611,12 +609,13 @@ namespace Dorrono.GatewayRos
     [GeneratedCode("protoc", null)]
     public int CalculateSize()
     {
-      int num = 0;
+      int size = 0;
       if (this.SetupIdx != 0U)
-        num += 1 + CodedOutputStream.ComputeUInt32Size(this.SetupIdx);
+        size += 1 + CodedOutputStream.ComputeUInt32Size(this.SetupIdx);
       if (this.Ret != 0)
-        num += 1 + CodedOutputStream.ComputeInt32Size(this.Ret);
-      int size = num + this.stocks_.CalculateSize(SyncReconstructionResultRequest._repeated_stocks_codec) + this.fixtures_.CalculateSize(SyncReconstructionResultRequest._repeated_fixtures_codec);
+        size += 1 + CodedOutputStream.ComputeInt32Size(this.Ret);
+      size += this.stocks_.CalculateSize(SyncReconstructionResultRequest._repeated_stocks_codec);
+      size += this.fixtures_.CalculateSize(SyncReconstructionResultRequest._repeated_fixtures_codec);
       if (this._unknownFields != null)
         size += this._unknownFields.CalculateSize();
       return size;
@@ -632,8 +631,8 @@ namespace Dorrono.GatewayRos
         this.SetupIdx = other.SetupIdx;
       if (other.Ret != 0)
         this.Ret = other.Ret;
-      this.stocks_.Add((IEnumerable<Stock>) other.stocks_);
-      this.fixtures_.Add((IEnumerable<Fixture>) other.fixtures_);
+      this.stocks_.Add(other.stocks_);
+      this.fixtures_.Add(other.fixtures_);
       this._unknownFields = UnknownFieldSet.MergeFrom(this._unknownFields, other._unknownFields);
     }
 
@@ -641,17 +640,17 @@ namespace Dorrono.GatewayRos
     [GeneratedCode("protoc", null)]
     public void MergeFrom(CodedInputStream input)
     {
-      input.ReadRawMessage((IMessage) this);
+      input.ReadRawMessage(this);
     }
 
     [DebuggerNonUserCode]
     [GeneratedCode("protoc", null)]
     void IBufferMessage.InternalMergeFrom(ref ParseContext input)
     {
-      uint num;
-      while ((num = input.ReadTag()) != 0U)
+      uint tag;
+      while ((tag = input.ReadTag()) != 0U)
       {
-        switch (num)
+        switch (tag)
         {
           case 8:
             this.SetupIdx = input.ReadUInt32();
