@@ -19,7 +19,7 @@ public sealed class LocalAgentCliOptions
     public string? Urls { get; init; }
     public bool MockDevice { get; init; }
     public bool AutoPort { get; init; }
-    public int PreferredPort { get; init; } = 17688;
+    public int PreferredPort { get; init; } = LocalAgentPortSelector.DefaultPreferredPort;
     public IReadOnlyList<int> FallbackPorts { get; init; } = LocalAgentPortSelector.DefaultFallbackPorts;
     public LocalAgentOwnershipMode? Ownership { get; init; }
     public string? StartupId { get; init; }
@@ -35,7 +35,7 @@ public sealed class LocalAgentCliOptions
         string? urls = null;
         var mockDevice = false;
         var autoPort = false;
-        var preferredPort = 17688;
+        var preferredPort = LocalAgentPortSelector.DefaultPreferredPort;
         IReadOnlyList<int> fallbackPorts = LocalAgentPortSelector.DefaultFallbackPorts;
         LocalAgentOwnershipMode? ownership = null;
         string? startupId = null;

@@ -109,8 +109,8 @@ public static class ServeCommand
             // Stale descriptors are cleared first so a crashed earlier run with the same id does
             // not block this start forever.
             CleanStaleDescriptors(descriptorStore);
-            var existingLifecycle = descriptorStore.Read(startupId);
-            if (existingLifecycle is not null)
+            var existingDescriptor = descriptorStore.Read(startupId);
+            if (existingDescriptor is not null)
             {
                 return StartupFailure(startupId, ownership, "startup-id-in-use", attemptedPorts, exitCode: 14);
             }
@@ -181,8 +181,8 @@ public static class ServeCommand
             var existing = await probe.ProbeAsync(baseUrl, cancellationToken);
             if (existing.HttpHealthy && existing.IsLocalAgent)
             {
-                var mode = HasModeMismatch(requestedMockMode, existing.MockDeviceEnabled);
-                return mode
+                var modeMismatch = HasModeMismatch(requestedMockMode, existing.MockDeviceEnabled);
+                return modeMismatch
                     ? Conflict(options.Json, baseUrl, "mode-mismatch")
                     : AlreadyRunning(options.Json, baseUrl);
             }
@@ -193,8 +193,8 @@ public static class ServeCommand
         var before = await probe.ProbeAsync(baseUrl, cancellationToken);
         if (before.HttpHealthy && before.IsLocalAgent)
         {
-            var mode = HasModeMismatch(requestedMockMode, before.MockDeviceEnabled);
-            return mode
+            var modeMismatch = HasModeMismatch(requestedMockMode, before.MockDeviceEnabled);
+            return modeMismatch
                 ? Conflict(options.Json, baseUrl, "mode-mismatch")
                 : AlreadyRunning(options.Json, baseUrl);
         }

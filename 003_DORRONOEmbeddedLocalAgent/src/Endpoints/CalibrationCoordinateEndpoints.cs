@@ -29,7 +29,7 @@ public static class CalibrationCoordinateEndpoints
             double partHeight = request.PartHeight.GetValueOrDefault();
             // The start command runs through the machine queue, so it is serialized with other
             // machine commands instead of racing them.
-            IResult result = await DataEndpointResults.ExecuteQueuedAsync(
+            return await DataEndpointResults.ExecuteQueuedAsync(
                 logger,
                 queue,
                 "calibration-coordinate.start",
@@ -43,8 +43,6 @@ public static class CalibrationCoordinateEndpoints
                     $"/api/calibration-coordinate/result/{request.SetupIndex}",
                     DateTimeOffset.UtcNow)),
                 ct).ConfigureAwait(false);
-
-            return result;
         });
 
         // The route constraint accepts any int, but binding to uint means a negative segment
@@ -56,7 +54,7 @@ public static class CalibrationCoordinateEndpoints
             ILogger<CommandEndpointLogCategory> logger,
             CancellationToken ct) =>
         {
-            IResult result = await DataEndpointResults.ExecuteQueuedAsync(
+            return await DataEndpointResults.ExecuteQueuedAsync(
                 logger,
                 queue,
                 "calibration-coordinate.result",
@@ -64,8 +62,6 @@ public static class CalibrationCoordinateEndpoints
                 fetchResult =>
                     TypedResults.Ok(CalibrationCoordinateResultResponse.FromResult(setupIndex, fetchResult)),
                 ct).ConfigureAwait(false);
-
-            return result;
         });
 
         return endpoints;

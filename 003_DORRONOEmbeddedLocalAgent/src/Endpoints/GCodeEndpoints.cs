@@ -49,15 +49,13 @@ public static class GCodeEndpoints
         // The result is set inside the queued work and read by the success callback, which runs
         // only after that work completes.
         GCodeUploadResult? uploadResult = null;
-        var queued = await DataEndpointResults.ExecuteQueuedAsync(
+        return await DataEndpointResults.ExecuteQueuedAsync(
             logger,
             queue,
             "gcode.upload",
             async token => uploadResult = await UploadFileToDeviceAsync(gcodeService, uploadFile.File!, uploadFile.Filename, token).ConfigureAwait(false),
             () => Results.Ok(new GCodeUploadResponse("ok", uploadResult!.FileName, uploadResult.RemotePath)),
             ct).ConfigureAwait(false);
-
-        return queued;
     }
 
     private static async Task<IResult> UploadAndStartAsync(
@@ -76,7 +74,7 @@ public static class GCodeEndpoints
         }
 
         GCodeUploadResult? uploadResult = null;
-        var queued = await DataEndpointResults.ExecuteQueuedAsync(
+        return await DataEndpointResults.ExecuteQueuedAsync(
             logger,
             queue,
             "gcode.upload-and-start",
@@ -98,8 +96,6 @@ public static class GCodeEndpoints
             },
             () => Results.Ok(new GCodeUploadAndStartResponse("ok", uploadResult!.FileName, uploadResult.RemotePath, true)),
             ct).ConfigureAwait(false);
-
-        return queued;
     }
 
     private static async Task<GCodeUploadResult> UploadFileToDeviceAsync(

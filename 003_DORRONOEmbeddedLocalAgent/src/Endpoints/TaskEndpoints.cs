@@ -45,7 +45,7 @@ public static class TaskEndpoints
         // Written by the queued work and read by the success factory. The null-forgiving access
         // relies on the factory running only after that work completes.
         TaskPackageUploadResult? uploadResult = null;
-        var result = await DataEndpointResults
+        return await DataEndpointResults
             .ExecuteQueuedAsync(
                 logger,
                 queue,
@@ -67,8 +67,6 @@ public static class TaskEndpoints
                     uploadResult.RemotePath)),
                 ct)
             .ConfigureAwait(false);
-
-        return result;
     }
 
     private static async Task<IResult> StartTaskPlanAsync(
@@ -79,7 +77,7 @@ public static class TaskEndpoints
         CancellationToken ct)
     {
         SchedulerCommandResult? commandResult = null;
-        var result = await DataEndpointResults
+        return await DataEndpointResults
             .ExecuteQueuedAsync(
                 logger,
                 queue,
@@ -97,8 +95,6 @@ public static class TaskEndpoints
                 () => Results.Ok(SchedulerCommandResponse.FromResult(commandResult!)),
                 ct)
             .ConfigureAwait(false);
-
-        return result;
     }
 
     private static async Task<IResult> GetCurrentTaskPlanAsync(
@@ -108,7 +104,7 @@ public static class TaskEndpoints
         ILogger<CommandEndpointLogCategory> logger,
         CancellationToken ct)
     {
-        var result = await DataEndpointResults
+        return await DataEndpointResults
             .ExecuteQueuedAsync(
                 logger,
                 queue,
@@ -117,7 +113,6 @@ public static class TaskEndpoints
                 result => Results.Ok(CurrentTaskPlanInfoResponse.FromResult(result)),
                 ct)
             .ConfigureAwait(false);
-        return result;
     }
 
     private static async Task<IResult> ListTaskPackagesAsync(
@@ -127,7 +122,7 @@ public static class TaskEndpoints
         ILogger<CommandEndpointLogCategory> logger,
         CancellationToken ct)
     {
-        var result = await DataEndpointResults
+        return await DataEndpointResults
             .ExecuteQueuedAsync(
                 logger,
                 queue,
@@ -136,7 +131,6 @@ public static class TaskEndpoints
                 result => Results.Ok(TaskPackageListResponse.FromResult(result)),
                 ct)
             .ConfigureAwait(false);
-        return result;
     }
 
     private static async Task<IResult> ConfirmMachiningStartAsync(
@@ -154,7 +148,7 @@ public static class TaskEndpoints
         }
 
         ConfirmMachiningStartResult? commandResult = null;
-        var result = await DataEndpointResults
+        return await DataEndpointResults
             .ExecuteQueuedAsync(
                 logger,
                 queue,
@@ -172,8 +166,6 @@ public static class TaskEndpoints
                 () => Results.Ok(ConfirmMachiningStartResponse.FromResult(commandResult!)),
                 ct)
             .ConfigureAwait(false);
-
-        return result;
     }
 
     private static async Task<IResult> PauseTaskAsync(
@@ -183,7 +175,7 @@ public static class TaskEndpoints
         ILogger<CommandEndpointLogCategory> logger,
         CancellationToken ct)
     {
-        var result = await InvokeTaskControlAsync(
+        return await InvokeTaskControlAsync(
                 request,
                 taskService,
                 queue,
@@ -193,8 +185,6 @@ public static class TaskEndpoints
                     service.PauseAsync(payloadJson, commandId, timeoutMs, token),
                 ct)
             .ConfigureAwait(false);
-
-        return result;
     }
 
     private static async Task<IResult> ResumeTaskAsync(
@@ -204,7 +194,7 @@ public static class TaskEndpoints
         ILogger<CommandEndpointLogCategory> logger,
         CancellationToken ct)
     {
-        var result = await InvokeTaskControlAsync(
+        return await InvokeTaskControlAsync(
                 request,
                 taskService,
                 queue,
@@ -214,8 +204,6 @@ public static class TaskEndpoints
                     service.ResumeAsync(payloadJson, commandId, timeoutMs, token),
                 ct)
             .ConfigureAwait(false);
-
-        return result;
     }
 
     private static async Task<IResult> StopTaskAsync(
@@ -225,7 +213,7 @@ public static class TaskEndpoints
         ILogger<CommandEndpointLogCategory> logger,
         CancellationToken ct)
     {
-        var result = await InvokeTaskControlAsync(
+        return await InvokeTaskControlAsync(
                 request,
                 taskService,
                 queue,
@@ -235,8 +223,6 @@ public static class TaskEndpoints
                     service.StopAsync(payloadJson, commandId, timeoutMs, token),
                 ct)
             .ConfigureAwait(false);
-
-        return result;
     }
 
     private static async Task<IResult> ExitPreparationAsync(
@@ -246,7 +232,7 @@ public static class TaskEndpoints
         ILogger<CommandEndpointLogCategory> logger,
         CancellationToken ct)
     {
-        var result = await InvokeTaskControlAsync(
+        return await InvokeTaskControlAsync(
                 request,
                 taskService,
                 queue,
@@ -257,8 +243,6 @@ public static class TaskEndpoints
                 ct,
                 forceEmptyPayload: true)
             .ConfigureAwait(false);
-
-        return result;
     }
 
     private static async Task<IResult> InvokeTaskControlAsync(
@@ -286,7 +270,7 @@ public static class TaskEndpoints
         }
 
         SchedulerCommandResult? commandResult = null;
-        var queueResult = await DataEndpointResults
+        return await DataEndpointResults
             .ExecuteQueuedAsync(
                 logger,
                 queue,
@@ -309,8 +293,6 @@ public static class TaskEndpoints
                 () => Results.Ok(SchedulerCommandResponse.FromResult(commandResult!)),
                 ct)
             .ConfigureAwait(false);
-
-        return queueResult;
     }
 
     private static async Task<UploadFileReadResult> ReadUploadFileAsync(

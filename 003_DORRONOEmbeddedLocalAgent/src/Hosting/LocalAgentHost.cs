@@ -165,7 +165,7 @@ public static class LocalAgentHost
         services.AddSingleton<AgentTokenStore>();
         services.AddSingleton<RuntimeHealthService>();
         services.AddSingleton<DiagnosticLogArchiveService>();
-        services.AddSingleton<MockRuntimvalteVeller>();
+        services.AddSingleton<MockRuntimeController>();
         services.AddSingleton<SessionEventBroadcaster>();
         services.AddSingleton<PointCloudEventBroadcaster>();
         services.AddSingleton<DeviceTelemetryEventBroadcaster>();

@@ -14,19 +14,19 @@ namespace DORRONO.Embedded.LocalAgent.Lifecycle;
 /// </remarks>
 /// <param name="descriptor">LocalAgent运行时描述</param>
 /// <param name="applicationLifetime">应用生命周期宿主服务</param>
-/// <param name="mockRuntimvalteVeller">模拟运行时控制类</param>
+/// <param name="mockRuntimeController">模拟运行时控制类</param>
 /// <param name="logger">日志记录器</param>
 public sealed class LocalAgentControlHostedService(
     LocalAgentRuntimeDescriptor descriptor,
     IHostApplicationLifetime applicationLifetime,
-    MockRuntimvalteVeller mockRuntimvalteVeller,
+    MockRuntimeController mockRuntimeController,
     ILogger<LocalAgentControlHostedService> logger)
     : BackgroundService
 {
     private static readonly JsonSerializerOptions JsonOptions = new(JsonSerializerDefaults.Web);
     private readonly LocalAgentRuntimeDescriptor _descriptor = descriptor;
     private readonly IHostApplicationLifetime _applicationLifetime = applicationLifetime;
-    private readonly MockRuntimvalteVeller _mockRuntimvalteVeller = mockRuntimvalteVeller;
+    private readonly MockRuntimeController _mockRuntimeController = mockRuntimeController;
     private readonly ILogger<LocalAgentControlHostedService> _logger = logger;
 
     /// <summary>
@@ -90,11 +90,11 @@ public sealed class LocalAgentControlHostedService(
                 "ping" => new LocalAgentControlResponse(true, "pong", _descriptor.Pid),
                 "status" => new LocalAgentControlResponse(true, "running", _descriptor.Pid),
                 "shutdown" => new LocalAgentControlResponse(true, "stopping", _descriptor.Pid),
-                "mock status" => MockResponse(true, "mock-status", _mockRuntimvalteVeller.GetStatus()),
-                "mock enable" => MockResponse(true, "mock-enabled", await _mockRuntimvalteVeller.EnableAsync(cancellationToken).ConfigureAwait(false)),
-                "mock disable" => MockResponse(true, "mock-disabled", await _mockRuntimvalteVeller.DisableAsync(cancellationToken).ConfigureAwait(false)),
-                "mock connect" => MockResponse(true, "mock-connected", await _mockRuntimvalteVeller.ConnectAsync(false, cancellationToken).ConfigureAwait(false)),
-                "mock connect --replace" => MockResponse(true, "mock-connected", await _mockRuntimvalteVeller.ConnectAsync(true, cancellationToken).ConfigureAwait(false)),
+                "mock status" => MockResponse(true, "mock-status", _mockRuntimeController.GetStatus()),
+                "mock enable" => MockResponse(true, "mock-enabled", await _mockRuntimeController.EnableAsync(cancellationToken).ConfigureAwait(false)),
+                "mock disable" => MockResponse(true, "mock-disabled", await _mockRuntimeController.DisableAsync(cancellationToken).ConfigureAwait(false)),
+                "mock connect" => MockResponse(true, "mock-connected", await _mockRuntimeController.ConnectAsync(false, cancellationToken).ConfigureAwait(false)),
+                "mock connect --replace" => MockResponse(true, "mock-connected", await _mockRuntimeController.ConnectAsync(true, cancellationToken).ConfigureAwait(false)),
                 _ => new LocalAgentControlResponse(false, "unknown-command", _descriptor.Pid)
             };
         }

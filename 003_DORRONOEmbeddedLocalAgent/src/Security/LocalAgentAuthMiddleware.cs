@@ -44,14 +44,14 @@ public sealed class LocalAgentAuthMiddleware
             return;
         }
 
-        var suppliedToken = await tokenStore.GetOrCreateTokenAsync(context.RequestAborted);
+        var expectedToken = await tokenStore.GetOrCreateTokenAsync(context.RequestAborted);
         if (!TryGetSubmittedToken(context.Request, out var submittedToken))
         {
             context.Response.StatusCode = StatusCodes.Status401Unauthorized;
             return;
         }
 
-        if (!TokenEquals(submittedToken, suppliedToken))
+        if (!TokenEquals(submittedToken, expectedToken))
         {
             context.Response.StatusCode = StatusCodes.Status401Unauthorized;
             return;

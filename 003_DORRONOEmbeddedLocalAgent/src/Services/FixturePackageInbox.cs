@@ -147,7 +147,7 @@ public sealed class FixturePackageInbox : IHostedService
                 {
                     // The failure is recorded with the coordinator before throwing; its returned
                     // result goes unused.
-                    var failed = FailReceive(
+                    FailReceive(
                         operationId,
                         activeLease.LeaseId,
                         "PACKAGE_RELAY_TIMEOUT",

@@ -273,10 +273,10 @@ public sealed class FixtureSyncCoordinator
 
             if (!operation.Package.Task.IsCompleted && operation.LeaseId is null)
             {
-                if (timeout is { } deadline)
+                if (timeout is { } packageTimeout)
                 {
-                    _store.SetAwaitingPackage(operationId, _store.GetUtcNow() + deadline);
-                    operation.DeadlineTimer = _store.CreateTimer(OnPackageDeadline, operationId, deadline);
+                    _store.SetAwaitingPackage(operationId, _store.GetUtcNow() + packageTimeout);
+                    operation.DeadlineTimer = _store.CreateTimer(OnPackageDeadline, operationId, packageTimeout);
                 }
                 else
                 {

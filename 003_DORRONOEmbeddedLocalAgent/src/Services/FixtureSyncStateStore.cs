@@ -192,7 +192,7 @@ public sealed class FixtureSyncStateStore
     {
         return Update(operationId, current =>
         {
-            var updated = current with
+            return current with
             {
                 Phase = phase,
                 PackageDeadlineAtUtc = phase is FixtureSyncPhase.AwaitingPackage
@@ -201,7 +201,6 @@ public sealed class FixtureSyncStateStore
                     : null,
                 Version = current.Version + 1,
             };
-            return updated;
         });
     }
 

@@ -1,5 +1,6 @@
 using System.Net;
 using System.Text.Json;
+using DORRONO.Embedded.Services;
 using Dorrono.Generated;
 using DorronoEmbedded.Tests.Http;
 using DorronoEmbedded.Tests.Native;
@@ -74,7 +75,7 @@ public sealed class FixtureLibraryTests : IAsyncLifetime
         var operations = await agent.Http.GetStringAsync("/api/fixtures/operations");
 
         Assert.Equal(1, response.Ret);
-        Assert.Equal(3, response.Results![0].State);
+        Assert.Equal((int)FixtureEnsureState.UPLOADING, response.Results![0].State);
         Assert.Contains($"\"sku\":\"{sku}\"", operations);
         Assert.Contains("\"trigger\":\"automatic\"", operations);
     }

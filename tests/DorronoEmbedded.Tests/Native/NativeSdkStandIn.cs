@@ -27,7 +27,7 @@ internal static class NativeSdkStandIn
     /// the SDK's default one.
     /// </summary>
     public static string PairCode(string ipv4Addr, uint verifyCode, DorronoSdkLibrary? library = null) =>
-        DorronoSdk.PairingCodeEncode(1, BinaryPrimitives.ReadUInt32BigEndian(IPAddress.Parse(ipv4Addr).GetAddressBytes()), verifyCode, library);
+        DorronoSdk.PairingCodeEncode(DorronoConstants.DORRONO_PAIRING_CODE_VERSION_V1, BinaryPrimitives.ReadUInt32BigEndian(IPAddress.Parse(ipv4Addr).GetAddressBytes()), verifyCode, library);
 
     /// <summary>
     /// Whether any file in an SDK log package (a tar archive) holds the text.

@@ -66,12 +66,12 @@ public sealed class NativeSdkStandInTests
     [Fact]
     public void PairingCode_EncodedThenDecoded_GivesBackItsParts()
     {
-        var code = DorronoSdk.PairingCodeEncode(1, 0x7F000001, 123456789, NativeSdkStandIn.Library);
+        var code = DorronoSdk.PairingCodeEncode(DorronoConstants.DORRONO_PAIRING_CODE_VERSION_V1, 0x7F000001, 123456789, NativeSdkStandIn.Library);
 
         var info = DorronoSdk.PairingCodeDecode(code, NativeSdkStandIn.Library);
 
         Assert.Equal(DorronoConstants.DORRONO_PAIRING_CODE_CANONICAL_LENGTH, code.Length);
-        Assert.Equal((byte)1, info.Version);
+        Assert.Equal((byte)DorronoConstants.DORRONO_PAIRING_CODE_VERSION_V1, info.Version);
         Assert.Equal(0x7F000001u, info.Ipv4AddrBe);
         Assert.Equal(123456789u, info.VerifyCode);
         Assert.Equal("127.0.0.1", info.Ipv4Addr);

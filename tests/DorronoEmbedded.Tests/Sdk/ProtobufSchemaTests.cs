@@ -7,14 +7,14 @@ using Xunit;
 namespace DorronoEmbedded.Tests.Sdk;
 
 /// <summary>
-/// Checks the protobuf classes generated from 004_Dorrono/proto against what the first commit fixes:
-/// the descriptors embedded in its reflection classes, the wire code of its hand-kept message
+/// Checks the protobuf classes generated from 004_Dorrono/proto against what 004's sources fix:
+/// the descriptors embedded in their reflection classes, the wire code of their hand-kept message
 /// classes, and the JSON twins' protobuf mappings. Each field is written alone, so a field number or
 /// type that disagrees shows up as the wrong tag or value on the wire.
 /// </summary>
 public sealed class ProtobufSchemaTests
 {
-    /// <summary>Messages generated from a .proto whose descriptor the first commit embeds.</summary>
+    /// <summary>Messages generated from a .proto whose descriptor 004's reflection classes embed.</summary>
     public static TheoryData<Type> EmbeddedDescriptorMessages => new()
     {
         typeof(Gateway.DeviceUsageStats),
@@ -35,11 +35,11 @@ public sealed class ProtobufSchemaTests
     };
 
     /// <summary>
-    /// First-commit message classes, described by a reflection class generated from a .proto and
+    /// Hand-kept message classes, described by a reflection class generated from a .proto and
     /// embedding generated messages (RosHeader, the task-plan items, Transform, Contour2D,
     /// PointCloud2, Fixture, AABB3D, Motion.Pose).
     /// </summary>
-    public static TheoryData<Type> FirstCommitMessages => new()
+    public static TheoryData<Type> HandKeptMessages => new()
     {
         typeof(Gateway.CurrentTaskStatus),
         typeof(Gateway.GetCurrentTaskPlanInfoResponse),
@@ -61,8 +61,8 @@ public sealed class ProtobufSchemaTests
         AssertEachFieldMatchesDescriptor(messageType);
 
     [Theory]
-    [MemberData(nameof(FirstCommitMessages))]
-    public void FirstCommitClassWritesWhatTheRebuiltDescriptorSays(Type messageType) =>
+    [MemberData(nameof(HandKeptMessages))]
+    public void HandKeptClassWritesWhatTheRebuiltDescriptorSays(Type messageType) =>
         AssertEachFieldMatchesDescriptor(messageType);
 
     [Theory]

@@ -10,14 +10,14 @@ namespace DORRONO.Embedded.LocalAgent.Services;
 /// Each state change runs through the shared command queue, so a change never overlaps another
 /// queued machine command. GetStatus reads state directly without queueing.
 /// </summary>
-public sealed class MockRuntimvalteVeller
+public sealed class MockRuntimeController
 {
     private readonly IRuntimeMockOptionsAccessor _mockOptions;
     private readonly IEmbeddedSessionManager _sessionManager;
     private readonly IEmbeddedSessionStateSource _stateSource;
     private readonly MachineCommandQueue _queue;
 
-    public MockRuntimvalteVeller(
+    public MockRuntimeController(
         IRuntimeMockOptionsAccessor mockOptions,
         IEmbeddedSessionManager sessionManager,
         IEmbeddedSessionStateSource stateSource,
