@@ -204,14 +204,14 @@ public sealed class AccessoryReadiness : IDorronoJsonPayload<AccessoryReadiness>
         if (root.ValueKind != JsonValueKind.Object) {
             return null;
         }
-        var reader = new AccessoryReadiness();
+        var message = new AccessoryReadiness();
         if (root.TryGetProperty("header", out var fieldHeader)) {
             // RosHeader.FromJson is called outside any try block, so an exception it throws
             // propagates out of this method instead of leaving only Header absent.
             var v = RosHeader.FromJson(fieldHeader.GetRawText());
             if (v != null) {
-                reader.Header = v;
-                reader.IsValid.Header = true;
+                message.Header = v;
+                message.IsValid.Header = true;
             }
         }
         if (root.TryGetProperty("overall_state", out var fieldOverall_state)) {
@@ -219,8 +219,8 @@ public sealed class AccessoryReadiness : IDorronoJsonPayload<AccessoryReadiness>
                 // Deserializing to uint means a negative number, a fraction, a value above
                 // 4294967295 or a JSON null throws, and Overall_state stays absent.
                 var v = JsonSerializer.Deserialize<uint>(fieldOverall_state.GetRawText());
-                reader.Overall_state = v;
-                reader.IsValid.Overall_state = true;
+                message.Overall_state = v;
+                message.IsValid.Overall_state = true;
             }
             catch (JsonException) {
             }
@@ -228,8 +228,8 @@ public sealed class AccessoryReadiness : IDorronoJsonPayload<AccessoryReadiness>
         if (root.TryGetProperty("ready", out var fieldReady)) {
             try {
                 var v = JsonSerializer.Deserialize<bool>(fieldReady.GetRawText());
-                reader.Ready = v;
-                reader.IsValid.Ready = true;
+                message.Ready = v;
+                message.IsValid.Ready = true;
             }
             catch (JsonException) {
             }
@@ -237,8 +237,8 @@ public sealed class AccessoryReadiness : IDorronoJsonPayload<AccessoryReadiness>
         if (root.TryGetProperty("matched", out var fieldMatched)) {
             try {
                 var v = JsonSerializer.Deserialize<bool>(fieldMatched.GetRawText());
-                reader.Matched = v;
-                reader.IsValid.Matched = true;
+                message.Matched = v;
+                message.IsValid.Matched = true;
             }
             catch (JsonException) {
             }
@@ -262,16 +262,16 @@ public sealed class AccessoryReadiness : IDorronoJsonPayload<AccessoryReadiness>
                 values.Add(item);
             }
             if (complete) {
-                reader.Accessories = values;
-                reader.IsValid.Accessories = true;
+                message.Accessories = values;
+                message.IsValid.Accessories = true;
             }
         }
         if (root.TryGetProperty("status_message", out var fieldStatus_message)) {
             try {
                 var v = JsonSerializer.Deserialize<string>(fieldStatus_message.GetRawText());
                 if (v != null) {
-                    reader.Status_message = v;
-                    reader.IsValid.Status_message = true;
+                    message.Status_message = v;
+                    message.IsValid.Status_message = true;
                 }
             }
             catch (JsonException) {
@@ -281,14 +281,14 @@ public sealed class AccessoryReadiness : IDorronoJsonPayload<AccessoryReadiness>
             try {
                 var v = JsonSerializer.Deserialize<string>(fieldSource.GetRawText());
                 if (v != null) {
-                    reader.Source = v;
-                    reader.IsValid.Source = true;
+                    message.Source = v;
+                    message.IsValid.Source = true;
                 }
             }
             catch (JsonException) {
             }
         }
-        return reader;
+        return message;
     }
 
     public byte[] ToDorronoPayloadBytes()
@@ -349,11 +349,11 @@ public static class AccessoryReadinessPubSub
         {
             // Only the first payloadSize bytes are decoded. A non-object root drops the message
             // without invoking the callback.
-            var reader = AccessoryReadiness.FromDorronoPayloadBytes(System.Linq.Enumerable.Take(payload, (int)payloadSize).ToArray());
-            if (reader == null) {
+            var message = AccessoryReadiness.FromDorronoPayloadBytes(System.Linq.Enumerable.Take(payload, (int)payloadSize).ToArray());
+            if (message == null) {
                 return;
             }
-            callback(reader);
+            callback(message);
         });
     }
 

@@ -227,7 +227,7 @@ public sealed class AccessoryStatus : IDorronoJsonPayload<AccessoryStatus>, IDor
         if (root.ValueKind != JsonValueKind.Object) {
             return null;
         }
-        var reader = new AccessoryStatus();
+        var message = new AccessoryStatus();
         if (root.TryGetProperty("accessory_id", out var fieldAccessory_id)) {
             try {
                 // A JSON null deserializes to a null string, and the v != null test keeps that
@@ -235,8 +235,8 @@ public sealed class AccessoryStatus : IDorronoJsonPayload<AccessoryStatus>, IDor
                 // fields still load.
                 var v = JsonSerializer.Deserialize<string>(fieldAccessory_id.GetRawText());
                 if (v != null) {
-                    reader.Accessory_id = v;
-                    reader.IsValid.Accessory_id = true;
+                    message.Accessory_id = v;
+                    message.IsValid.Accessory_id = true;
                 }
             }
             catch (JsonException) {
@@ -246,8 +246,8 @@ public sealed class AccessoryStatus : IDorronoJsonPayload<AccessoryStatus>, IDor
             try {
                 var v = JsonSerializer.Deserialize<string>(fieldDisplay_name.GetRawText());
                 if (v != null) {
-                    reader.Display_name = v;
-                    reader.IsValid.Display_name = true;
+                    message.Display_name = v;
+                    message.IsValid.Display_name = true;
                 }
             }
             catch (JsonException) {
@@ -258,8 +258,8 @@ public sealed class AccessoryStatus : IDorronoJsonPayload<AccessoryStatus>, IDor
                 // Deserializing to a non-nullable bool makes a JSON null or a string such as
                 // "true" throw, so those leave the field absent.
                 var v = JsonSerializer.Deserialize<bool>(fieldRequired.GetRawText());
-                reader.Required = v;
-                reader.IsValid.Required = true;
+                message.Required = v;
+                message.IsValid.Required = true;
             }
             catch (JsonException) {
             }
@@ -267,8 +267,8 @@ public sealed class AccessoryStatus : IDorronoJsonPayload<AccessoryStatus>, IDor
         if (root.TryGetProperty("installed", out var fieldInstalled)) {
             try {
                 var v = JsonSerializer.Deserialize<bool>(fieldInstalled.GetRawText());
-                reader.Installed = v;
-                reader.IsValid.Installed = true;
+                message.Installed = v;
+                message.IsValid.Installed = true;
             }
             catch (JsonException) {
             }
@@ -276,8 +276,8 @@ public sealed class AccessoryStatus : IDorronoJsonPayload<AccessoryStatus>, IDor
         if (root.TryGetProperty("connected", out var fieldConnected)) {
             try {
                 var v = JsonSerializer.Deserialize<bool>(fieldConnected.GetRawText());
-                reader.Connected = v;
-                reader.IsValid.Connected = true;
+                message.Connected = v;
+                message.IsValid.Connected = true;
             }
             catch (JsonException) {
             }
@@ -285,8 +285,8 @@ public sealed class AccessoryStatus : IDorronoJsonPayload<AccessoryStatus>, IDor
         if (root.TryGetProperty("matched", out var fieldMatched)) {
             try {
                 var v = JsonSerializer.Deserialize<bool>(fieldMatched.GetRawText());
-                reader.Matched = v;
-                reader.IsValid.Matched = true;
+                message.Matched = v;
+                message.IsValid.Matched = true;
             }
             catch (JsonException) {
             }
@@ -294,8 +294,8 @@ public sealed class AccessoryStatus : IDorronoJsonPayload<AccessoryStatus>, IDor
         if (root.TryGetProperty("ready", out var fieldReady)) {
             try {
                 var v = JsonSerializer.Deserialize<bool>(fieldReady.GetRawText());
-                reader.Ready = v;
-                reader.IsValid.Ready = true;
+                message.Ready = v;
+                message.IsValid.Ready = true;
             }
             catch (JsonException) {
             }
@@ -304,14 +304,14 @@ public sealed class AccessoryStatus : IDorronoJsonPayload<AccessoryStatus>, IDor
             try {
                 var v = JsonSerializer.Deserialize<string>(fieldStatus_message.GetRawText());
                 if (v != null) {
-                    reader.Status_message = v;
-                    reader.IsValid.Status_message = true;
+                    message.Status_message = v;
+                    message.IsValid.Status_message = true;
                 }
             }
             catch (JsonException) {
             }
         }
-        return reader;
+        return message;
     }
 
     public byte[] ToDorronoPayloadBytes()
@@ -382,11 +382,11 @@ public static class AccessoryStatusPubSub
             // Only the first payloadSize bytes belong to the message, so the buffer is trimmed
             // before decoding. Malformed JSON throws inside this handler, while a non-object root
             // is dropped silently and the callback is not invoked.
-            var reader = AccessoryStatus.FromDorronoPayloadBytes(System.Linq.Enumerable.Take(payload, (int)payloadSize).ToArray());
-            if (reader == null) {
+            var message = AccessoryStatus.FromDorronoPayloadBytes(System.Linq.Enumerable.Take(payload, (int)payloadSize).ToArray());
+            if (message == null) {
                 return;
             }
-            callback(reader);
+            callback(message);
         });
     }
 

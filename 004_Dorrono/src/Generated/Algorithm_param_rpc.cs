@@ -131,14 +131,14 @@ public sealed class AlgorithmParamRpcRequest : IDorronoJsonPayload<AlgorithmPara
         if (root.ValueKind != JsonValueKind.Object) {
             return null;
         }
-        var reader = new AlgorithmParamRpcRequest();
+        var message = new AlgorithmParamRpcRequest();
         if (root.TryGetProperty("command", out var fieldCommand)) {
             try {
                 // Command and Axis_mask must be non-negative integers that fit in uint. Any other
                 // JSON value leaves them absent instead of failing the request.
                 var v = JsonSerializer.Deserialize<uint>(fieldCommand.GetRawText());
-                reader.Command = v;
-                reader.IsValid.Command = true;
+                message.Command = v;
+                message.IsValid.Command = true;
             }
             catch (JsonException) {
             }
@@ -147,8 +147,8 @@ public sealed class AlgorithmParamRpcRequest : IDorronoJsonPayload<AlgorithmPara
             try {
                 var v = JsonSerializer.Deserialize<string>(fieldFile_name.GetRawText());
                 if (v != null) {
-                    reader.File_name = v;
-                    reader.IsValid.File_name = true;
+                    message.File_name = v;
+                    message.IsValid.File_name = true;
                 }
             }
             catch (JsonException) {
@@ -158,8 +158,8 @@ public sealed class AlgorithmParamRpcRequest : IDorronoJsonPayload<AlgorithmPara
             try {
                 var v = JsonSerializer.Deserialize<string>(fieldJob_id.GetRawText());
                 if (v != null) {
-                    reader.Job_id = v;
-                    reader.IsValid.Job_id = true;
+                    message.Job_id = v;
+                    message.IsValid.Job_id = true;
                 }
             }
             catch (JsonException) {
@@ -168,13 +168,13 @@ public sealed class AlgorithmParamRpcRequest : IDorronoJsonPayload<AlgorithmPara
         if (root.TryGetProperty("axis_mask", out var fieldAxis_mask)) {
             try {
                 var v = JsonSerializer.Deserialize<uint>(fieldAxis_mask.GetRawText());
-                reader.Axis_mask = v;
-                reader.IsValid.Axis_mask = true;
+                message.Axis_mask = v;
+                message.IsValid.Axis_mask = true;
             }
             catch (JsonException) {
             }
         }
-        return reader;
+        return message;
     }
 
     public byte[] ToDorronoPayloadBytes()

@@ -138,8 +138,8 @@ public sealed class CenteringCapabilities : IDorronoJsonPayload<CenteringCapabil
             {
                 // Only whole numbers from 0 to uint.MaxValue decode. -1, 4294967296, 1.5 or a JSON
                 // null throw, and the mask stays absent.
-                var server_mask = JsonSerializer.Deserialize<uint>(auto_maskElement.GetRawText());
-                message.Auto_mask = server_mask;
+                var mask = JsonSerializer.Deserialize<uint>(auto_maskElement.GetRawText());
+                message.Auto_mask = mask;
                 message.IsValid.Auto_mask = true;
             }
             catch (JsonException)
@@ -150,8 +150,8 @@ public sealed class CenteringCapabilities : IDorronoJsonPayload<CenteringCapabil
         {
             try
             {
-                var server_mask = JsonSerializer.Deserialize<uint>(semi_auto_maskElement.GetRawText());
-                message.Semi_auto_mask = server_mask;
+                var mask = JsonSerializer.Deserialize<uint>(semi_auto_maskElement.GetRawText());
+                message.Semi_auto_mask = mask;
                 message.IsValid.Semi_auto_mask = true;
             }
             catch (JsonException)
@@ -162,8 +162,8 @@ public sealed class CenteringCapabilities : IDorronoJsonPayload<CenteringCapabil
         {
             try
             {
-                var server_mask = JsonSerializer.Deserialize<uint>(manual_maskElement.GetRawText());
-                message.Manual_mask = server_mask;
+                var mask = JsonSerializer.Deserialize<uint>(manual_maskElement.GetRawText());
+                message.Manual_mask = mask;
                 message.IsValid.Manual_mask = true;
             }
             catch (JsonException)

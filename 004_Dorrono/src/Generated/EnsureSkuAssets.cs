@@ -164,8 +164,8 @@ namespace Dorrono.Generated
 
         public static ListFixtureAssetsResponse? FromJson(string json)
         {
-            using var _jsonDocument_Success = global::System.Text.Json.JsonDocument.Parse(json);
-            var root = _jsonDocument_Success.RootElement;
+            using var document = global::System.Text.Json.JsonDocument.Parse(json);
+            var root = document.RootElement;
             if (root.ValueKind != global::System.Text.Json.JsonValueKind.Object)
             {
                 return null;
@@ -343,8 +343,8 @@ namespace Dorrono.Generated
         /// </summary>
         public static EnsureSkuAssetsRequest? FromJson(string json)
         {
-            using var _jsonDocument_Skus = global::System.Text.Json.JsonDocument.Parse(json);
-            var root = _jsonDocument_Skus.RootElement;
+            using var document = global::System.Text.Json.JsonDocument.Parse(json);
+            var root = document.RootElement;
             if (root.ValueKind != global::System.Text.Json.JsonValueKind.Object)
             {
                 return null;
@@ -556,8 +556,8 @@ namespace Dorrono.Generated
         /// </summary>
         public static EnsureSkuAssetResult? FromJson(string json)
         {
-            using var _jsonDocument_Sku = global::System.Text.Json.JsonDocument.Parse(json);
-            var root = _jsonDocument_Sku.RootElement;
+            using var document = global::System.Text.Json.JsonDocument.Parse(json);
+            var root = document.RootElement;
             if (root.ValueKind != global::System.Text.Json.JsonValueKind.Object)
             {
                 return null;
@@ -742,8 +742,8 @@ namespace Dorrono.Generated
         /// </summary>
         public static EnsureSkuAssetsResponse? FromJson(string json)
         {
-            using var _jsonDocument_Ret = global::System.Text.Json.JsonDocument.Parse(json);
-            var root = _jsonDocument_Ret.RootElement;
+            using var document = global::System.Text.Json.JsonDocument.Parse(json);
+            var root = document.RootElement;
             if (root.ValueKind != global::System.Text.Json.JsonValueKind.Object)
             {
                 return null;
@@ -965,8 +965,8 @@ namespace Dorrono.Generated
         /// </summary>
         public static NotifySkuAssetsReadyRequest? FromJson(string json)
         {
-            using var _jsonDocument_Results = global::System.Text.Json.JsonDocument.Parse(json);
-            var root = _jsonDocument_Results.RootElement;
+            using var document = global::System.Text.Json.JsonDocument.Parse(json);
+            var root = document.RootElement;
             if (root.ValueKind != global::System.Text.Json.JsonValueKind.Object)
             {
                 return null;

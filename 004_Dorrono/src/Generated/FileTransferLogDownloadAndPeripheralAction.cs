@@ -851,12 +851,12 @@ public sealed class PeripheralActionDescriptor : IDorronoJsonPayload<PeripheralA
         }
         if (IsValid.Arguments && Arguments is not null)
         {
-            var list2 = new List<object?>();
+            var argumentList = new List<object?>();
             foreach (var item in Arguments)
             {
-                list2.Add(item.ToDictionary());
+                argumentList.Add(item.ToDictionary());
             }
-            dictionary["arguments"] = list2;
+            dictionary["arguments"] = argumentList;
         }
         return dictionary;
     }
@@ -946,7 +946,7 @@ public sealed class PeripheralActionDescriptor : IDorronoJsonPayload<PeripheralA
         }
         if (root.TryGetProperty("arguments", out var argumentsElement) && argumentsElement.ValueKind == JsonValueKind.Array)
         {
-            var list2 = new List<PeripheralParameterDescriptor>();
+            var arguments = new List<PeripheralParameterDescriptor>();
             var valid = true;
             foreach (var item in argumentsElement.EnumerateArray())
             {
@@ -956,11 +956,11 @@ public sealed class PeripheralActionDescriptor : IDorronoJsonPayload<PeripheralA
                     valid = false;
                     break;
                 }
-                list2.Add(decoded);
+                arguments.Add(decoded);
             }
             if (valid)
             {
-                value.Arguments = list2;
+                value.Arguments = arguments;
                 value.IsValid.Arguments = true;
             }
         }

@@ -31,8 +31,7 @@ namespace Dorrono.Generated
         /// </summary>
         public Dictionary<string, object> ToDictionary()
         {
-            var outputDict = new Dictionary<string, object>();
-            return outputDict;
+            return new Dictionary<string, object>();
         }
 
         public string ToJson()
@@ -54,9 +53,7 @@ namespace Dorrono.Generated
                 return null;
             }
 
-            GetCurrentTaskPlanInfoRequest message = new GetCurrentTaskPlanInfoRequest();
-
-            return message;
+            return new GetCurrentTaskPlanInfoRequest();
         }
 
         public byte[] ToDorronoPayloadBytes() => Encoding.UTF8.GetBytes(ToJson());

@@ -32,8 +32,8 @@ public static class GetCurrentTaskPlanInfoResponsePubSub
         return client.SubscribeRawName("get_current_task_plan_info_response", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, (string topicName, byte[] payload, nuint payloadSize, object? userData) =>
         {
             // Only the first payloadSize bytes belong to this message; the buffer may be longer.
-            byte[] typedPayload = payload.Take((int)payloadSize).ToArray();
-            GetCurrentTaskPlanInfoResponse? message = GetCurrentTaskPlanInfoResponse.FromDorronoPayloadBytes(typedPayload);
+            byte[] messageBytes = payload.Take((int)payloadSize).ToArray();
+            GetCurrentTaskPlanInfoResponse? message = GetCurrentTaskPlanInfoResponse.FromDorronoPayloadBytes(messageBytes);
             // Payloads that fail to decode to a message are dropped without calling the callback.
             if (message is not null)
             {

@@ -29,8 +29,7 @@ public sealed class GetGCodeListRequest : IDorronoJsonPayload<GetGCodeListReques
 
     public Dictionary<string, object?> ToDictionary()
     {
-        Dictionary<string, object?> payload = new Dictionary<string, object?>();
-        return payload;
+        return new Dictionary<string, object?>();
     }
 
     public string ToJson()
@@ -49,8 +48,7 @@ public sealed class GetGCodeListRequest : IDorronoJsonPayload<GetGCodeListReques
             return null;
         }
 
-        GetGCodeListRequest message = new GetGCodeListRequest();
-        return message;
+        return new GetGCodeListRequest();
     }
 
     public byte[] ToDorronoPayloadBytes()

@@ -28,8 +28,7 @@ public sealed class GetLogListRequest : IDorronoJsonPayload<GetLogListRequest>, 
 
     public Dictionary<string, object?> ToDictionary()
     {
-        Dictionary<string, object?> payload = new Dictionary<string, object?>();
-        return payload;
+        return new Dictionary<string, object?>();
     }
 
     public string ToJson()
@@ -48,8 +47,7 @@ public sealed class GetLogListRequest : IDorronoJsonPayload<GetLogListRequest>, 
             return null;
         }
 
-        GetLogListRequest message = new GetLogListRequest();
-        return message;
+        return new GetLogListRequest();
     }
 
     public byte[] ToDorronoPayloadBytes()

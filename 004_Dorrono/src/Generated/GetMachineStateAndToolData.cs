@@ -75,8 +75,7 @@ public sealed class GetMachineStateRequest : IDorronoJsonPayload<GetMachineState
     /// Always empty, so ToJson yields "{}".
     /// </summary>
     public Dictionary<string, object?> ToDictionary() {
-        var values = new Dictionary<string, object?>();
-        return values;
+        return new Dictionary<string, object?>();
     }
 
     public string ToJson() {
@@ -93,8 +92,7 @@ public sealed class GetMachineStateRequest : IDorronoJsonPayload<GetMachineState
         }
 
         // Properties of the incoming object are ignored; only the root kind is checked.
-        var result = new GetMachineStateRequest();
-        return result;
+        return new GetMachineStateRequest();
     }
 
     public byte[] ToDorronoPayloadBytes() {
@@ -157,7 +155,7 @@ public static class GetMachineStateRequestService {
                 var request = GetMachineStateRequest.FromDorronoPayloadBytes(requestPayload)
                     ?? throw new InvalidOperationException("typed service request must decode from payload bytes");
                 // The response is handed back to the client as a boxed byte array of UTF-8 JSON.
-                return (object)handler(request).ToDorronoPayloadBytes();
+                return handler(request).ToDorronoPayloadBytes();
             },
             null);
     }

@@ -146,8 +146,8 @@ public static class GetParameterRequestService
     {
         var payload = request.ToDorronoPayloadBytes();
         // The reply is decoded as JSON whatever encoding the reply carries.
-        var responsePayload = client.CallRawServiceName(Name, RouteScope, payload, GetParameterRequest.DorronoEncoding, timeoutMs);
-        var typed = GetParameterResponse.FromDorronoPayloadBytes(responsePayload.Payload);
+        var reply = client.CallRawServiceName(Name, RouteScope, payload, GetParameterRequest.DorronoEncoding, timeoutMs);
+        var typed = GetParameterResponse.FromDorronoPayloadBytes(reply.Payload);
         if (typed is null) throw new InvalidOperationException("typed service response must decode from payload bytes");
         return typed;
     }

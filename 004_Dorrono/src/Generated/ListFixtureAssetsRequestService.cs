@@ -32,7 +32,7 @@ namespace Dorrono.Generated {
                     if (requestModel is null) {
                         throw new InvalidOperationException("typed service request must decode from payload bytes");
                     }
-                    return (object)handler(requestModel).ToDorronoPayloadBytes();
+                    return handler(requestModel).ToDorronoPayloadBytes();
                 },
                 null
             );

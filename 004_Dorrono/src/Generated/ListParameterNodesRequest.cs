@@ -22,8 +22,7 @@ namespace Dorrono.Generated
         /// </summary>
         public Dictionary<string, object> ToDictionary()
         {
-            var values = new Dictionary<string, object>();
-            return values;
+            return new Dictionary<string, object>();
         }
 
         public string ToJson()
@@ -43,8 +42,7 @@ namespace Dorrono.Generated
                 return null;
             }
 
-            var value = new ListParameterNodesRequest();
-            return value;
+            return new ListParameterNodesRequest();
         }
 
         public byte[] ToDorronoPayloadBytes()
@@ -81,7 +79,7 @@ namespace Dorrono.Generated
 
             // The scope here must match the one used in Register, or calls and handlers are routed
             // to different topics.
-            var response = client.CallRawServiceName(Name, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, (byte[])requestPayload, ListParameterNodesRequest.DorronoEncoding, timeoutMs);
+            var response = client.CallRawServiceName(Name, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, requestPayload, ListParameterNodesRequest.DorronoEncoding, timeoutMs);
             var decoded = ListParameterNodesResponse.FromDorronoPayloadBytes(response.Payload);
             // A reply that is not an object is turned into an exception, so callers never see a
             // null response.

@@ -137,13 +137,13 @@ namespace Dorrono.Generated
             }
 
             var value = new ListParameterNodesResponse();
-            if (document.RootElement.TryGetProperty("success", out var property0))
+            if (document.RootElement.TryGetProperty("success", out var successProperty))
             {
                 try
                 {
                     // A null or non-boolean success raises JsonException, which is caught, and
                     // success stays absent.
-                    var decoded = JsonSerializer.Deserialize<bool>(property0.GetRawText());
+                    var decoded = JsonSerializer.Deserialize<bool>(successProperty.GetRawText());
                     value.Success = decoded;
                     value.IsValid.Success = true;
                 }
@@ -151,11 +151,11 @@ namespace Dorrono.Generated
                 {
                 }
             }
-            if (document.RootElement.TryGetProperty("message", out var property1))
+            if (document.RootElement.TryGetProperty("message", out var messageProperty))
             {
                 try
                 {
-                    var decoded = JsonSerializer.Deserialize<string>(property1.GetRawText());
+                    var decoded = JsonSerializer.Deserialize<string>(messageProperty.GetRawText());
                     if (decoded != null)
                     {
                         value.Message = decoded;
@@ -166,13 +166,13 @@ namespace Dorrono.Generated
                 {
                 }
             }
-            if (document.RootElement.TryGetProperty("nodes", out var property2))
+            if (document.RootElement.TryGetProperty("nodes", out var nodesProperty))
             {
                 try
                 {
                     // If any element of nodes is not a string, the whole list is rejected and
                     // stays absent; JSON null elements are kept as null entries.
-                    var decoded = JsonSerializer.Deserialize<List<string>>(property2.GetRawText());
+                    var decoded = JsonSerializer.Deserialize<List<string>>(nodesProperty.GetRawText());
                     if (decoded != null)
                     {
                         value.Nodes = decoded;

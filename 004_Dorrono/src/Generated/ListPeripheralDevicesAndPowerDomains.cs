@@ -175,8 +175,7 @@ public sealed class ListPeripheralDevicesRequest : IDorronoJsonPayload<ListPerip
   /// This request has no fields, so it always serializes to "{}".
   /// </summary>
   public Dictionary<string, object> ToDictionary() {
-    var dict = new Dictionary<string, object>();
-    return dict;
+    return new Dictionary<string, object>();
   }
 
   public string ToJson() {
@@ -193,8 +192,7 @@ public sealed class ListPeripheralDevicesRequest : IDorronoJsonPayload<ListPerip
     if (root.ValueKind != JsonValueKind.Object) {
       return null;
     }
-    var value = new ListPeripheralDevicesRequest();
-    return value;
+    return new ListPeripheralDevicesRequest();
   }
 
   public byte[] ToDorronoPayloadBytes() {
@@ -344,8 +342,7 @@ public sealed class ListPowerDomainsRequest : IDorronoJsonPayload<ListPowerDomai
   public ListPowerDomainsRequestValidity IsValid { get; } = new();
 
   public Dictionary<string, object> ToDictionary() {
-    var dict = new Dictionary<string, object>();
-    return dict;
+    return new Dictionary<string, object>();
   }
 
   public string ToJson() {
@@ -358,8 +355,7 @@ public sealed class ListPowerDomainsRequest : IDorronoJsonPayload<ListPowerDomai
     if (root.ValueKind != JsonValueKind.Object) {
       return null;
     }
-    var value = new ListPowerDomainsRequest();
-    return value;
+    return new ListPowerDomainsRequest();
   }
 
   public byte[] ToDorronoPayloadBytes() {

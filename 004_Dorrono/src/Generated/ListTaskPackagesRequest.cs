@@ -26,8 +26,7 @@ public sealed class ListTaskPackagesRequest : IDorronoJsonPayload<ListTaskPackag
 
     public Dictionary<string, object?> ToDictionary()
     {
-        var payload = new Dictionary<string, object?>();
-        return payload;
+        return new Dictionary<string, object?>();
     }
 
     public string ToJson()
@@ -45,8 +44,7 @@ public sealed class ListTaskPackagesRequest : IDorronoJsonPayload<ListTaskPackag
         {
             return null;
         }
-        var message = new ListTaskPackagesRequest();
-        return message;
+        return new ListTaskPackagesRequest();
     }
 
     public byte[] ToDorronoPayloadBytes()
@@ -107,8 +105,8 @@ public static class ListTaskPackagesRequestService
             {
                 throw new InvalidOperationException("typed service request must decode from payload bytes");
             }
-            var responsePayload = handler(request);
-            return responsePayload.ToDorronoPayloadBytes();
+            var response = handler(request);
+            return response.ToDorronoPayloadBytes();
         }, null);
     }
 }

@@ -156,8 +156,8 @@ public sealed class ListTaskPackagesResponse : IDorronoJsonPayload<ListTaskPacka
             {
                 // A JSON null or a non-boolean throws on the non-nullable bool and leaves Success
                 // absent.
-                var client_present = JsonSerializer.Deserialize<bool>(successElement.GetRawText());
-                message.Success = client_present;
+                var success = JsonSerializer.Deserialize<bool>(successElement.GetRawText());
+                message.Success = success;
                 message.IsValid.Success = true;
             }
             catch (JsonException)
@@ -183,10 +183,10 @@ public sealed class ListTaskPackagesResponse : IDorronoJsonPayload<ListTaskPacka
         {
             try
             {
-                var server_root = JsonSerializer.Deserialize<string>(task_package_rootElement.GetRawText());
-                if (server_root != null)
+                var taskPackageRoot = JsonSerializer.Deserialize<string>(task_package_rootElement.GetRawText());
+                if (taskPackageRoot != null)
                 {
-                    message.Task_package_root = server_root;
+                    message.Task_package_root = taskPackageRoot;
                     message.IsValid.Task_package_root = true;
                 }
             }

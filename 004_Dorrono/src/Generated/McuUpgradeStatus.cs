@@ -539,196 +539,196 @@ public sealed class McuUpgradeStatus : IDorronoJsonPayload<McuUpgradeStatus>, ID
         var result = new McuUpgradeStatus();
         // The nested header is parsed from its raw text; if RosHeader.FromJson returns null,
         // Header stays absent and the other fields still load.
-        if (root.TryGetProperty("header", out var v1))
+        if (root.TryGetProperty("header", out var headerElement))
         {
-            var headerResult = RosHeader.FromJson(v1.GetRawText());
+            var headerResult = RosHeader.FromJson(headerElement.GetRawText());
             if (headerResult != null) { result.Header = headerResult; result.IsValid.Header = true; }
         }
         // Each field is decoded on its own. A value of the wrong JSON type raises JsonException,
         // which is swallowed, so that field stays absent and the rest are still read.
-        if (root.TryGetProperty("receiver", out var v2))
+        if (root.TryGetProperty("receiver", out var receiverElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<string>(v2.GetRawText());
+                var decoded = JsonSerializer.Deserialize<string>(receiverElement.GetRawText());
                 // A JSON null decodes to a null string and leaves the field absent, the same as a
                 // missing key.
-                if (tmp != null) { result.Receiver = tmp; result.IsValid.Receiver = true; }
+                if (decoded != null) { result.Receiver = decoded; result.IsValid.Receiver = true; }
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("job_id", out var v3))
+        if (root.TryGetProperty("job_id", out var job_idElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<string>(v3.GetRawText());
-                if (tmp != null) { result.Job_id = tmp; result.IsValid.Job_id = true; }
+                var decoded = JsonSerializer.Deserialize<string>(job_idElement.GetRawText());
+                if (decoded != null) { result.Job_id = decoded; result.IsValid.Job_id = true; }
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("package_name", out var v4))
+        if (root.TryGetProperty("package_name", out var package_nameElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<string>(v4.GetRawText());
-                if (tmp != null) { result.Package_name = tmp; result.IsValid.Package_name = true; }
+                var decoded = JsonSerializer.Deserialize<string>(package_nameElement.GetRawText());
+                if (decoded != null) { result.Package_name = decoded; result.IsValid.Package_name = true; }
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("package_path", out var v5))
+        if (root.TryGetProperty("package_path", out var package_pathElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<string>(v5.GetRawText());
-                if (tmp != null) { result.Package_path = tmp; result.IsValid.Package_path = true; }
+                var decoded = JsonSerializer.Deserialize<string>(package_pathElement.GetRawText());
+                if (decoded != null) { result.Package_path = decoded; result.IsValid.Package_path = true; }
             }
             catch (System.Text.Json.JsonException) {}
         }
         // Deserializing to non-nullable bool makes a JSON null throw, so null here also means
         // absent rather than present with no value.
-        if (root.TryGetProperty("has_selection", out var v6))
+        if (root.TryGetProperty("has_selection", out var has_selectionElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<bool>(v6.GetRawText());
-                result.Has_selection = tmp; result.IsValid.Has_selection = true;
+                var decoded = JsonSerializer.Deserialize<bool>(has_selectionElement.GetRawText());
+                result.Has_selection = decoded; result.IsValid.Has_selection = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("running", out var v7))
+        if (root.TryGetProperty("running", out var runningElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<bool>(v7.GetRawText());
-                result.Running = tmp; result.IsValid.Running = true;
+                var decoded = JsonSerializer.Deserialize<bool>(runningElement.GetRawText());
+                result.Running = decoded; result.IsValid.Running = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
         // Decoding to uint rejects negative, fractional and over-range numbers with JsonException;
         // for example -1 or 4294967296 leaves State absent.
-        if (root.TryGetProperty("state", out var v8))
+        if (root.TryGetProperty("state", out var stateElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v8.GetRawText());
-                result.State = tmp; result.IsValid.State = true;
+                var decoded = JsonSerializer.Deserialize<uint>(stateElement.GetRawText());
+                result.State = decoded; result.IsValid.State = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("stage", out var v9))
+        if (root.TryGetProperty("stage", out var stageElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v9.GetRawText());
-                result.Stage = tmp; result.IsValid.Stage = true;
+                var decoded = JsonSerializer.Deserialize<uint>(stageElement.GetRawText());
+                result.Stage = decoded; result.IsValid.Stage = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("progress_percent", out var v10))
+        if (root.TryGetProperty("progress_percent", out var progress_percentElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v10.GetRawText());
-                result.Progress_percent = tmp; result.IsValid.Progress_percent = true;
+                var decoded = JsonSerializer.Deserialize<uint>(progress_percentElement.GetRawText());
+                result.Progress_percent = decoded; result.IsValid.Progress_percent = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("message", out var v11))
+        if (root.TryGetProperty("message", out var messageElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<string>(v11.GetRawText());
-                if (tmp != null) { result.Message = tmp; result.IsValid.Message = true; }
+                var decoded = JsonSerializer.Deserialize<string>(messageElement.GetRawText());
+                if (decoded != null) { result.Message = decoded; result.IsValid.Message = true; }
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("error_message", out var v12))
+        if (root.TryGetProperty("error_message", out var error_messageElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<string>(v12.GetRawText());
-                if (tmp != null) { result.Error_message = tmp; result.IsValid.Error_message = true; }
+                var decoded = JsonSerializer.Deserialize<string>(error_messageElement.GetRawText());
+                if (decoded != null) { result.Error_message = decoded; result.IsValid.Error_message = true; }
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("image_size_bytes", out var v13))
+        if (root.TryGetProperty("image_size_bytes", out var image_size_bytesElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v13.GetRawText());
-                result.Image_size_bytes = tmp; result.IsValid.Image_size_bytes = true;
+                var decoded = JsonSerializer.Deserialize<uint>(image_size_bytesElement.GetRawText());
+                result.Image_size_bytes = decoded; result.IsValid.Image_size_bytes = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("bytes_sent", out var v14))
+        if (root.TryGetProperty("bytes_sent", out var bytes_sentElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v14.GetRawText());
-                result.Bytes_sent = tmp; result.IsValid.Bytes_sent = true;
+                var decoded = JsonSerializer.Deserialize<uint>(bytes_sentElement.GetRawText());
+                result.Bytes_sent = decoded; result.IsValid.Bytes_sent = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("total_bytes", out var v15))
+        if (root.TryGetProperty("total_bytes", out var total_bytesElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v15.GetRawText());
-                result.Total_bytes = tmp; result.IsValid.Total_bytes = true;
+                var decoded = JsonSerializer.Deserialize<uint>(total_bytesElement.GetRawText());
+                result.Total_bytes = decoded; result.IsValid.Total_bytes = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("product_id", out var v16))
+        if (root.TryGetProperty("product_id", out var product_idElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v16.GetRawText());
-                result.Product_id = tmp; result.IsValid.Product_id = true;
+                var decoded = JsonSerializer.Deserialize<uint>(product_idElement.GetRawText());
+                result.Product_id = decoded; result.IsValid.Product_id = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("chip_id", out var v17))
+        if (root.TryGetProperty("chip_id", out var chip_idElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v17.GetRawText());
-                result.Chip_id = tmp; result.IsValid.Chip_id = true;
+                var decoded = JsonSerializer.Deserialize<uint>(chip_idElement.GetRawText());
+                result.Chip_id = decoded; result.IsValid.Chip_id = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("hw_version_min", out var v18))
+        if (root.TryGetProperty("hw_version_min", out var hw_version_minElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v18.GetRawText());
-                result.Hw_version_min = tmp; result.IsValid.Hw_version_min = true;
+                var decoded = JsonSerializer.Deserialize<uint>(hw_version_minElement.GetRawText());
+                result.Hw_version_min = decoded; result.IsValid.Hw_version_min = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("hw_version_max", out var v19))
+        if (root.TryGetProperty("hw_version_max", out var hw_version_maxElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v19.GetRawText());
-                result.Hw_version_max = tmp; result.IsValid.Hw_version_max = true;
+                var decoded = JsonSerializer.Deserialize<uint>(hw_version_maxElement.GetRawText());
+                result.Hw_version_max = decoded; result.IsValid.Hw_version_max = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("target_fw_version", out var v20))
+        if (root.TryGetProperty("target_fw_version", out var target_fw_versionElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v20.GetRawText());
-                result.Target_fw_version = tmp; result.IsValid.Target_fw_version = true;
+                var decoded = JsonSerializer.Deserialize<uint>(target_fw_versionElement.GetRawText());
+                result.Target_fw_version = decoded; result.IsValid.Target_fw_version = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("observed_fw_version", out var v21))
+        if (root.TryGetProperty("observed_fw_version", out var observed_fw_versionElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v21.GetRawText());
-                result.Observed_fw_version = tmp; result.IsValid.Observed_fw_version = true;
+                var decoded = JsonSerializer.Deserialize<uint>(observed_fw_versionElement.GetRawText());
+                result.Observed_fw_version = decoded; result.IsValid.Observed_fw_version = true;
             }
             catch (System.Text.Json.JsonException) {}
         }

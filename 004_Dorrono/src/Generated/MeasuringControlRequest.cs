@@ -164,53 +164,53 @@ public sealed class MeasuringControlRequest : IDorronoJsonPayload<MeasuringContr
         var root = doc.RootElement;
         if (root.ValueKind != JsonValueKind.Object) return null;
         var result = new MeasuringControlRequest();
-        if (root.TryGetProperty("action", out var v1))
+        if (root.TryGetProperty("action", out var actionElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<string>(v1.GetRawText());
-                if (tmp != null) { result.Action = tmp; result.IsValid.Action = true; }
+                var decoded = JsonSerializer.Deserialize<string>(actionElement.GetRawText());
+                if (decoded != null) { result.Action = decoded; result.IsValid.Action = true; }
             }
             catch (System.Text.Json.JsonException) {}
         }
-        if (root.TryGetProperty("source", out var v2))
+        if (root.TryGetProperty("source", out var sourceElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<string>(v2.GetRawText());
-                if (tmp != null) { result.Source = tmp; result.IsValid.Source = true; }
+                var decoded = JsonSerializer.Deserialize<string>(sourceElement.GetRawText());
+                if (decoded != null) { result.Source = decoded; result.IsValid.Source = true; }
             }
             catch (System.Text.Json.JsonException) {}
         }
         // Decoding to double means a JSON null or string throws and is swallowed, so Partheight
         // stays absent.
-        if (root.TryGetProperty("partheight", out var v3))
+        if (root.TryGetProperty("partheight", out var partheightElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<double>(v3.GetRawText());
-                result.Partheight = tmp; result.IsValid.Partheight = true;
+                var decoded = JsonSerializer.Deserialize<double>(partheightElement.GetRawText());
+                result.Partheight = decoded; result.IsValid.Partheight = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
         // Negative or fractional indices fail uint decoding, so Setup_idx stays absent.
-        if (root.TryGetProperty("setup_idx", out var v4))
+        if (root.TryGetProperty("setup_idx", out var setup_idxElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<uint>(v4.GetRawText());
-                result.Setup_idx = tmp; result.IsValid.Setup_idx = true;
+                var decoded = JsonSerializer.Deserialize<uint>(setup_idxElement.GetRawText());
+                result.Setup_idx = decoded; result.IsValid.Setup_idx = true;
             }
             catch (System.Text.Json.JsonException) {}
         }
         // Decoding to float can lose precision from the JSON number, and a value beyond the float
         // range may throw and leave the field absent.
-        if (root.TryGetProperty("vise_clamping_depth", out var v5))
+        if (root.TryGetProperty("vise_clamping_depth", out var vise_clamping_depthElement))
         {
             try
             {
-                var tmp = JsonSerializer.Deserialize<float>(v5.GetRawText());
-                result.Vise_clamping_depth = tmp; result.IsValid.Vise_clamping_depth = true;
+                var decoded = JsonSerializer.Deserialize<float>(vise_clamping_depthElement.GetRawText());
+                result.Vise_clamping_depth = decoded; result.IsValid.Vise_clamping_depth = true;
             }
             catch (System.Text.Json.JsonException) {}
         }

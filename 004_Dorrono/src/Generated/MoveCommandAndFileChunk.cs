@@ -524,7 +524,7 @@ public static class QueryMachineStatusRequestService
         // The request is decoded from the full requestPayload array, and requestPayloadSize is not
         // applied. A request that fails to decode throws inside the callback, so the handler never
         // sees it. The handler's response is returned boxed as UTF-8 JSON bytes.
-        return client.RegisterRawServiceName(Name, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, (string topicName, string serviceName, byte[] requestPayload, nuint requestPayloadSize, dorrono_encoding_t encoding, object userData) => { var request = QueryMachineStatusRequest.FromDorronoPayloadBytes(requestPayload); if (request is null) { throw new InvalidOperationException("typed service request must decode from payload bytes"); } return (object)handler(request).ToDorronoPayloadBytes(); }, null);
+        return client.RegisterRawServiceName(Name, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, (string topicName, string serviceName, byte[] requestPayload, nuint requestPayloadSize, dorrono_encoding_t encoding, object userData) => { var request = QueryMachineStatusRequest.FromDorronoPayloadBytes(requestPayload); if (request is null) { throw new InvalidOperationException("typed service request must decode from payload bytes"); } return handler(request).ToDorronoPayloadBytes(); }, null);
     }
 }
 

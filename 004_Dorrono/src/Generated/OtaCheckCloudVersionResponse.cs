@@ -221,44 +221,44 @@ public sealed class OtaCheckCloudVersionResponse : IDorronoJsonPayload<OtaCheckC
         var obj = new OtaCheckCloudVersionResponse();
         // A field whose value has the wrong JSON type is skipped through the empty catch and stays
         // absent. The other fields still decode.
-        if (root.TryGetProperty("success", out var property0))
+        if (root.TryGetProperty("success", out var successElement))
         {
             try
             {
                 // Deserialize<bool> throws JsonException on a JSON null, so an explicit null
                 // leaves Success absent.
-                var field0 = JsonSerializer.Deserialize<bool>(property0.GetRawText());
-                obj.Success = field0;
+                var successValue = JsonSerializer.Deserialize<bool>(successElement.GetRawText());
+                obj.Success = successValue;
                 obj.IsValid.Success = true;
             }
             catch (JsonException)
             {
             }
         }
-        if (root.TryGetProperty("result", out var property1))
+        if (root.TryGetProperty("result", out var resultElement))
         {
             try
             {
                 // A negative number or a value above uint.MaxValue throws JsonException and leaves
                 // Result absent rather than wrapping.
-                var field1 = JsonSerializer.Deserialize<uint>(property1.GetRawText());
-                obj.Result = field1;
+                var resultValue = JsonSerializer.Deserialize<uint>(resultElement.GetRawText());
+                obj.Result = resultValue;
                 obj.IsValid.Result = true;
             }
             catch (JsonException)
             {
             }
         }
-        if (root.TryGetProperty("message", out var property2))
+        if (root.TryGetProperty("message", out var messageElement))
         {
             try
             {
                 // A JSON null gives a null string without throwing, so the null check below is
                 // what keeps the field absent.
-                var field2 = JsonSerializer.Deserialize<string>(property2.GetRawText());
-                if (field2 is not null)
+                var messageValue = JsonSerializer.Deserialize<string>(messageElement.GetRawText());
+                if (messageValue is not null)
                 {
-                    obj.Message = field2;
+                    obj.Message = messageValue;
                     obj.IsValid.Message = true;
                 }
             }
@@ -266,14 +266,14 @@ public sealed class OtaCheckCloudVersionResponse : IDorronoJsonPayload<OtaCheckC
             {
             }
         }
-        if (root.TryGetProperty("app_type", out var property3))
+        if (root.TryGetProperty("app_type", out var app_typeElement))
         {
             try
             {
-                var field3 = JsonSerializer.Deserialize<string>(property3.GetRawText());
-                if (field3 is not null)
+                var app_typeValue = JsonSerializer.Deserialize<string>(app_typeElement.GetRawText());
+                if (app_typeValue is not null)
                 {
-                    obj.App_type = field3;
+                    obj.App_type = app_typeValue;
                     obj.IsValid.App_type = true;
                 }
             }
@@ -281,14 +281,14 @@ public sealed class OtaCheckCloudVersionResponse : IDorronoJsonPayload<OtaCheckC
             {
             }
         }
-        if (root.TryGetProperty("version", out var property4))
+        if (root.TryGetProperty("version", out var versionElement))
         {
             try
             {
-                var field4 = JsonSerializer.Deserialize<string>(property4.GetRawText());
-                if (field4 is not null)
+                var versionValue = JsonSerializer.Deserialize<string>(versionElement.GetRawText());
+                if (versionValue is not null)
                 {
-                    obj.Version = field4;
+                    obj.Version = versionValue;
                     obj.IsValid.Version = true;
                 }
             }
@@ -296,14 +296,14 @@ public sealed class OtaCheckCloudVersionResponse : IDorronoJsonPayload<OtaCheckC
             {
             }
         }
-        if (root.TryGetProperty("description", out var property5))
+        if (root.TryGetProperty("description", out var descriptionElement))
         {
             try
             {
-                var field5 = JsonSerializer.Deserialize<string>(property5.GetRawText());
-                if (field5 is not null)
+                var descriptionValue = JsonSerializer.Deserialize<string>(descriptionElement.GetRawText());
+                if (descriptionValue is not null)
                 {
-                    obj.Description = field5;
+                    obj.Description = descriptionValue;
                     obj.IsValid.Description = true;
                 }
             }
@@ -311,28 +311,28 @@ public sealed class OtaCheckCloudVersionResponse : IDorronoJsonPayload<OtaCheckC
             {
             }
         }
-        if (root.TryGetProperty("size_bytes", out var property6))
+        if (root.TryGetProperty("size_bytes", out var size_bytesElement))
         {
             try
             {
                 // Sizes up to ulong.MaxValue fit here; a negative or fractional number leaves
                 // Size_bytes absent.
-                var field6 = JsonSerializer.Deserialize<ulong>(property6.GetRawText());
-                obj.Size_bytes = field6;
+                var size_bytesValue = JsonSerializer.Deserialize<ulong>(size_bytesElement.GetRawText());
+                obj.Size_bytes = size_bytesValue;
                 obj.IsValid.Size_bytes = true;
             }
             catch (JsonException)
             {
             }
         }
-        if (root.TryGetProperty("sha256", out var property7))
+        if (root.TryGetProperty("sha256", out var sha256Element))
         {
             try
             {
-                var field7 = JsonSerializer.Deserialize<string>(property7.GetRawText());
-                if (field7 is not null)
+                var sha256Value = JsonSerializer.Deserialize<string>(sha256Element.GetRawText());
+                if (sha256Value is not null)
                 {
-                    obj.Sha256 = field7;
+                    obj.Sha256 = sha256Value;
                     obj.IsValid.Sha256 = true;
                 }
             }
@@ -340,24 +340,24 @@ public sealed class OtaCheckCloudVersionResponse : IDorronoJsonPayload<OtaCheckC
             {
             }
         }
-        if (root.TryGetProperty("is_force", out var property8))
+        if (root.TryGetProperty("is_force", out var is_forceElement))
         {
             try
             {
-                var field8 = JsonSerializer.Deserialize<bool>(property8.GetRawText());
-                obj.Is_force = field8;
+                var is_forceValue = JsonSerializer.Deserialize<bool>(is_forceElement.GetRawText());
+                obj.Is_force = is_forceValue;
                 obj.IsValid.Is_force = true;
             }
             catch (JsonException)
             {
             }
         }
-        if (root.TryGetProperty("require_confirm", out var property9))
+        if (root.TryGetProperty("require_confirm", out var require_confirmElement))
         {
             try
             {
-                var field9 = JsonSerializer.Deserialize<bool>(property9.GetRawText());
-                obj.Require_confirm = field9;
+                var require_confirmValue = JsonSerializer.Deserialize<bool>(require_confirmElement.GetRawText());
+                obj.Require_confirm = require_confirmValue;
                 obj.IsValid.Require_confirm = true;
             }
             catch (JsonException)

@@ -135,7 +135,7 @@ namespace Dorrono.Generated
 
             // The route scope is passed as the literal device scope, which must stay equal to
             // RouteScope and DorronoRouteScope for callers and handlers to meet.
-            var response = client.CallRawServiceName(Name, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, (byte[])requestPayload, OtaGetUpgradeResultRequest.DorronoEncoding, timeoutMs);
+            var response = client.CallRawServiceName(Name, dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_DEVICE, requestPayload, OtaGetUpgradeResultRequest.DorronoEncoding, timeoutMs);
             var decoded = OtaGetUpgradeResultResponse.FromDorronoPayloadBytes(response.Payload);
             if (decoded == null)
             {

@@ -266,13 +266,13 @@ namespace Dorrono.Generated
             }
 
             var value = new OtaGetUpgradeResultResponse();
-            if (document.RootElement.TryGetProperty("finished", out var property0))
+            if (document.RootElement.TryGetProperty("finished", out var finishedElement))
             {
                 try
                 {
                     // Deserialize into a non-nullable bool throws JsonException for a JSON null or
                     // a non-boolean value, which is caught so the field stays absent.
-                    var decoded = JsonSerializer.Deserialize<bool>(property0.GetRawText());
+                    var decoded = JsonSerializer.Deserialize<bool>(finishedElement.GetRawText());
                     value.Finished = decoded;
                     value.IsValid.Finished = true;
                 }
@@ -280,13 +280,13 @@ namespace Dorrono.Generated
                 {
                 }
             }
-            if (document.RootElement.TryGetProperty("result", out var property1))
+            if (document.RootElement.TryGetProperty("result", out var resultElement))
             {
                 try
                 {
                     // Negative, fractional or out-of-range numbers such as 4294967296 do not fit a
                     // uint and leave result absent.
-                    var decoded = JsonSerializer.Deserialize<uint>(property1.GetRawText());
+                    var decoded = JsonSerializer.Deserialize<uint>(resultElement.GetRawText());
                     value.Result = decoded;
                     value.IsValid.Result = true;
                 }
@@ -294,11 +294,11 @@ namespace Dorrono.Generated
                 {
                 }
             }
-            if (document.RootElement.TryGetProperty("job_id", out var property2))
+            if (document.RootElement.TryGetProperty("job_id", out var job_idElement))
             {
                 try
                 {
-                    var decoded = JsonSerializer.Deserialize<string>(property2.GetRawText());
+                    var decoded = JsonSerializer.Deserialize<string>(job_idElement.GetRawText());
                     if (decoded != null)
                     {
                         value.Job_id = decoded;
@@ -309,11 +309,11 @@ namespace Dorrono.Generated
                 {
                 }
             }
-            if (document.RootElement.TryGetProperty("phase", out var property3))
+            if (document.RootElement.TryGetProperty("phase", out var phaseElement))
             {
                 try
                 {
-                    var decoded = JsonSerializer.Deserialize<string>(property3.GetRawText());
+                    var decoded = JsonSerializer.Deserialize<string>(phaseElement.GetRawText());
                     if (decoded != null)
                     {
                         value.Phase = decoded;
@@ -324,13 +324,13 @@ namespace Dorrono.Generated
                 {
                 }
             }
-            if (document.RootElement.TryGetProperty("progress", out var property4))
+            if (document.RootElement.TryGetProperty("progress", out var progressElement))
             {
                 try
                 {
                     // Progress uses the same uint rule, so -1 or 12.5 in the payload is treated as
                     // missing rather than clamped.
-                    var decoded = JsonSerializer.Deserialize<uint>(property4.GetRawText());
+                    var decoded = JsonSerializer.Deserialize<uint>(progressElement.GetRawText());
                     value.Progress = decoded;
                     value.IsValid.Progress = true;
                 }
@@ -338,11 +338,11 @@ namespace Dorrono.Generated
                 {
                 }
             }
-            if (document.RootElement.TryGetProperty("message", out var property5))
+            if (document.RootElement.TryGetProperty("message", out var messageElement))
             {
                 try
                 {
-                    var decoded = JsonSerializer.Deserialize<string>(property5.GetRawText());
+                    var decoded = JsonSerializer.Deserialize<string>(messageElement.GetRawText());
                     if (decoded != null)
                     {
                         value.Message = decoded;
@@ -353,13 +353,13 @@ namespace Dorrono.Generated
                 {
                 }
             }
-            if (document.RootElement.TryGetProperty("detail_json", out var property6))
+            if (document.RootElement.TryGetProperty("detail_json", out var detail_jsonElement))
             {
                 try
                 {
                     // Detail_json is decoded as a plain JSON string, so a nested object under
                     // detail_json fails this step and the field stays absent.
-                    var decoded = JsonSerializer.Deserialize<string>(property6.GetRawText());
+                    var decoded = JsonSerializer.Deserialize<string>(detail_jsonElement.GetRawText());
                     if (decoded != null)
                     {
                         value.Detail_json = decoded;
@@ -411,10 +411,10 @@ namespace Dorrono.Generated
             // receive the qos argument, which defaults to 0.
             if (client is Session session)
             {
-                session.PublishReliableRawName("ota_get_upgrade_result_response", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, (byte[])payload, OtaGetUpgradeResultResponse.DorronoEncoding);
+                session.PublishReliableRawName("ota_get_upgrade_result_response", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, payload, OtaGetUpgradeResultResponse.DorronoEncoding);
                 return 0;
             }
-            client.PublishRawName("ota_get_upgrade_result_response", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, (byte[])payload, OtaGetUpgradeResultResponse.DorronoEncoding, qos ?? 0);
+            client.PublishRawName("ota_get_upgrade_result_response", dorrono_topic_route_scope_t.DORRONO_TOPIC_ROUTE_SCOPE_GLOBAL, payload, OtaGetUpgradeResultResponse.DorronoEncoding, qos ?? 0);
             return 0;
         }
 

@@ -123,14 +123,14 @@ public sealed class OtaStartSpecifiedVersionRequest : IDorronoJsonPayload<OtaSta
             return null;
         }
         var obj = new OtaStartSpecifiedVersionRequest();
-        if (root.TryGetProperty("app_type", out var property0))
+        if (root.TryGetProperty("app_type", out var app_typeElement))
         {
             try
             {
-                var field0 = JsonSerializer.Deserialize<string>(property0.GetRawText());
-                if (field0 is not null)
+                var app_typeValue = JsonSerializer.Deserialize<string>(app_typeElement.GetRawText());
+                if (app_typeValue is not null)
                 {
-                    obj.App_type = field0;
+                    obj.App_type = app_typeValue;
                     obj.IsValid.App_type = true;
                 }
             }
@@ -138,14 +138,14 @@ public sealed class OtaStartSpecifiedVersionRequest : IDorronoJsonPayload<OtaSta
             {
             }
         }
-        if (root.TryGetProperty("version", out var property1))
+        if (root.TryGetProperty("version", out var versionElement))
         {
             try
             {
-                var field1 = JsonSerializer.Deserialize<string>(property1.GetRawText());
-                if (field1 is not null)
+                var versionValue = JsonSerializer.Deserialize<string>(versionElement.GetRawText());
+                if (versionValue is not null)
                 {
-                    obj.Version = field1;
+                    obj.Version = versionValue;
                     obj.IsValid.Version = true;
                 }
             }
@@ -153,14 +153,14 @@ public sealed class OtaStartSpecifiedVersionRequest : IDorronoJsonPayload<OtaSta
             {
             }
         }
-        if (root.TryGetProperty("job_id", out var property2))
+        if (root.TryGetProperty("job_id", out var job_idElement))
         {
             try
             {
-                var field2 = JsonSerializer.Deserialize<string>(property2.GetRawText());
-                if (field2 is not null)
+                var job_idValue = JsonSerializer.Deserialize<string>(job_idElement.GetRawText());
+                if (job_idValue is not null)
                 {
-                    obj.Job_id = field2;
+                    obj.Job_id = job_idValue;
                     obj.IsValid.Job_id = true;
                 }
             }
@@ -168,14 +168,14 @@ public sealed class OtaStartSpecifiedVersionRequest : IDorronoJsonPayload<OtaSta
             {
             }
         }
-        if (root.TryGetProperty("auto_download", out var property3))
+        if (root.TryGetProperty("auto_download", out var auto_downloadElement))
         {
             try
             {
                 // A JSON null or a non-boolean value throws here and is swallowed, so
                 // Auto_download stays absent.
-                var field3 = JsonSerializer.Deserialize<bool>(property3.GetRawText());
-                obj.Auto_download = field3;
+                var auto_downloadValue = JsonSerializer.Deserialize<bool>(auto_downloadElement.GetRawText());
+                obj.Auto_download = auto_downloadValue;
                 obj.IsValid.Auto_download = true;
             }
             catch (JsonException)

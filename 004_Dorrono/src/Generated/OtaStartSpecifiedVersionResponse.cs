@@ -123,40 +123,40 @@ public sealed class OtaStartSpecifiedVersionResponse : IDorronoJsonPayload<OtaSt
             return null;
         }
         var obj = new OtaStartSpecifiedVersionResponse();
-        if (root.TryGetProperty("accepted", out var property0))
+        if (root.TryGetProperty("accepted", out var acceptedElement))
         {
             try
             {
-                var field0 = JsonSerializer.Deserialize<bool>(property0.GetRawText());
-                obj.Accepted = field0;
+                var acceptedValue = JsonSerializer.Deserialize<bool>(acceptedElement.GetRawText());
+                obj.Accepted = acceptedValue;
                 obj.IsValid.Accepted = true;
             }
             catch (JsonException)
             {
             }
         }
-        if (root.TryGetProperty("status", out var property1))
+        if (root.TryGetProperty("status", out var statusElement))
         {
             try
             {
                 // A negative or out-of-range status throws and is swallowed, so Status stays
                 // absent.
-                var field1 = JsonSerializer.Deserialize<uint>(property1.GetRawText());
-                obj.Status = field1;
+                var statusValue = JsonSerializer.Deserialize<uint>(statusElement.GetRawText());
+                obj.Status = statusValue;
                 obj.IsValid.Status = true;
             }
             catch (JsonException)
             {
             }
         }
-        if (root.TryGetProperty("job_id", out var property2))
+        if (root.TryGetProperty("job_id", out var job_idElement))
         {
             try
             {
-                var field2 = JsonSerializer.Deserialize<string>(property2.GetRawText());
-                if (field2 is not null)
+                var job_idValue = JsonSerializer.Deserialize<string>(job_idElement.GetRawText());
+                if (job_idValue is not null)
                 {
-                    obj.Job_id = field2;
+                    obj.Job_id = job_idValue;
                     obj.IsValid.Job_id = true;
                 }
             }
@@ -164,14 +164,14 @@ public sealed class OtaStartSpecifiedVersionResponse : IDorronoJsonPayload<OtaSt
             {
             }
         }
-        if (root.TryGetProperty("message", out var property3))
+        if (root.TryGetProperty("message", out var messageElement))
         {
             try
             {
-                var field3 = JsonSerializer.Deserialize<string>(property3.GetRawText());
-                if (field3 is not null)
+                var messageValue = JsonSerializer.Deserialize<string>(messageElement.GetRawText());
+                if (messageValue is not null)
                 {
-                    obj.Message = field3;
+                    obj.Message = messageValue;
                     obj.IsValid.Message = true;
                 }
             }

@@ -519,147 +519,147 @@ namespace Dorrono.Generated
         /// </summary>
         public Dictionary<string, object> ToDictionary()
         {
-            Dictionary<string, object> x = new Dictionary<string, object>();
+            Dictionary<string, object> dict = new Dictionary<string, object>();
             // Header is the only field that also tests for null, because ToDictionary is called on
             // it; a null header with its flag forced true would otherwise throw here.
             if (IsValid.Header && Header != null)
             {
-                x["header"] = Header.ToDictionary();
+                dict["header"] = Header.ToDictionary();
             }
             if (IsValid.Path_type)
             {
                 // Nullable values are boxed; once presence is set through the setter they are
                 // never null, but a flag set true by hand with a null value would write JSON null.
-                x["path_type"] = Path_type;
+                dict["path_type"] = Path_type;
             }
             if (IsValid.X_coordinates)
             {
                 // The list itself is stored, not a copy, so the map shares state with this message
                 // until it is serialized.
-                x["x_coordinates"] = X_coordinates;
+                dict["x_coordinates"] = X_coordinates;
             }
             if (IsValid.Y_coordinates)
             {
-                x["y_coordinates"] = Y_coordinates;
+                dict["y_coordinates"] = Y_coordinates;
             }
             if (IsValid.Z_coordinates)
             {
-                x["z_coordinates"] = Z_coordinates;
+                dict["z_coordinates"] = Z_coordinates;
             }
             if (IsValid.A_coordinates)
             {
-                x["a_coordinates"] = A_coordinates;
+                dict["a_coordinates"] = A_coordinates;
             }
             if (IsValid.B_coordinates)
             {
-                x["b_coordinates"] = B_coordinates;
+                dict["b_coordinates"] = B_coordinates;
             }
             if (IsValid.C_coordinates)
             {
-                x["c_coordinates"] = C_coordinates;
+                dict["c_coordinates"] = C_coordinates;
             }
             if (IsValid.Feed_rates)
             {
-                x["feed_rates"] = Feed_rates;
+                dict["feed_rates"] = Feed_rates;
             }
             if (IsValid.Spindle_speeds)
             {
-                x["spindle_speeds"] = Spindle_speeds;
+                dict["spindle_speeds"] = Spindle_speeds;
             }
             if (IsValid.Motion_types)
             {
                 // Serialized as a base64 string because the value is a byte[].
-                x["motion_types"] = Motion_types;
+                dict["motion_types"] = Motion_types;
             }
             if (IsValid.Tool_number)
             {
-                x["tool_number"] = Tool_number;
+                dict["tool_number"] = Tool_number;
             }
             if (IsValid.Tool_name)
             {
-                x["tool_name"] = Tool_name;
+                dict["tool_name"] = Tool_name;
             }
             if (IsValid.Tool_diameter)
             {
-                x["tool_diameter"] = Tool_diameter;
+                dict["tool_diameter"] = Tool_diameter;
             }
             if (IsValid.Tool_length)
             {
-                x["tool_length"] = Tool_length;
+                dict["tool_length"] = Tool_length;
             }
             if (IsValid.Total_length)
             {
-                x["total_length"] = Total_length;
+                dict["total_length"] = Total_length;
             }
             if (IsValid.Estimated_time)
             {
-                x["estimated_time"] = Estimated_time;
+                dict["estimated_time"] = Estimated_time;
             }
             if (IsValid.Is_closed_path)
             {
-                x["is_closed_path"] = Is_closed_path;
+                dict["is_closed_path"] = Is_closed_path;
             }
             if (IsValid.Point_count)
             {
-                x["point_count"] = Point_count;
+                dict["point_count"] = Point_count;
             }
             if (IsValid.Color_r)
             {
-                x["color_r"] = Color_r;
+                dict["color_r"] = Color_r;
             }
             if (IsValid.Color_g)
             {
-                x["color_g"] = Color_g;
+                dict["color_g"] = Color_g;
             }
             if (IsValid.Color_b)
             {
-                x["color_b"] = Color_b;
+                dict["color_b"] = Color_b;
             }
             if (IsValid.Color_alpha)
             {
-                x["color_alpha"] = Color_alpha;
+                dict["color_alpha"] = Color_alpha;
             }
             if (IsValid.Line_width)
             {
-                x["line_width"] = Line_width;
+                dict["line_width"] = Line_width;
             }
             if (IsValid.Deviations)
             {
-                x["deviations"] = Deviations;
+                dict["deviations"] = Deviations;
             }
             if (IsValid.Accelerations)
             {
-                x["accelerations"] = Accelerations;
+                dict["accelerations"] = Accelerations;
             }
             if (IsValid.Jerks)
             {
-                x["jerks"] = Jerks;
+                dict["jerks"] = Jerks;
             }
             if (IsValid.Program_name)
             {
-                x["program_name"] = Program_name;
+                dict["program_name"] = Program_name;
             }
             if (IsValid.Block_number)
             {
-                x["block_number"] = Block_number;
+                dict["block_number"] = Block_number;
             }
             if (IsValid.Comment)
             {
-                x["comment"] = Comment;
+                dict["comment"] = Comment;
             }
             if (IsValid.Point_timestamps)
             {
-                x["point_timestamps"] = Point_timestamps;
+                dict["point_timestamps"] = Point_timestamps;
             }
             if (IsValid.Metadata_keys)
             {
-                x["metadata_keys"] = Metadata_keys;
+                dict["metadata_keys"] = Metadata_keys;
             }
             if (IsValid.Metadata_values)
             {
-                x["metadata_values"] = Metadata_values;
+                dict["metadata_values"] = Metadata_values;
             }
-            return x;
+            return dict;
         }
 
         /// <summary>
@@ -687,7 +687,7 @@ namespace Dorrono.Generated
             if (root.ValueKind != JsonValueKind.Object)
                 return null;
 
-            PathData v = new PathData();
+            PathData msg = new PathData();
             JsonElement headerElement;
             // Keys are matched case-sensitively, so "Header" would not be found and the field
             // would stay absent.
@@ -699,8 +699,8 @@ namespace Dorrono.Generated
                 RosHeader headerValue = RosHeader.FromJson(headerElement.GetRawText());
                 if (headerValue != null)
                 {
-                    v.Header = headerValue;
-                    v.IsValid.Header = true;
+                    msg.Header = headerValue;
+                    msg.IsValid.Header = true;
                 }
             }
             JsonElement path_typeElement;
@@ -714,10 +714,10 @@ namespace Dorrono.Generated
                     // JSON null for a non-nullable uint throws JsonException, so "path_type": null
                     // leaves the field absent.
                     uint path_typeValue = JsonSerializer.Deserialize<uint>(path_typeElement.GetRawText());
-                    v.Path_type = path_typeValue;
+                    msg.Path_type = path_typeValue;
                     // Redundant with the setter, which already marked presence from HasValue; the
                     // value is always non-null here.
-                    v.IsValid.Path_type = true;
+                    msg.IsValid.Path_type = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -733,8 +733,8 @@ namespace Dorrono.Generated
                     // what keeps "x_coordinates": null absent instead of present-but-null.
                     if (x_coordinatesValue != null)
                     {
-                        v.X_coordinates = x_coordinatesValue;
-                        v.IsValid.X_coordinates = true;
+                        msg.X_coordinates = x_coordinatesValue;
+                        msg.IsValid.X_coordinates = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -747,8 +747,8 @@ namespace Dorrono.Generated
                     List<double> y_coordinatesValue = JsonSerializer.Deserialize<List<double>>(y_coordinatesElement.GetRawText());
                     if (y_coordinatesValue != null)
                     {
-                        v.Y_coordinates = y_coordinatesValue;
-                        v.IsValid.Y_coordinates = true;
+                        msg.Y_coordinates = y_coordinatesValue;
+                        msg.IsValid.Y_coordinates = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -761,8 +761,8 @@ namespace Dorrono.Generated
                     List<double> z_coordinatesValue = JsonSerializer.Deserialize<List<double>>(z_coordinatesElement.GetRawText());
                     if (z_coordinatesValue != null)
                     {
-                        v.Z_coordinates = z_coordinatesValue;
-                        v.IsValid.Z_coordinates = true;
+                        msg.Z_coordinates = z_coordinatesValue;
+                        msg.IsValid.Z_coordinates = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -775,8 +775,8 @@ namespace Dorrono.Generated
                     List<double> a_coordinatesValue = JsonSerializer.Deserialize<List<double>>(a_coordinatesElement.GetRawText());
                     if (a_coordinatesValue != null)
                     {
-                        v.A_coordinates = a_coordinatesValue;
-                        v.IsValid.A_coordinates = true;
+                        msg.A_coordinates = a_coordinatesValue;
+                        msg.IsValid.A_coordinates = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -789,8 +789,8 @@ namespace Dorrono.Generated
                     List<double> b_coordinatesValue = JsonSerializer.Deserialize<List<double>>(b_coordinatesElement.GetRawText());
                     if (b_coordinatesValue != null)
                     {
-                        v.B_coordinates = b_coordinatesValue;
-                        v.IsValid.B_coordinates = true;
+                        msg.B_coordinates = b_coordinatesValue;
+                        msg.IsValid.B_coordinates = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -803,8 +803,8 @@ namespace Dorrono.Generated
                     List<double> c_coordinatesValue = JsonSerializer.Deserialize<List<double>>(c_coordinatesElement.GetRawText());
                     if (c_coordinatesValue != null)
                     {
-                        v.C_coordinates = c_coordinatesValue;
-                        v.IsValid.C_coordinates = true;
+                        msg.C_coordinates = c_coordinatesValue;
+                        msg.IsValid.C_coordinates = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -817,8 +817,8 @@ namespace Dorrono.Generated
                     List<double> feed_ratesValue = JsonSerializer.Deserialize<List<double>>(feed_ratesElement.GetRawText());
                     if (feed_ratesValue != null)
                     {
-                        v.Feed_rates = feed_ratesValue;
-                        v.IsValid.Feed_rates = true;
+                        msg.Feed_rates = feed_ratesValue;
+                        msg.IsValid.Feed_rates = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -831,8 +831,8 @@ namespace Dorrono.Generated
                     List<double> spindle_speedsValue = JsonSerializer.Deserialize<List<double>>(spindle_speedsElement.GetRawText());
                     if (spindle_speedsValue != null)
                     {
-                        v.Spindle_speeds = spindle_speedsValue;
-                        v.IsValid.Spindle_speeds = true;
+                        msg.Spindle_speeds = spindle_speedsValue;
+                        msg.IsValid.Spindle_speeds = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -846,8 +846,8 @@ namespace Dorrono.Generated
                     // absent, but the flag set on the next line then marks it present with a null
                     // value, unlike the list fields, which check for null first.
                     byte[] motion_typesValue = JsonSerializer.Deserialize<byte[]>(motion_typesElement.GetRawText());
-                    v.Motion_types = motion_typesValue;
-                    v.IsValid.Motion_types = true;
+                    msg.Motion_types = motion_typesValue;
+                    msg.IsValid.Motion_types = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -859,8 +859,8 @@ namespace Dorrono.Generated
                     // Values outside the int range, or with a fractional part, such as 3.5, throw
                     // and leave the field absent.
                     int tool_numberValue = JsonSerializer.Deserialize<int>(tool_numberElement.GetRawText());
-                    v.Tool_number = tool_numberValue;
-                    v.IsValid.Tool_number = true;
+                    msg.Tool_number = tool_numberValue;
+                    msg.IsValid.Tool_number = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -872,8 +872,8 @@ namespace Dorrono.Generated
                     string tool_nameValue = JsonSerializer.Deserialize<string>(tool_nameElement.GetRawText());
                     if (tool_nameValue != null)
                     {
-                        v.Tool_name = tool_nameValue;
-                        v.IsValid.Tool_name = true;
+                        msg.Tool_name = tool_nameValue;
+                        msg.IsValid.Tool_name = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -886,8 +886,8 @@ namespace Dorrono.Generated
                     // Only JSON numbers are accepted by default; a quoted number such as "1.5"
                     // throws and is skipped.
                     double tool_diameterValue = JsonSerializer.Deserialize<double>(tool_diameterElement.GetRawText());
-                    v.Tool_diameter = tool_diameterValue;
-                    v.IsValid.Tool_diameter = true;
+                    msg.Tool_diameter = tool_diameterValue;
+                    msg.IsValid.Tool_diameter = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -897,8 +897,8 @@ namespace Dorrono.Generated
                 try
                 {
                     double tool_lengthValue = JsonSerializer.Deserialize<double>(tool_lengthElement.GetRawText());
-                    v.Tool_length = tool_lengthValue;
-                    v.IsValid.Tool_length = true;
+                    msg.Tool_length = tool_lengthValue;
+                    msg.IsValid.Tool_length = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -908,8 +908,8 @@ namespace Dorrono.Generated
                 try
                 {
                     double total_lengthValue = JsonSerializer.Deserialize<double>(total_lengthElement.GetRawText());
-                    v.Total_length = total_lengthValue;
-                    v.IsValid.Total_length = true;
+                    msg.Total_length = total_lengthValue;
+                    msg.IsValid.Total_length = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -919,8 +919,8 @@ namespace Dorrono.Generated
                 try
                 {
                     double estimated_timeValue = JsonSerializer.Deserialize<double>(estimated_timeElement.GetRawText());
-                    v.Estimated_time = estimated_timeValue;
-                    v.IsValid.Estimated_time = true;
+                    msg.Estimated_time = estimated_timeValue;
+                    msg.IsValid.Estimated_time = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -932,8 +932,8 @@ namespace Dorrono.Generated
                     // Only JSON true or false are accepted; 0, 1 or "true" throw and leave the
                     // field absent.
                     bool is_closed_pathValue = JsonSerializer.Deserialize<bool>(is_closed_pathElement.GetRawText());
-                    v.Is_closed_path = is_closed_pathValue;
-                    v.IsValid.Is_closed_path = true;
+                    msg.Is_closed_path = is_closed_pathValue;
+                    msg.IsValid.Is_closed_path = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -943,8 +943,8 @@ namespace Dorrono.Generated
                 try
                 {
                     uint point_countValue = JsonSerializer.Deserialize<uint>(point_countElement.GetRawText());
-                    v.Point_count = point_countValue;
-                    v.IsValid.Point_count = true;
+                    msg.Point_count = point_countValue;
+                    msg.IsValid.Point_count = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -956,8 +956,8 @@ namespace Dorrono.Generated
                     // A number beyond the float range rounds to infinity rather than throwing, so
                     // it is stored as present.
                     float color_rValue = JsonSerializer.Deserialize<float>(color_rElement.GetRawText());
-                    v.Color_r = color_rValue;
-                    v.IsValid.Color_r = true;
+                    msg.Color_r = color_rValue;
+                    msg.IsValid.Color_r = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -967,8 +967,8 @@ namespace Dorrono.Generated
                 try
                 {
                     float color_gValue = JsonSerializer.Deserialize<float>(color_gElement.GetRawText());
-                    v.Color_g = color_gValue;
-                    v.IsValid.Color_g = true;
+                    msg.Color_g = color_gValue;
+                    msg.IsValid.Color_g = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -978,8 +978,8 @@ namespace Dorrono.Generated
                 try
                 {
                     float color_bValue = JsonSerializer.Deserialize<float>(color_bElement.GetRawText());
-                    v.Color_b = color_bValue;
-                    v.IsValid.Color_b = true;
+                    msg.Color_b = color_bValue;
+                    msg.IsValid.Color_b = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -989,8 +989,8 @@ namespace Dorrono.Generated
                 try
                 {
                     float color_alphaValue = JsonSerializer.Deserialize<float>(color_alphaElement.GetRawText());
-                    v.Color_alpha = color_alphaValue;
-                    v.IsValid.Color_alpha = true;
+                    msg.Color_alpha = color_alphaValue;
+                    msg.IsValid.Color_alpha = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -1000,8 +1000,8 @@ namespace Dorrono.Generated
                 try
                 {
                     float line_widthValue = JsonSerializer.Deserialize<float>(line_widthElement.GetRawText());
-                    v.Line_width = line_widthValue;
-                    v.IsValid.Line_width = true;
+                    msg.Line_width = line_widthValue;
+                    msg.IsValid.Line_width = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -1013,8 +1013,8 @@ namespace Dorrono.Generated
                     List<double> deviationsValue = JsonSerializer.Deserialize<List<double>>(deviationsElement.GetRawText());
                     if (deviationsValue != null)
                     {
-                        v.Deviations = deviationsValue;
-                        v.IsValid.Deviations = true;
+                        msg.Deviations = deviationsValue;
+                        msg.IsValid.Deviations = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -1027,8 +1027,8 @@ namespace Dorrono.Generated
                     List<double> accelerationsValue = JsonSerializer.Deserialize<List<double>>(accelerationsElement.GetRawText());
                     if (accelerationsValue != null)
                     {
-                        v.Accelerations = accelerationsValue;
-                        v.IsValid.Accelerations = true;
+                        msg.Accelerations = accelerationsValue;
+                        msg.IsValid.Accelerations = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -1041,8 +1041,8 @@ namespace Dorrono.Generated
                     List<double> jerksValue = JsonSerializer.Deserialize<List<double>>(jerksElement.GetRawText());
                     if (jerksValue != null)
                     {
-                        v.Jerks = jerksValue;
-                        v.IsValid.Jerks = true;
+                        msg.Jerks = jerksValue;
+                        msg.IsValid.Jerks = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -1055,8 +1055,8 @@ namespace Dorrono.Generated
                     string program_nameValue = JsonSerializer.Deserialize<string>(program_nameElement.GetRawText());
                     if (program_nameValue != null)
                     {
-                        v.Program_name = program_nameValue;
-                        v.IsValid.Program_name = true;
+                        msg.Program_name = program_nameValue;
+                        msg.IsValid.Program_name = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -1067,8 +1067,8 @@ namespace Dorrono.Generated
                 try
                 {
                     int block_numberValue = JsonSerializer.Deserialize<int>(block_numberElement.GetRawText());
-                    v.Block_number = block_numberValue;
-                    v.IsValid.Block_number = true;
+                    msg.Block_number = block_numberValue;
+                    msg.IsValid.Block_number = true;
                 }
                 catch (System.Text.Json.JsonException) { }
             }
@@ -1080,8 +1080,8 @@ namespace Dorrono.Generated
                     string commentValue = JsonSerializer.Deserialize<string>(commentElement.GetRawText());
                     if (commentValue != null)
                     {
-                        v.Comment = commentValue;
-                        v.IsValid.Comment = true;
+                        msg.Comment = commentValue;
+                        msg.IsValid.Comment = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -1096,8 +1096,8 @@ namespace Dorrono.Generated
                     List<ulong> point_timestampsValue = JsonSerializer.Deserialize<List<ulong>>(point_timestampsElement.GetRawText());
                     if (point_timestampsValue != null)
                     {
-                        v.Point_timestamps = point_timestampsValue;
-                        v.IsValid.Point_timestamps = true;
+                        msg.Point_timestamps = point_timestampsValue;
+                        msg.IsValid.Point_timestamps = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -1112,8 +1112,8 @@ namespace Dorrono.Generated
                     List<string> metadata_keysValue = JsonSerializer.Deserialize<List<string>>(metadata_keysElement.GetRawText());
                     if (metadata_keysValue != null)
                     {
-                        v.Metadata_keys = metadata_keysValue;
-                        v.IsValid.Metadata_keys = true;
+                        msg.Metadata_keys = metadata_keysValue;
+                        msg.IsValid.Metadata_keys = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
@@ -1126,15 +1126,15 @@ namespace Dorrono.Generated
                     List<string> metadata_valuesValue = JsonSerializer.Deserialize<List<string>>(metadata_valuesElement.GetRawText());
                     if (metadata_valuesValue != null)
                     {
-                        v.Metadata_values = metadata_valuesValue;
-                        v.IsValid.Metadata_values = true;
+                        msg.Metadata_values = metadata_valuesValue;
+                        msg.IsValid.Metadata_values = true;
                     }
                 }
                 catch (System.Text.Json.JsonException) { }
             }
             // Keys not listed above, including "is_valid", are ignored; presence is rebuilt from
             // the fields actually found.
-            return v;
+            return msg;
         }
 
         /// <summary>

@@ -403,25 +403,25 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
 
         // The header is present only when RosHeader.FromJson returns non-null. Otherwise it stays
         // absent without an error.
-        if (root.TryGetProperty("header", out var _f0v0))
+        if (root.TryGetProperty("header", out var headerElement))
         {
-            var _f0 = RosHeader.FromJson(_f0v0.GetRawText());
-            if (_f0 != null)
+            var header = RosHeader.FromJson(headerElement.GetRawText());
+            if (header != null)
             {
-                result.Header = _f0;
+                result.Header = header;
                 result.IsValid.Header = true;
             }
         }
 
         // A value of the wrong type, such as a string or null for a bool, throws JsonException
         // here. It is swallowed, so that field alone stays absent and decoding goes on.
-        if (root.TryGetProperty("main_light_available", out var _f1v0))
+        if (root.TryGetProperty("main_light_available", out var main_light_availableElement))
         {
             // Every scalar field below follows the same skip-on-mismatch rule.
             try
             {
-                var _f1 = JsonSerializer.Deserialize<bool>(_f1v0.GetRawText());
-                result.Main_light_available = _f1;
+                var main_light_availableValue = JsonSerializer.Deserialize<bool>(main_light_availableElement.GetRawText());
+                result.Main_light_available = main_light_availableValue;
                 result.IsValid.Main_light_available = true;
             }
             catch (JsonException)
@@ -429,12 +429,12 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
             }
         }
 
-        if (root.TryGetProperty("main_light_enabled", out var _f2v0))
+        if (root.TryGetProperty("main_light_enabled", out var main_light_enabledElement))
         {
             try
             {
-                var _f2 = JsonSerializer.Deserialize<bool>(_f2v0.GetRawText());
-                result.Main_light_enabled = _f2;
+                var main_light_enabledValue = JsonSerializer.Deserialize<bool>(main_light_enabledElement.GetRawText());
+                result.Main_light_enabled = main_light_enabledValue;
                 result.IsValid.Main_light_enabled = true;
             }
             catch (JsonException)
@@ -442,12 +442,12 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
             }
         }
 
-        if (root.TryGetProperty("main_light_level", out var _f3v0))
+        if (root.TryGetProperty("main_light_level", out var main_light_levelElement))
         {
             try
             {
-                var _f3 = JsonSerializer.Deserialize<Double>(_f3v0.GetRawText());
-                result.Main_light_level = _f3;
+                var main_light_levelValue = JsonSerializer.Deserialize<Double>(main_light_levelElement.GetRawText());
+                result.Main_light_level = main_light_levelValue;
                 result.IsValid.Main_light_level = true;
             }
             catch (JsonException)
@@ -455,12 +455,12 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
             }
         }
 
-        if (root.TryGetProperty("air_cooling_available", out var _f4v0))
+        if (root.TryGetProperty("air_cooling_available", out var air_cooling_availableElement))
         {
             try
             {
-                var _f4 = JsonSerializer.Deserialize<bool>(_f4v0.GetRawText());
-                result.Air_cooling_available = _f4;
+                var air_cooling_availableValue = JsonSerializer.Deserialize<bool>(air_cooling_availableElement.GetRawText());
+                result.Air_cooling_available = air_cooling_availableValue;
                 result.IsValid.Air_cooling_available = true;
             }
             catch (JsonException)
@@ -468,12 +468,12 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
             }
         }
 
-        if (root.TryGetProperty("air_cooling_enabled", out var _f5v0))
+        if (root.TryGetProperty("air_cooling_enabled", out var air_cooling_enabledElement))
         {
             try
             {
-                var _f5 = JsonSerializer.Deserialize<bool>(_f5v0.GetRawText());
-                result.Air_cooling_enabled = _f5;
+                var air_cooling_enabledValue = JsonSerializer.Deserialize<bool>(air_cooling_enabledElement.GetRawText());
+                result.Air_cooling_enabled = air_cooling_enabledValue;
                 result.IsValid.Air_cooling_enabled = true;
             }
             catch (JsonException)
@@ -481,12 +481,12 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
             }
         }
 
-        if (root.TryGetProperty("air_cooling_level", out var _f6v0))
+        if (root.TryGetProperty("air_cooling_level", out var air_cooling_levelElement))
         {
             try
             {
-                var _f6 = JsonSerializer.Deserialize<Double>(_f6v0.GetRawText());
-                result.Air_cooling_level = _f6;
+                var air_cooling_levelValue = JsonSerializer.Deserialize<Double>(air_cooling_levelElement.GetRawText());
+                result.Air_cooling_level = air_cooling_levelValue;
                 result.IsValid.Air_cooling_level = true;
             }
             catch (JsonException)
@@ -494,12 +494,12 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
             }
         }
 
-        if (root.TryGetProperty("liquid_cooling_available", out var _f7v0))
+        if (root.TryGetProperty("liquid_cooling_available", out var liquid_cooling_availableElement))
         {
             try
             {
-                var _f7 = JsonSerializer.Deserialize<bool>(_f7v0.GetRawText());
-                result.Liquid_cooling_available = _f7;
+                var liquid_cooling_availableValue = JsonSerializer.Deserialize<bool>(liquid_cooling_availableElement.GetRawText());
+                result.Liquid_cooling_available = liquid_cooling_availableValue;
                 result.IsValid.Liquid_cooling_available = true;
             }
             catch (JsonException)
@@ -507,12 +507,12 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
             }
         }
 
-        if (root.TryGetProperty("liquid_cooling_enabled", out var _f8v0))
+        if (root.TryGetProperty("liquid_cooling_enabled", out var liquid_cooling_enabledElement))
         {
             try
             {
-                var _f8 = JsonSerializer.Deserialize<bool>(_f8v0.GetRawText());
-                result.Liquid_cooling_enabled = _f8;
+                var liquid_cooling_enabledValue = JsonSerializer.Deserialize<bool>(liquid_cooling_enabledElement.GetRawText());
+                result.Liquid_cooling_enabled = liquid_cooling_enabledValue;
                 result.IsValid.Liquid_cooling_enabled = true;
             }
             catch (JsonException)
@@ -520,12 +520,12 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
             }
         }
 
-        if (root.TryGetProperty("liquid_cooling_level", out var _f9v0))
+        if (root.TryGetProperty("liquid_cooling_level", out var liquid_cooling_levelElement))
         {
             try
             {
-                var _f9 = JsonSerializer.Deserialize<Double>(_f9v0.GetRawText());
-                result.Liquid_cooling_level = _f9;
+                var liquid_cooling_levelValue = JsonSerializer.Deserialize<Double>(liquid_cooling_levelElement.GetRawText());
+                result.Liquid_cooling_level = liquid_cooling_levelValue;
                 result.IsValid.Liquid_cooling_level = true;
             }
             catch (JsonException)
@@ -535,12 +535,12 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
 
         // A negative or too-large number cannot become UInt32, so it fails and leaves the field
         // absent.
-        if (root.TryGetProperty("cooling_type", out var _gav0))
+        if (root.TryGetProperty("cooling_type", out var cooling_typeElement))
         {
             try
             {
-                var _ga = JsonSerializer.Deserialize<UInt32>(_gav0.GetRawText());
-                result.Cooling_type = _ga;
+                var cooling_typeValue = JsonSerializer.Deserialize<UInt32>(cooling_typeElement.GetRawText());
+                result.Cooling_type = cooling_typeValue;
                 result.IsValid.Cooling_type = true;
             }
             catch (JsonException)
@@ -548,12 +548,12 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
             }
         }
 
-        if (root.TryGetProperty("cooling_state", out var _gbv0))
+        if (root.TryGetProperty("cooling_state", out var cooling_stateElement))
         {
             try
             {
-                var _gb = JsonSerializer.Deserialize<UInt32>(_gbv0.GetRawText());
-                result.Cooling_state = _gb;
+                var cooling_stateValue = JsonSerializer.Deserialize<UInt32>(cooling_stateElement.GetRawText());
+                result.Cooling_state = cooling_stateValue;
                 result.IsValid.Cooling_state = true;
             }
             catch (JsonException)
@@ -561,12 +561,12 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
             }
         }
 
-        if (root.TryGetProperty("cooling_level", out var _gcv0))
+        if (root.TryGetProperty("cooling_level", out var cooling_levelElement))
         {
             try
             {
-                var _gc = JsonSerializer.Deserialize<Double>(_gcv0.GetRawText());
-                result.Cooling_level = _gc;
+                var cooling_levelValue = JsonSerializer.Deserialize<Double>(cooling_levelElement.GetRawText());
+                result.Cooling_level = cooling_levelValue;
                 result.IsValid.Cooling_level = true;
             }
             catch (JsonException)
@@ -609,7 +609,7 @@ public sealed class PeripheralStatus : IDorronoJsonPayload<PeripheralStatus>, ID
     /// <summary>
     /// QoS 0, no retain: consumers should expect missed messages.
     /// </summary>
-    public static UInt32 DorronoQos => (UInt32)0;
+    public static UInt32 DorronoQos => 0;
 
     public static bool DorronoRetain => false;
 }

@@ -101,26 +101,26 @@ public sealed class PingRequest : IDorronoJsonPayload<PingRequest>, IDorronoServ
         }
         var result = new PingRequest();
 
-        if (root.TryGetProperty("timestamp", out var _f0v0))
+        if (root.TryGetProperty("timestamp", out var timestampElement))
         {
-            var _f0 = RosTime.FromJson(_f0v0.GetRawText());
-            if (_f0 != null)
+            var timestamp = RosTime.FromJson(timestampElement.GetRawText());
+            if (timestamp != null)
             {
-                result.Timestamp = _f0;
+                result.Timestamp = timestamp;
                 result.IsValid.Timestamp = true;
             }
         }
 
-        if (root.TryGetProperty("strings", out var _f1v0))
+        if (root.TryGetProperty("strings", out var stringsElement))
         {
             try
             {
                 // A JSON null gives a null list and leaves "strings" absent. Non-string items
                 // throw and are swallowed the same way.
-                var _f1 = JsonSerializer.Deserialize<List<string>>(_f1v0.GetRawText());
-                if (_f1 != null)
+                var strings = JsonSerializer.Deserialize<List<string>>(stringsElement.GetRawText());
+                if (strings != null)
                 {
-                    result.Strings = _f1;
+                    result.Strings = strings;
                     result.IsValid.Strings = true;
                 }
             }

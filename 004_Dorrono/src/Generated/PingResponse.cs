@@ -128,36 +128,36 @@ public sealed class PingResponse : IDorronoJsonPayload<PingResponse>, IDorronoPa
         }
         var result = new PingResponse();
 
-        if (root.TryGetProperty("request_timestamp", out var _f0v0))
+        if (root.TryGetProperty("request_timestamp", out var request_timestampElement))
         {
             // A timestamp is kept only when RosTime.FromJson returns non-null.
-            var _f0 = RosTime.FromJson(_f0v0.GetRawText());
-            if (_f0 != null)
+            var request_timestamp = RosTime.FromJson(request_timestampElement.GetRawText());
+            if (request_timestamp != null)
             {
-                result.Request_timestamp = _f0;
+                result.Request_timestamp = request_timestamp;
                 result.IsValid.Request_timestamp = true;
             }
         }
 
-        if (root.TryGetProperty("received_timestamp", out var _f1v0))
+        if (root.TryGetProperty("received_timestamp", out var received_timestampElement))
         {
-            var _f1 = RosTime.FromJson(_f1v0.GetRawText());
-            if (_f1 != null)
+            var received_timestamp = RosTime.FromJson(received_timestampElement.GetRawText());
+            if (received_timestamp != null)
             {
-                result.Received_timestamp = _f1;
+                result.Received_timestamp = received_timestamp;
                 result.IsValid.Received_timestamp = true;
             }
         }
 
-        if (root.TryGetProperty("string_echo", out var _f2v0))
+        if (root.TryGetProperty("string_echo", out var string_echoElement))
         {
             try
             {
                 // A JSON null or non-string items leave string_echo absent without an error.
-                var _f2 = JsonSerializer.Deserialize<List<string>>(_f2v0.GetRawText());
-                if (_f2 != null)
+                var string_echo = JsonSerializer.Deserialize<List<string>>(string_echoElement.GetRawText());
+                if (string_echo != null)
                 {
-                    result.String_echo = _f2;
+                    result.String_echo = string_echo;
                     result.IsValid.String_echo = true;
                 }
             }

@@ -585,16 +585,14 @@ namespace Dorrono.Generated
         // IDorronoPayload
         public byte[] ToDorronoPayloadBytes()
         {
-            var json = ToJson();
-            return Encoding.UTF8.GetBytes(json);
+            return Encoding.UTF8.GetBytes(ToJson());
         }
 
         public static ProgramCommand? FromDorronoPayloadBytes(byte[] payload)
         {
             // Bytes that are not valid UTF-8 are decoded with replacement characters. They reach
             // the JSON parser instead of failing at this step.
-            var json = Encoding.UTF8.GetString(payload);
-            return ProgramCommand.FromJson(json);
+            return ProgramCommand.FromJson(Encoding.UTF8.GetString(payload));
         }
 
         // IDorronoTopicMessage

@@ -204,22 +204,22 @@ namespace Dorrono.Generated
             if (IsValid.X)
             {
                 if (X.HasValue)
-                    msg.X = (double)X.Value;
+                    msg.X = X.Value;
             }
             if (IsValid.Y)
             {
                 if (Y.HasValue)
-                    msg.Y = (double)Y.Value;
+                    msg.Y = Y.Value;
             }
             if (IsValid.Z)
             {
                 if (Z.HasValue)
-                    msg.Z = (double)Z.Value;
+                    msg.Z = Z.Value;
             }
             if (IsValid.W)
             {
                 if (W.HasValue)
-                    msg.W = (double)W.Value;
+                    msg.W = W.Value;
             }
             return msg;
         }
@@ -236,13 +236,13 @@ namespace Dorrono.Generated
         public static Quaternion? FromProtobufMessage(global::Dorrono.GatewayRos.Quaternion pb)
         {
             var obj = new Quaternion();
-            obj.X = (double)pb.X;
+            obj.X = pb.X;
             obj.IsValid.X = true;
-            obj.Y = (double)pb.Y;
+            obj.Y = pb.Y;
             obj.IsValid.Y = true;
-            obj.Z = (double)pb.Z;
+            obj.Z = pb.Z;
             obj.IsValid.Z = true;
-            obj.W = (double)pb.W;
+            obj.W = pb.W;
             obj.IsValid.W = true;
             return obj;
         }

@@ -326,7 +326,7 @@ public sealed class RgbCalibPreview : IDorronoJsonPayload<RgbCalibPreview>, IDor
             }
 
         }
-        if (root.TryGetProperty("pose_index", out var posePoseIndexProp))
+        if (root.TryGetProperty("pose_index", out var poseIndexProp))
         {
             // A value of the wrong type or out of range for uint, such as a negative number, makes
             // Deserialize throw a JsonException; it is swallowed, leaving only this field absent.
@@ -336,8 +336,8 @@ public sealed class RgbCalibPreview : IDorronoJsonPayload<RgbCalibPreview>, IDor
             {
                 // A JSON null also throws here, because the target type is the non-nullable uint,
                 // so null is treated the same as a missing field.
-                var posePoseIndexValue = JsonSerializer.Deserialize<uint>(posePoseIndexProp.GetRawText());
-                msg.Pose_index = posePoseIndexValue;
+                var poseIndexValue = JsonSerializer.Deserialize<uint>(poseIndexProp.GetRawText());
+                msg.Pose_index = poseIndexValue;
                 msg.IsValid.Pose_index = true;
             }
             catch (JsonException)

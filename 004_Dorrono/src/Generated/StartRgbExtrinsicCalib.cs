@@ -173,7 +173,7 @@ public static class StartRgbExtrinsicCalibRequestService
         return client.RegisterRawServiceName(
             Name,
             RouteScope,
-            new Func<string, string, byte[], nuint, dorrono_encoding_t, object, object>((_, _, requestPayload, _, _, _) =>
+            (_, _, requestPayload, _, _, _) =>
             {
                 var request = StartRgbExtrinsicCalibRequest.FromDorronoPayloadBytes(requestPayload);
                 if (request == null)
@@ -184,7 +184,7 @@ public static class StartRgbExtrinsicCalibRequestService
                 }
                 var response = handler(request);
                 return response.ToDorronoPayloadBytes();
-            }),
+            },
             null);
     }
 }
@@ -203,8 +203,7 @@ public sealed class StartRgbExtrinsicCalibResponse : IDorronoJsonPayload<StartRg
     /// </summary>
     public Dictionary<string, object> ToDictionary()
     {
-        var result = new Dictionary<string, object>();
-        return result;
+        return new Dictionary<string, object>();
     }
     public string ToJson()
     {
@@ -222,8 +221,7 @@ public sealed class StartRgbExtrinsicCalibResponse : IDorronoJsonPayload<StartRg
         {
             return null;
         }
-        var value = new StartRgbExtrinsicCalibResponse();
-        return value;
+        return new StartRgbExtrinsicCalibResponse();
     }
     public byte[] ToDorronoPayloadBytes()
     {

@@ -195,13 +195,13 @@ namespace Dorrono.Generated
             var root = document.RootElement;
             if (root.ValueKind != JsonValueKind.Object) return null;
             var result = new StartSemiAutomaticMeasurementRequest();
-            if (root.TryGetProperty("request_uuid", out var request_uuidErrorable))
+            if (root.TryGetProperty("request_uuid", out var request_uuidElement))
             {
                 try
                 {
                     // A JSON null decodes to null here and is treated as absent, the same as a
                     // missing key.
-                    var request_uuidValue = JsonSerializer.Deserialize<string>(request_uuidErrorable.GetRawText());
+                    var request_uuidValue = JsonSerializer.Deserialize<string>(request_uuidElement.GetRawText());
                     if (request_uuidValue is not null)
                     {
                         result.Request_uuid = request_uuidValue;
@@ -213,14 +213,14 @@ namespace Dorrono.Generated
                     // Missing value is a set-bit miss, not a local decode error.
                 }
             }
-            if (root.TryGetProperty("mode", out var modeErrorable))
+            if (root.TryGetProperty("mode", out var modeElement))
             {
                 try
                 {
                     // A negative number, a fraction, a value above uint.MaxValue or a string
                     // throws JsonException, which leaves Mode absent. For example, -1 or 1.5 both
                     // leave the flag false.
-                    var modeValue = JsonSerializer.Deserialize<uint>(modeErrorable.GetRawText());
+                    var modeValue = JsonSerializer.Deserialize<uint>(modeElement.GetRawText());
                     result.Mode = modeValue;
                     result.IsValid.Mode = true;
                 }
@@ -229,11 +229,11 @@ namespace Dorrono.Generated
                     // Invalid value is a set-bit miss, not a local decode error.
                 }
             }
-            if (root.TryGetProperty("shape", out var shapeErrorable))
+            if (root.TryGetProperty("shape", out var shapeElement))
             {
                 try
                 {
-                    var shapeValue = JsonSerializer.Deserialize<uint>(shapeErrorable.GetRawText());
+                    var shapeValue = JsonSerializer.Deserialize<uint>(shapeElement.GetRawText());
                     result.Shape = shapeValue;
                     result.IsValid.Shape = true;
                 }
@@ -242,13 +242,13 @@ namespace Dorrono.Generated
                     // Invalid value is a set-bit miss, not a local decode error.
                 }
             }
-            if (root.TryGetProperty("length_mm", out var length_mmErrorable))
+            if (root.TryGetProperty("length_mm", out var length_mmElement))
             {
                 try
                 {
                     // JSON numbers only. Quoted numbers and NaN literals fail with the default
                     // options and leave the field absent.
-                    var length_mmValue = JsonSerializer.Deserialize<double>(length_mmErrorable.GetRawText());
+                    var length_mmValue = JsonSerializer.Deserialize<double>(length_mmElement.GetRawText());
                     result.Length_mm = length_mmValue;
                     result.IsValid.Length_mm = true;
                 }
@@ -257,11 +257,11 @@ namespace Dorrono.Generated
                     // Invalid value is a set-bit miss, not a local decode error.
                 }
             }
-            if (root.TryGetProperty("width_mm", out var width_mmErrorable))
+            if (root.TryGetProperty("width_mm", out var width_mmElement))
             {
                 try
                 {
-                    var width_mmValue = JsonSerializer.Deserialize<double>(width_mmErrorable.GetRawText());
+                    var width_mmValue = JsonSerializer.Deserialize<double>(width_mmElement.GetRawText());
                     result.Width_mm = width_mmValue;
                     result.IsValid.Width_mm = true;
                 }
@@ -270,11 +270,11 @@ namespace Dorrono.Generated
                     // Invalid value is a set-bit miss, not a local decode error.
                 }
             }
-            if (root.TryGetProperty("diameter_mm", out var diameter_mmErrorable))
+            if (root.TryGetProperty("diameter_mm", out var diameter_mmElement))
             {
                 try
                 {
-                    var diameter_mmValue = JsonSerializer.Deserialize<double>(diameter_mmErrorable.GetRawText());
+                    var diameter_mmValue = JsonSerializer.Deserialize<double>(diameter_mmElement.GetRawText());
                     result.Diameter_mm = diameter_mmValue;
                     result.IsValid.Diameter_mm = true;
                 }
@@ -283,11 +283,11 @@ namespace Dorrono.Generated
                     // Invalid value is a set-bit miss, not a local decode error.
                 }
             }
-            if (root.TryGetProperty("measurement_type", out var measurement_typeErrorable))
+            if (root.TryGetProperty("measurement_type", out var measurement_typeElement))
             {
                 try
                 {
-                    var measurement_typeValue = JsonSerializer.Deserialize<uint>(measurement_typeErrorable.GetRawText());
+                    var measurement_typeValue = JsonSerializer.Deserialize<uint>(measurement_typeElement.GetRawText());
                     result.Measurement_type = measurement_typeValue;
                     result.IsValid.Measurement_type = true;
                 }
@@ -296,11 +296,11 @@ namespace Dorrono.Generated
                     // Invalid value is a set-bit miss, not a local decode error.
                 }
             }
-            if (root.TryGetProperty("reference_z_mm", out var reference_z_mmErrorable))
+            if (root.TryGetProperty("reference_z_mm", out var reference_z_mmElement))
             {
                 try
                 {
-                    var reference_z_mmValue = JsonSerializer.Deserialize<double>(reference_z_mmErrorable.GetRawText());
+                    var reference_z_mmValue = JsonSerializer.Deserialize<double>(reference_z_mmElement.GetRawText());
                     result.Reference_z_mm = reference_z_mmValue;
                     result.IsValid.Reference_z_mm = true;
                 }
@@ -368,7 +368,7 @@ namespace Dorrono.Generated
             ArgumentNullException.ThrowIfNull(handler);
             // The declared size and encoding of the incoming request are not consulted. The whole
             // payload array is decoded as UTF-8 JSON.
-            return client.RegisterRawServiceName(Name, RouteScope, new Func<string, string, byte[], nuint, dorrono_encoding_t, object, object>((topicName, serviceName, requestPayload, requestPayloadSize, encoding, userData) =>
+            return client.RegisterRawServiceName(Name, RouteScope, (topicName, serviceName, requestPayload, requestPayloadSize, encoding, userData) =>
             {
                 var request = StartSemiAutomaticMeasurementRequest.FromDorronoPayloadBytes(requestPayload);
                 // Throws inside the session callback. How that exception is reported to the caller
@@ -376,7 +376,7 @@ namespace Dorrono.Generated
                 if (request is null) throw new InvalidOperationException("typed service request must decode from payload bytes");
                 // Whatever fields the handler leaves unset are simply omitted from the reply.
                 return handler(request).ToDorronoPayloadBytes();
-            }), null);
+            }, null);
         }
     }
 
@@ -478,13 +478,13 @@ namespace Dorrono.Generated
             var root = document.RootElement;
             if (root.ValueKind != JsonValueKind.Object) return null;
             var result = new StartSemiAutomaticMeasurementResponse();
-            if (root.TryGetProperty("accepted", out var acceptedErrorable))
+            if (root.TryGetProperty("accepted", out var acceptedElement))
             {
                 try
                 {
                     // Only the JSON literals true and false decode. 0, 1 or "true" throw
                     // JsonException here and leave Accepted absent.
-                    var acceptedValue = JsonSerializer.Deserialize<bool>(acceptedErrorable.GetRawText());
+                    var acceptedValue = JsonSerializer.Deserialize<bool>(acceptedElement.GetRawText());
                     result.Accepted = acceptedValue;
                     result.IsValid.Accepted = true;
                 }
@@ -493,11 +493,11 @@ namespace Dorrono.Generated
                     // Invalid value is a set-bit miss, not a local decode error.
                 }
             }
-            if (root.TryGetProperty("request_uuid", out var request_uuidErrorable))
+            if (root.TryGetProperty("request_uuid", out var request_uuidElement))
             {
                 try
                 {
-                    var request_uuidValue = JsonSerializer.Deserialize<string>(request_uuidErrorable.GetRawText());
+                    var request_uuidValue = JsonSerializer.Deserialize<string>(request_uuidElement.GetRawText());
                     if (request_uuidValue is not null)
                     {
                         result.Request_uuid = request_uuidValue;
@@ -509,11 +509,11 @@ namespace Dorrono.Generated
                     // Missing value is a set-bit miss, not a local decode error.
                 }
             }
-            if (root.TryGetProperty("message", out var messageErrorable))
+            if (root.TryGetProperty("message", out var messageElement))
             {
                 try
                 {
-                    var messageValue = JsonSerializer.Deserialize<string>(messageErrorable.GetRawText());
+                    var messageValue = JsonSerializer.Deserialize<string>(messageElement.GetRawText());
                     if (messageValue is not null)
                     {
                         result.Message = messageValue;

@@ -154,7 +154,7 @@ namespace Dorrono.Generated
                     var value = System.Text.Json.JsonSerializer.Deserialize<uint>(pResult.GetRawText());
                     // The setter already sets the flag for a non-null value. The explicit
                     // assignment on the next line keeps parsing independent of setter behavior.
-                    o.Result = (uint?)value;
+                    o.Result = value;
                     o.IsValid.Result = true;
                 }
                 catch (System.Text.Json.JsonException) { /* leave false */ }
@@ -535,7 +535,7 @@ namespace Dorrono.Generated
                     // Same uint rule as the other numeric fields: values that are negative,
                     // fractional, quoted, null or too large leave the field unset.
                     var value = System.Text.Json.JsonSerializer.Deserialize<uint>(pHms_code.GetRawText());
-                    o.Hms_code = (uint?)value;
+                    o.Hms_code = value;
                     o.IsValid.Hms_code = true;
                 }
                 catch (System.Text.Json.JsonException) { /* leave false */ }
@@ -545,7 +545,7 @@ namespace Dorrono.Generated
                 try
                 {
                     var value = System.Text.Json.JsonSerializer.Deserialize<uint>(pHms_level.GetRawText());
-                    o.Hms_level = (uint?)value;
+                    o.Hms_level = value;
                     o.IsValid.Hms_level = true;
                 }
                 catch (System.Text.Json.JsonException) { /* leave false */ }
@@ -829,7 +829,7 @@ namespace Dorrono.Generated
                 try
                 {
                     var value = System.Text.Json.JsonSerializer.Deserialize<uint>(pSeq.GetRawText());
-                    o.Seq = (uint?)value;
+                    o.Seq = value;
                     o.IsValid.Seq = true;
                 }
                 catch (System.Text.Json.JsonException) { /* leave false */ }

@@ -23,8 +23,7 @@ public sealed class WriteProbeRingCalibrationResultRequest : IDorronoJsonPayload
     /// </summary>
     public Dictionary<string, object> ToDictionary()
     {
-        var dict = new Dictionary<string, object>();
-        return dict;
+        return new Dictionary<string, object>();
     }
 
     public string ToJson() => JsonSerializer.Serialize(ToDictionary());
@@ -36,9 +35,8 @@ public sealed class WriteProbeRingCalibrationResultRequest : IDorronoJsonPayload
         // Even with no fields, a non-object root still gives null and makes Register's handler
         // throw.
         if (root.ValueKind != JsonValueKind.Object) return null;
-        var payload = new WriteProbeRingCalibrationResultRequest();
         // Any keys in the incoming object are ignored.
-        return payload;
+        return new WriteProbeRingCalibrationResultRequest();
     }
 
     public byte[] ToDorronoPayloadBytes() => Encoding.UTF8.GetBytes(ToJson());

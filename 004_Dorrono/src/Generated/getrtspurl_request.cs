@@ -134,14 +134,14 @@ public static class GetRtspUrlRequestService {
     public static GetRtspUrlResponse Call(Session client, GetRtspUrlRequest request, uint timeoutMs = 1000) {
         var requestBytes = request.ToDorronoPayloadBytes();
         var rawResponse = client.CallRawServiceName(GetRtspUrlRequest.DorronoServiceName, GetRtspUrlRequest.DorronoRouteScope, requestBytes, GetRtspUrlRequest.DorronoEncoding, timeoutMs);
-        var responsePayload = GetRtspUrlResponse.FromDorronoPayloadBytes(rawResponse.Payload);
+        var response = GetRtspUrlResponse.FromDorronoPayloadBytes(rawResponse.Payload);
         // A response whose root is not a JSON object is turned into an exception, so a caller
         // never receives null.
-        if (responsePayload == null)
+        if (response == null)
         {
             throw new InvalidOperationException("typed service response must decode from payload bytes");
         }
-        return responsePayload;
+        return response;
     }
 
     public static ServiceRegistration Register(Session client, Func<GetRtspUrlRequest, GetRtspUrlResponse> handler) {
