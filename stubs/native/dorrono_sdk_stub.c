@@ -1,10 +1,10 @@
 /*
  * dorrono_sdk_stub.c - stand-in for the device maker's native SDK library (libimos_sdk.so).
  *
- * 004_Dorrono (src/DorronoSdkLibrary.cs) loads the native SDK at run time and binds all 69 of its exports
+ * Dorrono (src/DorronoSdkLibrary.cs) loads the native SDK at run time and binds all 69 of its exports
  * at once. The maker's library and the machining device behind it are not part of this
  * repository, so this file replaces the library: it exports every bound name with the signature
- * 004 declares (Cdecl, UTF-8 strings, the sequential structs of src/DorronoStructs.cs and
+ * Dorrono declares (Cdecl, UTF-8 strings, the sequential structs of src/DorronoStructs.cs and
  * src/Common.cs) and does the library's own work in-process. The device is NOT rebuilt: where
  * only the device could answer, the stand-in answers as described below.
  *
@@ -36,7 +36,7 @@
  * followed by a 3-bit check (sum of those 9 bytes mod 8), written as 15 characters of the
  * Crockford base-32 alphabet "0123456789ABCDEFGHJKMNPQRSTVWXYZ", 5 bits each, most significant
  * first. Decoding ignores case, '-' and spaces. ipv4_addr_be carries the address as
- * (a << 24) | (b << 16) | (c << 8) | d, the way 002 reads it (DorronoSessionFactory.FormatIpv4Be).
+ * (a << 24) | (b << 16) | (c << 8) | d, the way DORRONO.Embedded reads it (DorronoSessionFactory.FormatIpv4Be).
  *
  * Behaviour in short:
  *   - The device list is re-read from the settings file on each use; connecting (by id, by
@@ -76,7 +76,7 @@
 
 #define EXPORT __attribute__((visibility("default")))
 
-/* ---- types (layouts as in 004's sequential structs) ---------------------------------------- */
+/* ---- types (layouts as in Dorrono's sequential structs) ---------------------------------------- */
 
 typedef int32_t dorrono_status_t;
 enum {
@@ -518,7 +518,7 @@ static void sb_base64(sb_t *b, const uint8_t *p, size_t n)
     }
 }
 
-/* Text output under the buffer protocol of 004 (see "Output buffers" at the top). */
+/* Text output under the buffer protocol of Dorrono (see "Output buffers" at the top). */
 static dorrono_status_t out_text(const char *text, void *out, size_t *inout)
 {
     if (!inout) return DORRONO_STATUS_INVALID_ARGUMENT;

@@ -8,7 +8,7 @@ namespace DorronoEmbedded.Tests.Http;
 
 /// <summary>
 /// One agent on the real path for a test class: "serve --port auto --json --startup-id" without
-/// --mock-device, run as Program.Main runs it, so 002's session factory loads the native SDK
+/// --mock-device, run as Program.Main runs it, so DORRONO.Embedded's session factory loads the native SDK
 /// stand-in named by DORRONO_SDK_NATIVE_DLL (the libimos_sdk.so the build places beside the tests).
 /// The stand-in keeps its defaults: one device, STUB-DEVICE-0001 on 127.0.0.1, and its folder
 /// beside the library. Its library, log and device are one per process, so the classes that use
@@ -34,7 +34,7 @@ public class StandInAgent : AgentFixture
 
     public override async Task InitializeAsync()
     {
-        // 002 reads DORRONO_SDK_NATIVE_DLL; without it, the stand-in beside the tests is named there.
+        // DORRONO.Embedded reads DORRONO_SDK_NATIVE_DLL; without it, the stand-in beside the tests is named there.
         Environment.SetEnvironmentVariable("DORRONO_SDK_NATIVE_DLL", NativeSdkStandIn.LibraryPath);
         // Loaded before the agent's first session: loading it anew later would end the SDK log the
         // agent started.

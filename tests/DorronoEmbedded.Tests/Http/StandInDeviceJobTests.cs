@@ -10,8 +10,8 @@ using Xunit;
 namespace DorronoEmbedded.Tests.Http;
 
 /// <summary>
-/// The device jobs of the agent's HTTP API on the real path: each request goes through 002's
-/// service and 004's session into the native SDK stand-in, and what the device received is read
+/// The device jobs of the agent's HTTP API on the real path: each request goes through DORRONO.Embedded's
+/// service and the SDK's session into the native SDK stand-in, and what the device received is read
 /// back from the stand-in's received-messages file and storage folder.
 /// </summary>
 [Collection(nameof(NativeSdkStandInTests))]

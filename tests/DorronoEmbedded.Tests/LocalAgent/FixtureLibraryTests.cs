@@ -92,7 +92,7 @@ public sealed class FixtureLibraryTests : IAsyncLifetime
     /// <summary>
     /// The agent on the real path, connected by pairing code to the stand-in's device, whose
     /// session also answers the fixture services (the stand-in's default empty reply carries no
-    /// success flag, which 002 counts as a refusal) and sends the device's ensure-SKU request.
+    /// success flag, which DORRONO.Embedded counts as a refusal) and sends the device's ensure-SKU request.
     /// </summary>
     private sealed class FixtureAgent : ConnectedStandInAgent
     {

@@ -7,7 +7,7 @@ using Dorrono;
 namespace DorronoEmbedded.Tests.Native;
 
 /// <summary>
-/// The native SDK stand-in (stubs/native) as 002's DorronoSessionFactory finds it: the path in
+/// The native SDK stand-in (stubs/native) as DORRONO.Embedded's DorronoSessionFactory finds it: the path in
 /// DORRONO_SDK_NATIVE_DLL, else the libimos_sdk.so that the build places beside the tests.
 /// </summary>
 internal static class NativeSdkStandIn

@@ -6,7 +6,7 @@ using Xunit;
 namespace DorronoEmbedded.Tests.Native;
 
 /// <summary>
-/// Drives 004's own Session against the native SDK stand-in (stubs/native), loaded the way 002's
+/// Drives the SDK's own Session against the native SDK stand-in (stubs/native), loaded the way DORRONO.Embedded's
 /// DorronoSessionFactory loads the native library: the path in DORRONO_SDK_NATIVE_DLL, else the
 /// libimos_sdk.so that the build places beside the tests. The stand-in's folder and device list are
 /// its defaults: one device on 127.0.0.1, with storage beside the library.

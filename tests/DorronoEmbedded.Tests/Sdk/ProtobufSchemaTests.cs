@@ -7,14 +7,14 @@ using Xunit;
 namespace DorronoEmbedded.Tests.Sdk;
 
 /// <summary>
-/// Checks the protobuf classes generated from 004_Dorrono/proto against what 004's sources fix:
+/// Checks the protobuf classes generated from Dorrono/proto against what the SDK's sources fix:
 /// the descriptors embedded in their reflection classes, the wire code of their hand-kept message
 /// classes, and the JSON twins' protobuf mappings. Each field is written alone, so a field number or
 /// type that disagrees shows up as the wrong tag or value on the wire.
 /// </summary>
 public sealed class ProtobufSchemaTests
 {
-    /// <summary>Messages generated from a .proto whose descriptor 004's reflection classes embed.</summary>
+    /// <summary>Messages generated from a .proto whose descriptor the SDK's reflection classes embed.</summary>
     public static TheoryData<Type> EmbeddedDescriptorMessages => new()
     {
         typeof(Gateway.DeviceUsageStats),

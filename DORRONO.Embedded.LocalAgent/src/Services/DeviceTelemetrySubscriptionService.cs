@@ -59,7 +59,7 @@ public sealed class DeviceTelemetrySubscriptionService :
         _stateSource = stateSource;
         _commandQueue = commandQueue;
         _logger = logger;
-        // Names and route scopes come from 004's message classes, so they match what the device
+        // Names and route scopes come from the SDK's message classes, so they match what the device
         // publishes.
         _topics =
         [
@@ -709,7 +709,7 @@ public sealed class DeviceTelemetrySubscriptionService :
     }
 
     /// <summary>
-    /// 004's getters throw for a field the payload did not carry, so each is read only when its
+    /// The SDK's getters throw for a field the payload did not carry, so each is read only when its
     /// presence flag is set; an absent field becomes null.
     /// </summary>
     private static T? Value<T>(bool present, Func<T?> read) => present ? read() : default;

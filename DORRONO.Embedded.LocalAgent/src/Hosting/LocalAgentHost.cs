@@ -16,7 +16,7 @@ using Serilog.Extensions.Logging;
 namespace DORRONO.Embedded.LocalAgent.Hosting;
 
 /// <summary>
-/// Builds and runs the agent's web host: 002's embedded services, the agent's own services and
+/// Builds and runs the agent's web host: DORRONO.Embedded's services, the agent's own services and
 /// hosted services, the loopback-only Kestrel binding, the security middleware and every route.
 /// </summary>
 public static class LocalAgentHost
@@ -151,7 +151,7 @@ public static class LocalAgentHost
 
         services.AddDorronoEmbedded();
         services.AddOpenApi();
-        // 002 leaves the SDK log path to the host; without one the SDK log is never started and
+        // DORRONO.Embedded leaves the SDK log path to the host; without one the SDK log is never started and
         // the diagnostics archive has no SDK logs to package. Its file sits beside the agent's.
         services.Configure<DORRONO.Embedded.Configuration.DorronoSdkLogOptions>(options =>
             options.FilePath ??= Path.Combine(GetLogDirectory(context.HostingEnvironment), "dorrono-sdk.log"));

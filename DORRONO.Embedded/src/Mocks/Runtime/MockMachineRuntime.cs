@@ -1195,7 +1195,7 @@ internal sealed class MockMachineRuntime : IDisposable
     };
 
     /// <summary>
-    /// The machine_status codes that 003 maps: 0 idle, 1 running, 2 paused, 5 completed, 8
+    /// The machine_status codes that the agent maps: 0 idle, 1 running, 2 paused, 5 completed, 8
     /// reconstruction.
     /// </summary>
     private uint OperationalStateCode => _phase switch
