@@ -136,6 +136,7 @@ public sealed class EmbeddedSessionManager : IEmbeddedSessionManager, IEmbeddedS
             var sessionInstalled = false;
             var lifecycleCompleted = false;
             var terminalLifecycleState = false;
+            var lifecycleBegun = false;
 
             try
             {
@@ -161,6 +162,7 @@ public sealed class EmbeddedSessionManager : IEmbeddedSessionManager, IEmbeddedS
                 // Throws EmbeddedSessionLifecycleException if already connecting, connected or
                 // disconnecting. Idle and Lost may start a connect.
                 BeginConnectLifecycle();
+                lifecycleBegun = true;
                 _logger.LogInformation(
                     "Starting embedded SDK session bootstrap. Provider={Provider} ConfigPath={ConfigPath} DeviceId={DeviceId}",
                     _deviceCommunicationOptions.Value.Provider,
@@ -300,8 +302,10 @@ public sealed class EmbeddedSessionManager : IEmbeddedSessionManager, IEmbeddedS
             catch (Exception ex)
             {
                 // Lifecycle exceptions come from BeginConnectLifecycle while another operation
-                // owns the state, so nothing here may be detached or republished.
-                if (ex is EmbeddedSessionLifecycleException)
+                // owns the state, and a failure before this call claimed the lifecycle (or inside
+                // the mock branch, which settles its own) belongs to no attempt of this call, so
+                // nothing here may be detached or republished.
+                if (ex is EmbeddedSessionLifecycleException || !lifecycleBegun)
                 {
                     throw;
                 }
