@@ -889,9 +889,10 @@ public sealed class ServiceRegistration : OwnedHandle<dorrono_service_registrati
     }
 
     /// <summary>
-    /// The pinned response buffers are released before the base class destroys the native handle.
-    /// The IsDisposed check keeps a second Dispose from freeing them twice, and IsAllocated skips
-    /// handles that are already freed.
+    /// The pinned response buffers are released only after the base class has destroyed the native
+    /// handle, since native code may still read a response until then; if destroy throws they stay
+    /// pinned. The IsDisposed check keeps a second Dispose from freeing them twice, and IsAllocated
+    /// skips handles that are already freed.
     /// </summary>
     protected override void Dispose(bool disposing)
     {
@@ -900,6 +901,7 @@ public sealed class ServiceRegistration : OwnedHandle<dorrono_service_registrati
             return;
         }
 
+        base.Dispose(disposing);
         foreach (var handle in _responseBuffers)
         {
             if (handle.IsAllocated)
@@ -909,7 +911,6 @@ public sealed class ServiceRegistration : OwnedHandle<dorrono_service_registrati
         }
 
         _responseBuffers.Clear();
-        base.Dispose(disposing);
     }
 
     public void Close() => Dispose();
