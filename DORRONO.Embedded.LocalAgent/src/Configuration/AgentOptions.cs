@@ -18,4 +18,10 @@ public sealed class AgentOptions
     /// When false, LocalAgentAuthMiddleware lets every request through without a token.
     /// </summary>
     public bool RequireToken { get; set; } = true;
+
+    /// <summary>
+    /// The token every protected route asks for. It defaults to the built-in token; an install
+    /// that sets its own must give its clients the same value.
+    /// </summary>
+    public string Token { get; set; } = "<agent-token>";
 }

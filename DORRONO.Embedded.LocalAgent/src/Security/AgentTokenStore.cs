@@ -10,7 +10,7 @@ namespace DORRONO.Embedded.LocalAgent.Security;
 /// </summary>
 public sealed class AgentTokenStore
 {
-    private const string FixedToken = "<agent-token>";
+    private readonly string _token;
 
     /// <summary>
     /// 本地代理鉴权令牌存储器构造函数
@@ -19,6 +19,7 @@ public sealed class AgentTokenStore
     /// <param name="environment">宿主环境信息</param>
     public AgentTokenStore(IOptions<AgentOptions> options, IHostEnvironment environment)
     {
+        _token = options.Value.Token;
     }
 
     /// <summary>
@@ -26,6 +27,6 @@ public sealed class AgentTokenStore
     /// </summary>
     public Task<string> GetOrCreateTokenAsync(CancellationToken cancellationToken = default)
     {
-        return Task.FromResult(FixedToken);
+        return Task.FromResult(_token);
     }
 }

@@ -1,6 +1,11 @@
 using System.Net;
 using System.Text.Json;
+using DORRONO.Embedded.LocalAgent.Configuration;
+using DORRONO.Embedded.LocalAgent.Security;
 using DorronoEmbedded.Tests.LocalAgent;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting.Internal;
+using Microsoft.Extensions.Options;
 using Xunit;
 
 namespace DorronoEmbedded.Tests.Http;
@@ -37,6 +42,9 @@ public sealed class MockSessionTests(MockAgent agent) : IClassFixture<MockAgent>
         await agent.EnsureConnectedAsync();
         using var again = await agent.PostAsync("/api/session/connect", new { deviceId = MockAgent.MockDeviceId });
         Assert.Equal(HttpStatusCode.Conflict, again.StatusCode);
+        using var withoutIdWhileConnected = await agent.PostAsync("/api/session/connect", new { });
+        Assert.Equal(HttpStatusCode.BadRequest, withoutIdWhileConnected.StatusCode);
+        Assert.True((await agent.GetJsonAsync("/api/session/status")).GetProperty("isConnected").GetBoolean());
 
         await agent.PostJsonAsync("/api/session/disconnect", new { });
         using var withoutId = await agent.PostAsync("/api/session/connect", new { });
@@ -68,6 +76,21 @@ public sealed class MockSessionTests(MockAgent agent) : IClassFixture<MockAgent>
 
         using var events = await agent.OpenEventsAsync("/api/events/session");
         await events.NextAsync("session");
+    }
+
+    [Fact]
+    public async Task A_configured_agent_token_replaces_the_built_in_one()
+    {
+        var options = Options.Create(new AgentOptions { Token = "install-token" });
+        var middleware = new LocalAgentAuthMiddleware(_ => Task.CompletedTask, options);
+        var tokenStore = new AgentTokenStore(options, new HostingEnvironment());
+        var context = new DefaultHttpContext();
+        context.Request.Path = "/api/session/status";
+        context.Request.Headers["X-DORRONO-Agent-Token"] = agent.Token;
+
+        await middleware.InvokeAsync(context, tokenStore);
+
+        Assert.Equal(StatusCodes.Status401Unauthorized, context.Response.StatusCode);
     }
 
     [Fact]
